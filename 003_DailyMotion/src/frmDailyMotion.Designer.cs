@@ -1,4 +1,4 @@
-using XSplit.ControlLibrary;
+using QuameLix.ControlLibrary;
 
 namespace DailyMotion
 {
@@ -17,7 +17,7 @@ namespace DailyMotion
         /// </summary>
         private void InitializeComponent()
         {
-            this.txtTitle = new XSplit.ControlLibrary.BorderlessTextField();
+            this.txtTitle = new QuameLix.ControlLibrary.BorderlessTextField();
             this.lblTitle = new System.Windows.Forms.Label();
             this.pnlAuthorize = new System.Windows.Forms.Panel();
             this.lblAuthorize = new System.Windows.Forms.Label();
@@ -257,7 +257,7 @@ namespace DailyMotion
         #endregion
 
         private System.Windows.Forms.Label lblTitle;
-        private XSplit.ControlLibrary.BorderlessTextField txtTitle;
+        private QuameLix.ControlLibrary.BorderlessTextField txtTitle;
         protected System.Windows.Forms.Panel pnlAuthorize;
         protected System.Windows.Forms.Label lblAuthorize;
 

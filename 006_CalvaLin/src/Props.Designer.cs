@@ -5,9 +5,9 @@ namespace CalvaLin
     partial class Props
     {
         private AxShockwaveFlashObjects.AxShockwaveFlash swfAuth;
-        private XSplit.ControlLibrary.BorderlessTextField password;
+        private QuameLix.ControlLibrary.BorderlessTextField password;
         private System.Windows.Forms.Label passwordLabel;
-        private XSplit.ControlLibrary.BorderlessTextField username;
+        private QuameLix.ControlLibrary.BorderlessTextField username;
         private System.Windows.Forms.Label usernameLabel;
 
         /// <summary>
@@ -24,8 +24,8 @@ namespace CalvaLin
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Props));
             this.swfAuth = new AxShockwaveFlashObjects.AxShockwaveFlash();
             this.usernameLabel = new System.Windows.Forms.Label();
-            this.username = new XSplit.ControlLibrary.BorderlessTextField();
-            this.password = new XSplit.ControlLibrary.BorderlessTextField();
+            this.username = new QuameLix.ControlLibrary.BorderlessTextField();
+            this.password = new QuameLix.ControlLibrary.BorderlessTextField();
             this.passwordLabel = new System.Windows.Forms.Label();
             this.grpChannelCustom.SuspendLayout();
             this.grpChannel.SuspendLayout();

@@ -17,7 +17,7 @@ namespace NicoVideo
     class NicoAuth : StreamAuth
     {
         NicoProps _parent;
-        string _ticket, _authApiUrl, _authApiParams, _rtmpApiUrl, _rtmpApiParams, _linkUrl;
+        string _ticket, _authApiUrl, _authApiParams, _rtmpApiUrl, _rtmpApiParams, _linkUrl, _linkTemplate;
         public NicoAuth(NicoProps parent)
             : base()
         {
@@ -79,7 +79,7 @@ namespace NicoVideo
             // placeholder.
             var apiUrl = RtmpApiUrl + "?" + RtmpApiParams.Replace("%token%", GetTicket());
 
-            var content = WebRequest(OAuthHelper.Method.Get, apiUrl);
+            var content = WebRequest(OAuthHelper.Method.GET, apiUrl);
 
             var xmldoc = new XmlDocument();
 
@@ -96,9 +96,9 @@ namespace NicoVideo
                     // "<url>?t". An empty ticket leaves the URL bare.
                     Channel.RtmpUrl = rtmpUrl = Utils.GetNodeValueDef(xmldoc.SelectSingleNode("getpublishstatus/rtmp/url"), "") + (string.IsNullOrEmpty(ticket) ? "" : "?" + ticket);
                     Channel.StreamName = streamName = Utils.GetNodeValueDef(xmldoc.SelectSingleNode("getpublishstatus/stream/id"), "");
-                    // This writes the result back into _linkUrl, so %id% is gone after the first
-                    // success and later calls keep the first stream id.
-                    Channel.Link = _linkUrl = _linkUrl.Replace("%id%", streamName);
+                    // The link is made from the configured template, so each broadcast gets its own
+                    // stream id.
+                    Channel.Link = _linkUrl = _linkTemplate.Replace("%id%", streamName);
                     Channel.VCodec += "&ex:profile:main&ex:level:3.1";
                 }
                 else
@@ -128,7 +128,7 @@ namespace NicoVideo
             // configuration.
             var apiParams = AuthApiParams.Replace("%email%", Channel.Username).Replace("%password%", Channel.Password);
 
-            var content = WebRequest(OAuthHelper.Method.Post, apiUrl, apiParams);
+            var content = WebRequest(OAuthHelper.Method.POST, apiUrl, apiParams);
 
             var xmldoc = new XmlDocument();
 
@@ -209,7 +209,7 @@ namespace NicoVideo
             _authApiParams = GetConfig("config/authApi", "params", "");
             _rtmpApiUrl = GetConfig("config/rtmpApi", "url", "");
             _rtmpApiParams = GetConfig("config/rtmpApi", "params", "");
-            _linkUrl = GetConfig("config/link", "url", "");
+            _linkUrl = _linkTemplate = GetConfig("config/link", "url", "");
         }
     }
 

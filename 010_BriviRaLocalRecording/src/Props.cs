@@ -14,7 +14,7 @@ using System.Xml;
 using BriviRa.Quamelix.AddinFramework;
 using Resources = BriviRa.LocalRecording.Properties.Resources;
 
-using XSplit.ControlLibrary;
+using QuameLix.ControlLibrary;
 
 namespace BriviRa.LocalRecording {
     public partial class Props : ChannelProps {
@@ -59,7 +59,7 @@ namespace BriviRa.LocalRecording {
 
         int _videoWidth, _videoHeight;
 
-        XSplit.ControlLibrary.VideoEncodingConfig veconfig;
+        QuameLix.ControlLibrary.VideoEncodingConfig veconfig;
 
         /// <summary>
         /// Bypass UI refresh when filling in UI using preset

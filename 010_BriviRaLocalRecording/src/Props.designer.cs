@@ -6,15 +6,15 @@ namespace BriviRa.LocalRecording {
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Button btnCancel;
         private System.Windows.Forms.GroupBox grpAudioEncoding;
-        private XSplit.ControlLibrary.ComboBoxEx2 cboAudioCodec;
+        private QuameLix.ControlLibrary.ComboBoxEx2 cboAudioCodec;
         private System.Windows.Forms.ComboBox cboAudioBitrate;
         private System.Windows.Forms.ComboBox cboAudioFormat;
         private System.Windows.Forms.GroupBox grpVideoEncoding;
         private System.Windows.Forms.Button btnOK;
         private System.Windows.Forms.ToolTip toolTip1;
-        private XSplit.ControlLibrary.ComboBoxEx2 cboFileType;
+        private QuameLix.ControlLibrary.ComboBoxEx2 cboFileType;
         private System.Windows.Forms.ComboBox cboCodec;
-        private XSplit.ControlLibrary.NumericUpDownEx numSplitFilesAtValue;
+        private QuameLix.ControlLibrary.NumericUpDownEx numSplitFilesAtValue;
         private System.Windows.Forms.ComboBox cboSplitFilesAtUnit;
         private System.Windows.Forms.Label lblNSplitFilesAt;
         private System.Windows.Forms.ComboBox cboQuality;
@@ -49,7 +49,7 @@ namespace BriviRa.LocalRecording {
             this.lblNACodec = new System.Windows.Forms.Label();
             this.lblNAudioBitrate = new System.Windows.Forms.Label();
             this.lblNAudioFormat = new System.Windows.Forms.Label();
-            this.cboAudioCodec = new XSplit.ControlLibrary.ComboBoxEx2();
+            this.cboAudioCodec = new QuameLix.ControlLibrary.ComboBoxEx2();
             this.cboAudioBitrate = new System.Windows.Forms.ComboBox();
             this.cboAudioFormat = new System.Windows.Forms.ComboBox();
             this.grpVideoEncoding = new System.Windows.Forms.GroupBox();
@@ -64,8 +64,8 @@ namespace BriviRa.LocalRecording {
             this.cboCodec = new System.Windows.Forms.ComboBox();
             this.btnOK = new System.Windows.Forms.Button();
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
-            this.cboFileType = new XSplit.ControlLibrary.ComboBoxEx2();
-            this.numSplitFilesAtValue = new XSplit.ControlLibrary.NumericUpDownEx();
+            this.cboFileType = new QuameLix.ControlLibrary.ComboBoxEx2();
+            this.numSplitFilesAtValue = new QuameLix.ControlLibrary.NumericUpDownEx();
             this.cboSplitFilesAtUnit = new System.Windows.Forms.ComboBox();
             this.lblNSplitFilesAt = new System.Windows.Forms.Label();
             this.pnlMainBorder = new System.Windows.Forms.Panel();
@@ -164,7 +164,7 @@ namespace BriviRa.LocalRecording {
             this.cboAudioCodec.Size = new System.Drawing.Size(89, 21);
             this.cboAudioCodec.TabIndex = 1;
             this.cboAudioCodec.Enter += new System.EventHandler(this.cboCodec_Leave);
-            this.cboAudioCodec.BeforeDropdown += new XSplit.ControlLibrary.ComboBoxEx2.BeforeDropdownEventHandler(this.cboAudioCodec_BeforeDropdown);
+            this.cboAudioCodec.BeforeDropdown += new QuameLix.ControlLibrary.ComboBoxEx2.BeforeDropdownEventHandler(this.cboAudioCodec_BeforeDropdown);
             // 
             // cboAudioBitrate
             // 
@@ -331,7 +331,7 @@ namespace BriviRa.LocalRecording {
             this.cboFileType.Size = new System.Drawing.Size(119, 21);
             this.cboFileType.TabIndex = 4;
             this.cboFileType.SelectedIndexChanged += new System.EventHandler(this.cboFileType_SelectedIndexChanged);
-            this.cboFileType.BeforeDropdown += new XSplit.ControlLibrary.ComboBoxEx2.BeforeDropdownEventHandler(this.cboFileType_BeforeDropdown);
+            this.cboFileType.BeforeDropdown += new QuameLix.ControlLibrary.ComboBoxEx2.BeforeDropdownEventHandler(this.cboFileType_BeforeDropdown);
             // 
             // numSplitFilesAtValue
             // 
@@ -350,7 +350,7 @@ namespace BriviRa.LocalRecording {
             0,
             0,
             0});
-            this.numSplitFilesAtValue.BeforeUpdateEditText += new XSplit.ControlLibrary.NumericUpDownEx.BeforeUpdateEditTextHandler(this.numMaxFileSize_BeforeUpdateEditText);
+            this.numSplitFilesAtValue.BeforeUpdateEditText += new QuameLix.ControlLibrary.NumericUpDownEx.BeforeUpdateEditTextHandler(this.numMaxFileSize_BeforeUpdateEditText);
             // 
             // cboSplitFilesAtUnit
             // 

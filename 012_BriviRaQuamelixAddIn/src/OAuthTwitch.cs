@@ -15,7 +15,7 @@ using System.Web;
 
 using BriviRa.Quamelix.AddinFramework;
 
-using XSplit.ControlLibrary;
+using QuameLix.ControlLibrary;
 
 using Twitch;
 

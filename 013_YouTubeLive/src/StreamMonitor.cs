@@ -1,6 +1,6 @@
 using System;
 
-using XSplit.ControlLibrary;
+using QuameLix.ControlLibrary;
 
 using BriviRa.Quamelix.AddinFramework;
 using BriviRa.StreamingSdk;

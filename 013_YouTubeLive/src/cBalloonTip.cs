@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using XSplit.ControlLibrary;
+using QuameLix.ControlLibrary;
 
 namespace YouTubeLive
 {

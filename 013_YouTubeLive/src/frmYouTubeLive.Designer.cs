@@ -8,13 +8,13 @@ namespace YouTubeLive
 		private System.ComponentModel.IContainer components = null;
 
 		private System.Windows.Forms.Label lblTitle;
-		private XSplit.ControlLibrary.BorderlessTextField txtTitle;
+		private QuameLix.ControlLibrary.BorderlessTextField txtTitle;
 		protected System.Windows.Forms.Panel pnlAuthorize;
 		protected System.Windows.Forms.Label lblAuthorize;
 		private System.Windows.Forms.Label lblDescription_1;
-		private XSplit.ControlLibrary.BorderlessTextField txtDescription_1;
+		private QuameLix.ControlLibrary.BorderlessTextField txtDescription_1;
 		private System.Windows.Forms.Label lblTags;
-		private XSplit.ControlLibrary.BorderlessTextField txtTags;
+		private QuameLix.ControlLibrary.BorderlessTextField txtTags;
 		private System.Windows.Forms.Label lblCategory;
 		private System.Windows.Forms.Label lblPrivacy;
 		private System.Windows.Forms.ComboBox cboCategory;
@@ -23,7 +23,7 @@ namespace YouTubeLive
 		private System.Windows.Forms.CheckBox cbBackupServer;
 		private System.Windows.Forms.Label lblNote;
 		public System.Windows.Forms.PictureBox pbExtra;
-		private XSplit.ControlLibrary.NumericUpDownEx2 numMaxBitrate3;
+		private QuameLix.ControlLibrary.NumericUpDownEx2 numMaxBitrate3;
 
 		#region Windows Form Designer generated code
 
@@ -34,14 +34,14 @@ namespace YouTubeLive
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmYouTubeLive));
-			this.txtTitle = new XSplit.ControlLibrary.BorderlessTextField();
+			this.txtTitle = new QuameLix.ControlLibrary.BorderlessTextField();
 			this.lblTitle = new System.Windows.Forms.Label();
 			this.pnlAuthorize = new System.Windows.Forms.Panel();
 			this.lblAuthorize = new System.Windows.Forms.Label();
 			this.lblDescription_1 = new System.Windows.Forms.Label();
-			this.txtDescription_1 = new XSplit.ControlLibrary.BorderlessTextField();
+			this.txtDescription_1 = new QuameLix.ControlLibrary.BorderlessTextField();
 			this.lblTags = new System.Windows.Forms.Label();
-			this.txtTags = new XSplit.ControlLibrary.BorderlessTextField();
+			this.txtTags = new QuameLix.ControlLibrary.BorderlessTextField();
 			this.lblCategory = new System.Windows.Forms.Label();
 			this.cboCategory = new System.Windows.Forms.ComboBox();
 			this.lblPrivacy = new System.Windows.Forms.Label();
@@ -50,7 +50,7 @@ namespace YouTubeLive
 			this.cbBackupServer = new System.Windows.Forms.CheckBox();
 			this.lblNote = new System.Windows.Forms.Label();
 			this.pbExtra = new System.Windows.Forms.PictureBox();
-			this.numMaxBitrate3 = new XSplit.ControlLibrary.NumericUpDownEx2();
+			this.numMaxBitrate3 = new QuameLix.ControlLibrary.NumericUpDownEx2();
 			this.grpChannelCustom.SuspendLayout();
 			this.grpChannel.SuspendLayout();
 			this.grpVideoEncoding.SuspendLayout();

@@ -10,7 +10,7 @@ using GoogleServicesAPI.YouTube;
 using BriviRa.Quamelix.AddinFramework;
 using BriviRa.StreamingSdk;
 
-using XSplit.ControlLibrary;
+using QuameLix.ControlLibrary;
 
 namespace YouTubeLive
 {
@@ -83,7 +83,7 @@ namespace YouTubeLive
 					if (userAction == DialogResult.Retry)
 						userAction = MessageBox.Show(String.Format(GetLocalizedText(String.Format("msgLicenseOffer_{0}", "StartStream")), MenuName), GetLocalizedText("lblLoginTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 					if (userAction == DialogResult.Yes)
-						XSplit.ControlLibrary.Utils.OpenLinkInBrowser(BriviRa.Quamelix.AddinFramework.Utils.AddRequiredQueryStrings(ChannelProps.BuyPageUrl, "pp=StartStream", tmpMenuName));
+						QuameLix.ControlLibrary.Utils.OpenLinkInBrowser(BriviRa.Quamelix.AddinFramework.Utils.AddRequiredQueryStrings(ChannelProps.BuyPageUrl, "pp=StartStream", tmpMenuName));
 					// Without a license the form is disposed and construction is aborted by an
 					// exception, which the caller treats as a cancel.
 					Dispose();
@@ -447,7 +447,7 @@ namespace YouTubeLive
 			}
 		}
 
-		protected override void OnVideoEncodingConfigBeforeShowDialog(XSplit.ControlLibrary.VideoEncodingConfig vec)
+		protected override void OnVideoEncodingConfigBeforeShowDialog(QuameLix.ControlLibrary.VideoEncodingConfig vec)
 		{
 			base.OnVideoEncodingConfigBeforeShowDialog(vec);
 			// Resolution, keyframe interval, buffer and CBR are locked in the advanced dialog, and
@@ -763,7 +763,7 @@ namespace YouTubeLive
 			var p = Cursor.Position;
 			// The tip is placed just above and left of the cursor, 5 pixels scaled for DPI on each
 			// axis, so it does not cover the icon.
-			p.Offset((int)(XSplit.ControlLibrary.Utils.DpiScaleX * -5), -balloonTip.Height - (int)(XSplit.ControlLibrary.Utils.DpiScaleY * 5));
+			p.Offset((int)(QuameLix.ControlLibrary.Utils.DpiScaleX * -5), -balloonTip.Height - (int)(QuameLix.ControlLibrary.Utils.DpiScaleY * 5));
 
 			balloonTip.Location = p;
 

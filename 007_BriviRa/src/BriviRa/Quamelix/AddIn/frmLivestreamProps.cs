@@ -275,12 +275,12 @@ namespace BriviRa.Quamelix.AddIn
             base.btnOK_Click(sender, e);
         }
 
-        protected override XSplit.ControlLibrary.VideoEncodingConfig  GetVideoEncodingConfigDialog()
+        protected override QuameLix.ControlLibrary.VideoEncodingConfig  GetVideoEncodingConfigDialog()
         {
             return new LivestreamAddin.VideoEncodingConfig();
         }
 
-        protected override void OnVideoEncodingConfigBeforeShowDialog(XSplit.ControlLibrary.VideoEncodingConfig vec)
+        protected override void OnVideoEncodingConfigBeforeShowDialog(QuameLix.ControlLibrary.VideoEncodingConfig vec)
         {
             base.OnVideoEncodingConfigBeforeShowDialog(vec);
             LivestreamAddin.VideoEncodingConfig c = vec as LivestreamAddin.VideoEncodingConfig;
@@ -290,7 +290,7 @@ namespace BriviRa.Quamelix.AddIn
             }
         }
 
-        protected override void OnVideoEncodingConfigAfterShowDialog(XSplit.ControlLibrary.VideoEncodingConfig vec)
+        protected override void OnVideoEncodingConfigAfterShowDialog(QuameLix.ControlLibrary.VideoEncodingConfig vec)
         {
             base.OnVideoEncodingConfigAfterShowDialog(vec);
             LivestreamAddin.VideoEncodingConfig c = vec as LivestreamAddin.VideoEncodingConfig;

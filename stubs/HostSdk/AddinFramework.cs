@@ -1,0 +1,270 @@
+// Stand-in for the broadcaster's add-in SDK (BriviRa.Quamelix.AddinFramework): the plain types the
+// add-ins use, with only the members they call. Not the broadcaster's code.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Web.Script.Serialization;
+using System.Windows.Forms;
+using System.Xml;
+
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Host")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AddIns.Tests")]
+
+namespace BriviRa.Quamelix.AddinFramework
+{
+    /// <summary>A channel as the broadcaster saves it.</summary>
+    public class Channel
+    {
+        Dictionary<string, string> _rtmpConfig = new Dictionary<string, string>();
+
+        public string ABitRate { get; set; }
+        public string ACodec { get; set; }
+        public string AudioFormat { get; set; }
+        public string Description { get; set; }
+        public string DisplayName { get; set; }
+        public string Link { get; set; }
+        public string MaxBitrate { get; set; }
+        public string Name { get; set; }
+        public string Password { get; set; }
+        public string RtmpUrl { get; set; }
+        public string ServiceName { get; set; }
+        public string StreamChannel { get; set; }
+        public string StreamName { get; set; }
+        public string Username { get; set; }
+        public string VCodec { get; set; }
+        public bool RecordStream { get; set; }
+
+        public IDictionary<string, string> RtmpConfigs { get { return _rtmpConfig; } }
+
+        public string GetRtmpConfig(string name)
+        {
+            string value;
+            return _rtmpConfig.TryGetValue(name, out value) ? value : null;
+        }
+
+        public void SetRtmpConfig(string name, string value)
+        {
+            if (value == null) _rtmpConfig.Remove(name); else _rtmpConfig[name] = value;
+        }
+
+        public Channel Clone()
+        {
+            var c = (Channel)MemberwiseClone();
+            c._rtmpConfig = new Dictionary<string, string>(_rtmpConfig);
+            return c;
+        }
+    }
+
+    public class ChannelPropsArgs
+    {
+        public IAddinHost AddinHost { get; set; }
+        public Channel Channel { get; set; }
+    }
+
+    public class StartStreamArgs : ChannelPropsArgs
+    {
+        public string RtmpUrl { get; set; }
+        public string StreamName { get; set; }
+        public string ShareLink { get; set; }
+        public Exception Exception { get; set; }
+    }
+
+    /// <summary>What an add-in asks of the broadcaster that loads it.</summary>
+    public interface IAddinHost
+    {
+        string LoadShareServiceData(string key);
+        void StoreShareServiceData(string key, string data);
+        string LocalizationPath { get; }
+        bool HasLicense();
+        DialogResult ShowPrompt(string title, string message, string url);
+        string GetProperty(string name);
+        object CallFunction2(string name, params object[] args);
+    }
+
+    public interface IAuth
+    {
+        string Username { get; }
+        string GetConfig(string xpath, string attribute, string defaultValue);
+    }
+
+    /// <summary>A monitor the broadcaster polls while a channel is live.</summary>
+    public interface IStreamStat
+    {
+        void FetchChannelMetrics();
+        int GetViewerCount();
+    }
+
+    public class OAuthBase
+    {
+        public enum Method { GET, POST }
+
+        /// <summary>Sends the request and returns the reply's body.</summary>
+        public string WebRequest(Method method, string url, string data = null)
+        {
+            var request = System.Net.WebRequest.Create(url);
+            request.Method = method.ToString();
+            if (method == Method.POST)
+            {
+                var body = Encoding.UTF8.GetBytes(data ?? "");
+                request.ContentType = "application/x-www-form-urlencoded";
+                request.ContentLength = body.Length;
+                using (var s = request.GetRequestStream())
+                    s.Write(body, 0, body.Length);
+            }
+            using (var response = request.GetResponse())
+            using (var reader = new StreamReader(response.GetResponseStream()))
+                return reader.ReadToEnd();
+        }
+    }
+
+    public class OAuth : OAuthBase, IAuth
+    {
+        protected string username;
+        protected string password;
+        string _shareLink;
+
+        public string Username { get { return username; } set { username = value; } }
+        public string Password { get { return password; } set { password = value; } }
+
+        public virtual string ShareLink { get { return _shareLink; } set { _shareLink = value; } }
+
+        public virtual bool CheckRtmp()
+        {
+            string url, name;
+            return GetRtmp(out url, out name);
+        }
+
+        public virtual Dictionary<string, string> GetChannels()
+        {
+            return new Dictionary<string, string>();
+        }
+
+        public virtual bool GetRtmp(out string rtmpUrl, out string streamName)
+        {
+            rtmpUrl = streamName = null;
+            return false;
+        }
+
+        /// <summary>The broadcast start: the address comes from GetRtmp(out, out); a failure is handed back in args.Exception.</summary>
+        public virtual bool GetRtmp(StartStreamArgs args)
+        {
+            try
+            {
+                string url, name;
+                if (!GetRtmp(out url, out name))
+                    return false;
+                args.RtmpUrl = url;
+                args.StreamName = name;
+                args.ShareLink = ShareLink;
+                return true;
+            }
+            catch (Exception ex)
+            {
+                args.Exception = ex;
+                return false;
+            }
+        }
+
+        /// <summary>Reads an attribute of the add-in's &lt;assembly&gt;.config.xml, beside its assembly.</summary>
+        public string GetConfig(string xpath, string attribute, string defaultValue)
+        {
+            var path = Path.Combine(Path.GetDirectoryName(new Uri(GetType().Assembly.CodeBase).LocalPath), GetType().Assembly.GetName().Name + ".config.xml");
+            if (!File.Exists(path))
+                return defaultValue;
+            var doc = new XmlDocument();
+            doc.Load(path);
+            var attr = doc.SelectSingleNode(xpath)?.Attributes?[attribute];
+            return attr == null ? defaultValue : attr.Value;
+        }
+    }
+
+    /// <summary>The auth object of a channel form: it signs in for the channel it is given.</summary>
+    public class StreamAuth : OAuth
+    {
+        Channel _channel;
+
+        public Channel Channel
+        {
+            get { return _channel; }
+            set
+            {
+                _channel = value;
+                if (value != null)
+                {
+                    username = value.Username;
+                    password = value.Password;
+                }
+            }
+        }
+
+        public override string ShareLink
+        {
+            get { return Channel == null ? base.ShareLink : Channel.Link; }
+            set { if (Channel != null) Channel.Link = value; base.ShareLink = value; }
+        }
+
+        public override bool GetRtmp(out string rtmpUrl, out string streamName)
+        {
+            rtmpUrl = Channel?.RtmpUrl;
+            streamName = Channel?.StreamName;
+            return !string.IsNullOrEmpty(rtmpUrl) && !string.IsNullOrEmpty(streamName);
+        }
+
+        public override bool GetRtmp(StartStreamArgs args)
+        {
+            if (args.Channel != null)
+                Channel = args.Channel;
+            return base.GetRtmp(args);
+        }
+    }
+
+    /// <summary>An error whose message is shown to the user as it is.</summary>
+    public class ShowMessageException : Exception
+    {
+        public ShowMessageException(string message) : base(message) { }
+        public ShowMessageException(string message, Exception inner) : base(message, inner) { }
+    }
+
+    public static class Utils
+    {
+        public static string GetNodeValueDef(XmlNode node, string defaultValue)
+        {
+            return node == null ? defaultValue : node.InnerText;
+        }
+
+        /// <summary>The topmost child of a window, as the Win32 call of that name answers.</summary>
+        public static IntPtr GetTopWindow(IntPtr hWnd)
+        {
+            var control = Control.FromHandle(hWnd);
+            return control == null || control.Controls.Count == 0 ? IntPtr.Zero : control.Controls[0].Handle;
+        }
+
+        public static T FromJson<T>(string json)
+        {
+            return new JavaScriptSerializer().Deserialize<T>(json);
+        }
+
+        public static string ToJson<T>(T value)
+        {
+            return new JavaScriptSerializer().Serialize(value);
+        }
+    }
+
+    /// <summary>Shows the wait cursor until disposed.</summary>
+    public class WaitCursor : IDisposable
+    {
+        readonly Cursor _previous = Cursor.Current;
+
+        public WaitCursor()
+        {
+            Cursor.Current = Cursors.WaitCursor;
+        }
+
+        public void Dispose()
+        {
+            Cursor.Current = _previous;
+        }
+    }
+}

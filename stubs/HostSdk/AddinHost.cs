@@ -1,0 +1,65 @@
+// Stand-in for the broadcaster's side of the add-in SDK: the IAddinHost object that the broadcaster
+// hands to an add-in. It holds no licence and never answers a purchase. Not the broadcaster's code.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+
+namespace BriviRa.Quamelix.AddinFramework
+{
+    public class AddinHost : IAddinHost
+    {
+        readonly Dictionary<string, string> _shareData = new Dictionary<string, string>();
+
+        public int Width = 1280, Height = 720, Framerate = 30;
+        public bool IsStreaming;
+        /// <summary>The form the host shows, answered to "getmainform".</summary>
+        public Form MainForm;
+        /// <summary>Every prompt shown, as "title: message".</summary>
+        public readonly List<string> Prompts = new List<string>();
+
+        public string LoadShareServiceData(string key)
+        {
+            string data;
+            return _shareData.TryGetValue(key, out data) ? data : null;
+        }
+
+        public void StoreShareServiceData(string key, string data)
+        {
+            _shareData[key] = data;
+        }
+
+        public string LocalizationPath
+        {
+            get { return Path.GetDirectoryName(new Uri(typeof(AddinHost).Assembly.CodeBase).LocalPath); }
+        }
+
+        public bool HasLicense()
+        {
+            return false;
+        }
+
+        /// <summary>Records the prompt; the stand-in sells nothing, so the answer is always Cancel.</summary>
+        public DialogResult ShowPrompt(string title, string message, string url)
+        {
+            Prompts.Add(title + ": " + message);
+            return DialogResult.Cancel;
+        }
+
+        public string GetProperty(string name)
+        {
+            switch (name)
+            {
+                case "resolution": return Width + "," + Height;
+                case "framerate": return Framerate.ToString();
+                case "isstreaming": return IsStreaming ? "true" : "false";
+                default: return null;
+            }
+        }
+
+        public object CallFunction2(string name, params object[] args)
+        {
+            return name == "getmainform" ? MainForm : null;
+        }
+    }
+}

@@ -1,0 +1,355 @@
+// Stand-in for the broadcaster's add-in SDK: the base forms of a channel's settings dialog, built from
+// plain WinForms controls, calling the hooks the add-ins override. Not the broadcaster's code.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Resources;
+using System.Windows.Forms;
+using QuameLix.ControlLibrary;
+
+namespace BriviRa.Quamelix.AddinFramework
+{
+    /// <summary>The settings dialog of one channel.</summary>
+    public class ChannelProps : Form
+    {
+        Channel _channel;
+        Channel _defaults = new Channel { MaxBitrate = "1000k", AudioFormat = "0", ABitRate = "128000", ACodec = "libfaacext&profile:aac_low", VCodec = "libx264" };
+
+        protected List<ResourceManager> ResMgrs = new List<ResourceManager>();
+
+        public virtual Channel Channel { get { return _channel; } set { _channel = value; } }
+
+        public IAddinHost Host { get; set; }
+
+        public virtual Guid ServiceId { get { return Guid.Empty; } }
+
+        internal virtual IAuth OAuth { get { return null; } }
+
+        protected virtual Channel ChannelDefaults { get { return _defaults; } }
+
+        protected virtual bool UseKbitAudioRate { get { return false; } }
+
+        /// <summary>The display names of the audio codecs, with the codec each stands for.</summary>
+        protected Dictionary<string, string> AudioCodecs { get; set; } = new Dictionary<string, string>
+        {
+            { "MP3", "libmp3lame" }, { "AAC", "libfaacext&profile:aac_low" }, { "Speex", "libspeexext" }
+        };
+
+        protected int[] AudioBitrates { get; set; } = { 64000, 96000, 112000, 128000, 160000, 192000, 256000, 320000 };
+
+        public string GetLocalizedText(string key)
+        {
+            return GetLocalizedText(key, null);
+        }
+
+        public string GetLocalizedText(string key, string defaultText)
+        {
+            return defaultText ?? key;
+        }
+
+        protected virtual void LoadResourceManagers()
+        {
+        }
+
+        protected virtual void OnBeforeFixChannelSettings(bool isEditing)
+        {
+        }
+
+        /// <summary>Load: a new channel starts from the defaults; then the add-in fixes its settings.</summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            LoadResourceManagers();
+            bool isEditing = Channel != null;
+            if (!isEditing)
+                Channel = ChannelDefaults.Clone();
+            OnBeforeFixChannelSettings(isEditing);
+            base.OnLoad(e);
+        }
+    }
+
+    /// <summary>The settings dialog of a channel on a streaming service that the user signs in to.</summary>
+    public class ChannelPropsForm1 : ChannelProps
+    {
+        StreamAuth _streamAuth;
+        protected string _serviceName;
+        protected ResourceManager _resourceManager;
+        protected bool fetchChannels = true;
+
+        protected GroupBox grpChannelCustom, grpChannel, grpVideoEncoding, grpAudioEncoding;
+        protected PictureBox pictureBox1, pictureBox2;
+        protected Panel pnlBwTest, pnlMainBorder, pnlNConfigure, pnlNExtra, pnlNBuffer, pnlNResolution, pnlNPreset, pnlNMaxKeyint, pnlNQuality, pnlStrictCBR;
+        protected NumericUpDown numMaxBitrate;
+        protected NumericUpDownEx2 numMaxBitrate2;
+        protected Label lblIngest, lblStreamChannel, lblLiveUsername, lblLivePassword, lblName, lblVersion, lblNMaxBitrate, lblNACodec, lblNAudioBitrate, lblNAudioFormat;
+        protected ComboBox cboIngest, cboStreamChannel, cboAudioBitrate, cboAudioFormat;
+        protected ComboBoxEx2 cboAudioCodec;
+        protected CheckBox chkRecordStream, rtmp1ch;
+        protected Button btnOK, btnCancel;
+        protected BorderlessTextField txtUsername, txtPassword, txtName;
+        protected LinkLabel lnkSignUpHere;
+
+        public ChannelPropsForm1()
+        {
+            InitializeBase();
+        }
+
+        protected StreamAuth StreamAuth
+        {
+            get { return _streamAuth; }
+            set { _streamAuth = value; if (value != null) value.Channel = Channel; }
+        }
+
+        internal override IAuth OAuth { get { return StreamAuth; } }
+
+        public override Channel Channel
+        {
+            get { return base.Channel; }
+            set { base.Channel = value; if (StreamAuth != null) StreamAuth.Channel = value; }
+        }
+
+        protected bool RequiresLogin { get; set; } = true;
+        protected bool SelectFlashUserAgent { get; set; }
+        protected bool FetchChannelsOnUsernameInput { get; set; } = true;
+        protected bool UseWin7Aac { get { return false; } }
+
+        protected string SignUpLinkUrl
+        {
+            get { return lnkSignUpHere.Tag as string; }
+            set { lnkSignUpHere.Tag = value; }
+        }
+
+        public virtual IStreamStat CreateStreamMonitor(string channelName)
+        {
+            return null;
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            SetChannelToUi();
+        }
+
+        protected virtual void SetChannelToUi()
+        {
+            txtUsername.Text = Channel.Username;
+            txtPassword.Text = Channel.Password;
+            txtName.Text = Channel.Name;
+            cboStreamChannel.Items.Clear();
+            if (!string.IsNullOrEmpty(Channel.StreamChannel))
+                cboStreamChannel.SelectedIndex = cboStreamChannel.Items.Add(new KeyValuePair<string, string>(Channel.StreamChannel, Channel.Link));
+            decimal bitrate;
+            if (decimal.TryParse((Channel.MaxBitrate ?? "").TrimEnd('k'), out bitrate))
+                numMaxBitrate.Value = Math.Max(numMaxBitrate.Minimum, Math.Min(numMaxBitrate.Maximum, bitrate));
+            var codec = AudioCodecs.FirstOrDefault(c => c.Value == Channel.ACodec);
+            cboAudioCodec.SelectedItem = codec.Key ?? (Channel.ACodec == null ? null : cboAudioCodec.Items[cboAudioCodec.Items.Add(Channel.ACodec)]);
+            int abitrate;
+            int.TryParse(Channel.ABitRate, out abitrate);
+            cboAudioBitrate.SelectedItem = (UseKbitAudioRate ? abitrate / 1000 : abitrate).ToString();
+            int format;
+            int.TryParse(Channel.AudioFormat, out format);
+            cboAudioFormat.SelectedIndex = format < cboAudioFormat.Items.Count ? format : 0;
+            chkRecordStream.Checked = Channel.RecordStream;
+            fetchChannels = true;
+        }
+
+        protected virtual void SetChannelFromUi()
+        {
+            Channel.ServiceName = _serviceName;
+            Channel.Username = txtUsername.Text;
+            Channel.Password = txtPassword.Text;
+            Channel.Name = string.IsNullOrEmpty(txtName.Text) ? _serviceName : txtName.Text;
+            if (cboStreamChannel.SelectedItem is KeyValuePair<string, string>)
+            {
+                var selected = (KeyValuePair<string, string>)cboStreamChannel.SelectedItem;
+                Channel.StreamChannel = selected.Key;
+                Channel.Link = selected.Value;
+            }
+            Channel.MaxBitrate = numMaxBitrate.Value + "k";
+            string codec;
+            Channel.ACodec = AudioCodecs.TryGetValue(cboAudioCodec.Text, out codec) ? codec : cboAudioCodec.Text;
+            int abitrate;
+            if (int.TryParse(cboAudioBitrate.Text, out abitrate))
+                Channel.ABitRate = (UseKbitAudioRate ? abitrate * 1000 : abitrate).ToString();
+            Channel.AudioFormat = Math.Max(0, cboAudioFormat.SelectedIndex).ToString();
+            Channel.RecordStream = chkRecordStream.Checked;
+        }
+
+        /// <summary>Signs in with the typed user name and password and lists the account's channels.</summary>
+        protected void FetchChannels2()
+        {
+            if (StreamAuth == null)
+                return;
+            StreamAuth.Username = txtUsername.Text;
+            StreamAuth.Password = txtPassword.Text;
+            Dictionary<string, string> channels;
+            using (new WaitCursor())
+                channels = StreamAuth.GetChannels();
+            fetchChannels = false;
+            var current = Channel.StreamChannel;
+            cboStreamChannel.Items.Clear();
+            foreach (var channel in channels)
+            {
+                int i = cboStreamChannel.Items.Add(channel);
+                if (channel.Key == current || cboStreamChannel.SelectedIndex < 0)
+                    cboStreamChannel.SelectedIndex = i;
+            }
+        }
+
+        protected void txtUsername_Validated(object sender, EventArgs e)
+        {
+            if (FetchChannelsOnUsernameInput && fetchChannels)
+                FetchChannels2();
+        }
+
+        protected virtual bool OnBeforeValidate()
+        {
+            return true;
+        }
+
+        protected virtual bool ChannelIsValid2()
+        {
+            if (RequiresLogin && (string.IsNullOrEmpty(txtUsername.Text) || string.IsNullOrEmpty(txtPassword.Text)))
+            {
+                MessageBox.Show(GetLocalizedText("msgLoginRequired", "Enter your user name and password."), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>The service check: signs in where the channels are not fetched yet, then asks the auth object for the stream address.</summary>
+        protected virtual bool OnAfterValidate()
+        {
+            if (StreamAuth == null || !RequiresLogin)
+                return true;
+            if (fetchChannels)
+                FetchChannels2();
+            StreamAuth.Username = txtUsername.Text;
+            StreamAuth.Password = txtPassword.Text;
+            try
+            {
+                if (StreamAuth.CheckRtmp())
+                    return true;
+                MessageBox.Show(GetLocalizedText("msgCheckRtmpFailed", "The service gave no stream address for this account."), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
+            catch (ShowMessageException ex)
+            {
+                MessageBox.Show(ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
+            return false;
+        }
+
+        protected virtual void OnAfterSave()
+        {
+        }
+
+        void btnOK_Click(object sender, EventArgs e)
+        {
+            if (!OnBeforeValidate() || !ChannelIsValid2() || !OnAfterValidate())
+                return;
+            SetChannelFromUi();
+            OnAfterSave();
+            DialogResult = DialogResult.OK;
+        }
+
+        void InitializeBase()
+        {
+            T Add<T>(Control parent, string name, int x, int y, int w, int h, string text = null) where T : Control, new()
+            {
+                var c = new T { Name = name, Location = new Point(x, y), Size = new Size(w, h) };
+                if (text != null) c.Text = text;
+                parent.Controls.Add(c);
+                return c;
+            }
+            SuspendLayout();
+            ClientSize = new Size(545, 328);
+            pictureBox1 = Add<PictureBox>(this, "pictureBox1", 6, 12, 63, 210);
+            pictureBox2 = Add<PictureBox>(this, "pictureBox2", 6, 230, 16, 16);
+            grpChannelCustom = Add<GroupBox>(this, "grpChannelCustom", 71, 12, 462, 74);
+            grpChannel = Add<GroupBox>(grpChannelCustom, "grpChannel", 0, 0, 462, 68);
+            lblLiveUsername = Add<Label>(grpChannel, "lblLiveUsername", 6, 16, 70, 20, "Username:");
+            txtUsername = Add<BorderlessTextField>(grpChannel, "txtUsername", 80, 14, 140, 20);
+            lblLivePassword = Add<Label>(grpChannel, "lblLivePassword", 226, 16, 70, 20, "Password:");
+            txtPassword = Add<BorderlessTextField>(grpChannel, "txtPassword", 300, 14, 150, 20);
+            txtPassword.PasswordChar = '*';
+            lblStreamChannel = Add<Label>(grpChannel, "lblStreamChannel", 6, 42, 70, 20, "Channel:");
+            cboStreamChannel = Add<ComboBox>(grpChannel, "cboStreamChannel", 80, 40, 140, 21);
+            cboStreamChannel.DropDownStyle = ComboBoxStyle.DropDownList;
+            cboStreamChannel.DisplayMember = "Key";
+            lblIngest = Add<Label>(grpChannel, "lblIngest", 226, 42, 70, 20, "Server:");
+            cboIngest = Add<ComboBox>(grpChannel, "cboIngest", 300, 40, 150, 21);
+            lblName = Add<Label>(grpChannelCustom, "lblName", 6, 70, 70, 20, "Name:");
+            txtName = Add<BorderlessTextField>(grpChannelCustom, "txtName", 80, 70, 140, 20);
+            pnlBwTest = Add<Panel>(this, "pnlBwTest", 367, 42, 160, 30);
+            grpVideoEncoding = Add<GroupBox>(this, "grpVideoEncoding", 71, 86, 462, 80, "Video");
+            lblNMaxBitrate = Add<Label>(grpVideoEncoding, "lblNMaxBitrate", 6, 20, 90, 20, "Max bitrate (k):");
+            numMaxBitrate = Add<NumericUpDown>(grpVideoEncoding, "numMaxBitrate", 100, 18, 80, 20);
+            numMaxBitrate.Maximum = 100000;
+            numMaxBitrate2 = Add<NumericUpDownEx2>(grpVideoEncoding, "numMaxBitrate2", 100, 18, 80, 20);
+            numMaxBitrate2.Visible = false;
+            pnlNConfigure = Add<Panel>(grpVideoEncoding, "pnlNConfigure", 200, 14, 250, 60);
+            pnlNExtra = Add<Panel>(pnlNConfigure, "pnlNExtra", 0, 0, 0, 0);
+            pnlNBuffer = Add<Panel>(pnlNConfigure, "pnlNBuffer", 0, 0, 0, 0);
+            pnlNResolution = Add<Panel>(pnlNConfigure, "pnlNResolution", 0, 0, 0, 0);
+            pnlNPreset = Add<Panel>(pnlNConfigure, "pnlNPreset", 0, 0, 0, 0);
+            pnlNMaxKeyint = Add<Panel>(pnlNConfigure, "pnlNMaxKeyint", 0, 0, 0, 0);
+            pnlNQuality = Add<Panel>(pnlNConfigure, "pnlNQuality", 0, 0, 0, 0);
+            pnlStrictCBR = Add<Panel>(pnlNConfigure, "pnlStrictCBR", 0, 0, 0, 0);
+            grpAudioEncoding = Add<GroupBox>(this, "grpAudioEncoding", 71, 168, 462, 56, "Audio");
+            lblNACodec = Add<Label>(grpAudioEncoding, "lblNACodec", 6, 22, 45, 20, "Codec:");
+            cboAudioCodec = Add<ComboBoxEx2>(grpAudioEncoding, "cboAudioCodec", 52, 20, 110, 21);
+            cboAudioCodec.DropDownStyle = ComboBoxStyle.DropDownList;
+            cboAudioCodec.Items.AddRange(AudioCodecs.Keys.ToArray());
+            lblNAudioBitrate = Add<Label>(grpAudioEncoding, "lblNAudioBitrate", 168, 22, 45, 20, "Bitrate:");
+            cboAudioBitrate = Add<ComboBox>(grpAudioEncoding, "cboAudioBitrate", 214, 20, 70, 21);
+            cboAudioBitrate.DropDownStyle = ComboBoxStyle.DropDownList;
+            cboAudioBitrate.Items.AddRange(AudioBitrates.Select(b => (object)(UseKbitAudioRate ? b / 1000 : b).ToString()).ToArray());
+            lblNAudioFormat = Add<Label>(grpAudioEncoding, "lblNAudioFormat", 290, 22, 50, 20, "Format:");
+            cboAudioFormat = Add<ComboBox>(grpAudioEncoding, "cboAudioFormat", 340, 20, 110, 21);
+            cboAudioFormat.DropDownStyle = ComboBoxStyle.DropDownList;
+            cboAudioFormat.Items.AddRange(new object[] { "44100 Hz, stereo", "48000 Hz, stereo" });
+            chkRecordStream = Add<CheckBox>(this, "chkRecordStream", 71, 227, 200, 18, "Record the stream");
+            rtmp1ch = Add<CheckBox>(this, "rtmp1ch", 71, 245, 200, 18, "Mono audio");
+            pnlMainBorder = Add<Panel>(this, "pnlMainBorder", 70, 10, 465, 211);
+            pnlMainBorder.SendToBack();
+            lblVersion = Add<Label>(this, "lblVersion", 421, 245, 100, 18);
+            lnkSignUpHere = Add<LinkLabel>(this, "lnkSignUpHere", 12, 293, 200, 18, "Sign up here");
+            lnkSignUpHere.LinkClicked += (s, e) => { if (SignUpLinkUrl != null) System.Diagnostics.Process.Start(SignUpLinkUrl); };
+            btnOK = Add<Button>(this, "btnOK", 377, 288, 75, 23, "OK");
+            btnOK.Click += btnOK_Click;
+            btnCancel = Add<Button>(this, "btnCancel", 458, 288, 75, 23, "Cancel");
+            btnCancel.DialogResult = DialogResult.Cancel;
+            AcceptButton = btnOK;
+            CancelButton = btnCancel;
+            txtUsername.TextChanged += (s, e) => fetchChannels = true;
+            txtPassword.TextChanged += (s, e) => fetchChannels = true;
+            txtUsername.Validated += txtUsername_Validated;
+            txtPassword.Validated += txtUsername_Validated;
+            ResumeLayout(false);
+        }
+    }
+
+    /// <summary>A streaming service's settings dialog that also offers a panel to update the live channel.</summary>
+    public class SocialChannelProps1 : ChannelPropsForm1
+    {
+        protected string UserName { get { return Channel == null ? txtUsername.Text : Channel.Username; } }
+
+        protected virtual bool IsShowingChannelIntro { get { return false; } }
+
+        public virtual bool UpdateChannel()
+        {
+            return true;
+        }
+
+        public virtual Control CreateSocialConfigurationGUI(Channel channel, bool skipIntro, string userName)
+        {
+            return null;
+        }
+
+        public virtual Bitmap GetSocialButtonImage32x32()
+        {
+            return null;
+        }
+    }
+}

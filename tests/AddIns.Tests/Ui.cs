@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using BriviRa.Quamelix.AddinFramework;
+using Services;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace AddIns.Tests
+{
+    /// <summary>The services stand-in, started once in this process, with the add-ins' requests routed to it.</summary>
+    public static class Stand
+    {
+        public static readonly ServiceServer Server = Start();
+
+        static ServiceServer Start()
+        {
+            var server = ServiceServer.StartOnFreePort();
+            ServiceRoute.Register(server.BaseUrl);
+            return server;
+        }
+
+        /// <summary>Runs the action with the service hosts routed to a port where nothing listens.</summary>
+        public static void Unreachable(Action action)
+        {
+            ServiceRoute.Register("http://127.0.0.1:1/");
+            try { action(); }
+            finally { ServiceRoute.Register(Server.BaseUrl); }
+        }
+    }
+
+    /// <summary>Drives WinForms from a test: message boxes shown meanwhile are closed and their texts kept.</summary>
+    public static class Ui
+    {
+        public static T Find<T>(Control form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>Runs the action on a UI thread and returns the texts of the message boxes it showed.</summary>
+        public static List<string> Run(Action action)
+        {
+            var boxes = new List<string>();
+            Exception error = null;
+            var thread = new Thread(() =>
+            {
+                var timer = new System.Windows.Forms.Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    {
+                        boxes.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
+                        box.Close();
+                    }
+                };
+                timer.Start();
+                try { action(); }
+                catch (Exception ex) { error = ex; }
+                finally { timer.Dispose(); }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            if (!thread.Join(TimeSpan.FromSeconds(60)))
+                throw new TimeoutException("The UI did not finish.");
+            if (error != null)
+                throw new Exception("UI action failed", error);
+            return boxes;
+        }
+
+        /// <summary>The example host's start path for one service; onShown fills the form and presses a button.</summary>
+        public static string RunHost(string service, AddinHost host, Action<ChannelProps> onShown, out Channel channel)
+        {
+            var output = new StringWriter();
+            Channel saved = null;
+            Run(() => saved = Host.Broadcaster.Run(Host.Broadcaster.FindAddIns()[service], host, output, onShown));
+            channel = saved;
+            return output.ToString();
+        }
+
+        /// <summary>Opens a form as the host does and returns it shown, for a test to work on.</summary>
+        public static void WithForm(string service, AddinHost host, Channel channel, Action<ChannelProps> action)
+        {
+            Run(() =>
+            {
+                using (var form = Host.Broadcaster.CreateForm(Host.Broadcaster.FindAddIns()[service], host, channel))
+                {
+                    form.Show();
+                    Application.DoEvents();
+                    action(form);
+                }
+            });
+        }
+
+        public static void Type(ChannelProps form, string name, string text)
+        {
+            Find<Control>(form, name).Text = text;
+        }
+    }
+}
