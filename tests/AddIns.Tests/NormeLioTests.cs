@@ -1,0 +1,95 @@
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+using System.Windows.Forms;
+using BriviRa.Quamelix.AddinFramework;
+using Host;
+using Xunit;
+
+namespace AddIns.Tests
+{
+    public class NormeLioTests
+    {
+        static Channel Account()
+        {
+            return new Channel { Username = "norme", Password = "norme-pass", StreamChannel = "normechannel" };
+        }
+
+        [Fact]
+        public void TheSignUpLinkComesFromTheServiceElseTheBuiltInOne()
+        {
+            var server = Stand.Server;
+            Ui.WithForm("NormeLio", new AddinHost(), null, form =>
+                Assert.Equal(server.BaseUrl + "id.streamhost.example/register/index.html", Ui.Find<LinkLabel>(form, "lnkSignUpHere").Tag));
+            Stand.Unreachable(() => Ui.WithForm("NormeLio", new AddinHost(), null, form =>
+                Assert.Equal("https://id.streamhost.example/register/index.html", Ui.Find<LinkLabel>(form, "lnkSignUpHere").Tag)));
+        }
+
+        [Fact]
+        public void SignsInForTheChannelAndBroadcastsInlineWithItsViewers()
+        {
+            var server = Stand.Server;
+            Channel channel;
+            var output = Ui.RunHost("NormeLio", new AddinHost(), form =>
+            {
+                Ui.Type(form, "txtUsername", "norme");
+                Ui.Type(form, "txtPassword", "norme-pass");
+                form.AcceptButton.PerformClick();
+            }, out channel);
+            Assert.Equal("normechannel", channel.StreamChannel);
+            Assert.Equal("https://www.streamhost.example/normechannel", channel.Link);
+            Assert.Contains("RTMP URL: rtmp://ingest.streamhost.example/live/normechannel", output);
+            Assert.Contains("Stream name: normechannel", output);
+            Assert.Contains("Viewers: 42", output);
+            Assert.Equal("inline", channel.GetRtmpConfig("rtmp_args"));
+        }
+
+        [Fact]
+        public void AWrongPasswordShowsTheServicesMessageAndKeepsTheFormOpen()
+        {
+            var server = Stand.Server;
+            var boxes = Ui.Run(() =>
+            {
+                using (var form = Broadcaster.CreateForm(Broadcaster.FindAddIns()["NormeLio"], new AddinHost(), null))
+                {
+                    form.Show();
+                    Application.DoEvents();
+                    Ui.Type(form, "txtUsername", "norme");
+                    Ui.Type(form, "txtPassword", "wrong");
+                    form.AcceptButton.PerformClick();
+                    Assert.Equal(DialogResult.None, form.DialogResult);
+                }
+            });
+            Assert.Equal("Wrong user name or password.", boxes.First());
+        }
+
+        [Fact]
+        public void TheAnnouncePanelListsTheGamesSortedAndUpdatePostsTheChosenOne()
+        {
+            var server = Stand.Server;
+            Ui.WithForm("NormeLio", new AddinHost(), Account(), form =>
+            {
+                var social = (SocialChannelProps1)form;
+                var panel = social.CreateSocialConfigurationGUI(form.Channel, false, "norme");
+                var games = Ui.Find<ComboBox>(panel, "cmbGame");
+                var names = games.Items.Cast<object>().Select(games.GetItemText).ToList();
+                Assert.Equal(names.OrderBy(n => n), names);
+                Assert.Contains("Tetris", names);
+                games.SelectedItem = "Tetris";
+                Assert.True(social.UpdateChannel());
+            });
+            string md5;
+            using (var hash = MD5.Create())
+                md5 = string.Concat(hash.ComputeHash(Encoding.UTF8.GetBytes("norme-pass")).Select(b => b.ToString("x2")));
+            using (var client = new WebClient())
+            {
+                var reply = Encoding.UTF8.GetString(client.UploadValues("https://api.streamhost.example/api/app/channel-info", new NameValueCollection { { "u", "norme" }, { "p", md5 } }));
+                Assert.Contains("\"game\":\"Tetris\"", reply);
+            }
+        }
+    }
+}
