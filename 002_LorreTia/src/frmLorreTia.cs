@@ -40,11 +40,11 @@ namespace LorreTia
         protected override void OnLoad(EventArgs e)
         {
             // A stored token for this username is tried first; a password sign-in only happens
-            // when no usable stored token exists.
+            // when no usable stored token exists, and a new channel has no credentials yet.
             if (!oauth.IsAuthorized)
                LoadTokenCredentials();
 
-            if (!oauth.IsAuthorized)
+            if (!oauth.IsAuthorized && Channel != null)
             {
                oauth.Username = Channel.Username;
                oauth.Password = Channel.Password;

@@ -19,22 +19,25 @@ namespace BriviRa.Quamelix.AddinFramework
     {
         Dictionary<string, string> _rtmpConfig = new Dictionary<string, string>();
 
-        public string ABitRate { get; set; }
-        public string ACodec { get; set; }
-        public string AudioFormat { get; set; }
-        public string Description { get; set; }
-        public string DisplayName { get; set; }
-        public string Link { get; set; }
-        public string MaxBitrate { get; set; }
-        public string Name { get; set; }
-        public string Password { get; set; }
-        public string RtmpUrl { get; set; }
-        public string ServiceName { get; set; }
-        public string StreamChannel { get; set; }
-        public string StreamName { get; set; }
-        public string Username { get; set; }
-        public string VCodec { get; set; }
+        public string ABitRate { get; set; } = "";
+        public string ACodec { get; set; } = "";
+        public string AudioFormat { get; set; } = "";
+        public string Description { get; set; } = "";
+        public string DisplayName { get; set; } = "";
+        public string Link { get; set; } = "";
+        public string MaxBitrate { get; set; } = "";
+        public string Name { get; set; } = "";
+        public string Password { get; set; } = "";
+        public string RtmpUrl { get; set; } = "";
+        public string ServiceName { get; set; } = "";
+        public string StreamChannel { get; set; } = "";
+        public string StreamName { get; set; } = "";
+        public string Username { get; set; } = "";
+        public string VCodec { get; set; } = "";
+        public string PreferredRtmpUrl { get; set; } = "";
         public bool RecordStream { get; set; }
+        /// <summary>True for the channels the broadcaster ships with.</summary>
+        public bool IsPreInstalled { get; set; }
 
         public IDictionary<string, string> RtmpConfigs { get { return _rtmpConfig; } }
 
@@ -47,6 +50,19 @@ namespace BriviRa.Quamelix.AddinFramework
         public void SetRtmpConfig(string name, string value)
         {
             if (value == null) _rtmpConfig.Remove(name); else _rtmpConfig[name] = value;
+        }
+
+        /// <summary>Takes every setting the other channel has set (non-empty), and its rtmp configs.</summary>
+        public void CopyFrom2(Channel other)
+        {
+            foreach (var property in typeof(Channel).GetProperties())
+            {
+                var value = property.CanWrite ? property.GetValue(other) : null;
+                if (value is string && (string)value != "")
+                    property.SetValue(this, value);
+            }
+            foreach (var config in other._rtmpConfig)
+                _rtmpConfig[config.Key] = config.Value;
         }
 
         public Channel Clone()
@@ -141,6 +157,12 @@ namespace BriviRa.Quamelix.AddinFramework
             return new Dictionary<string, string>();
         }
 
+        /// <summary>The ingest servers a user may choose: name to RTMP URL.</summary>
+        public virtual Dictionary<string, string> GetRtmpTargets()
+        {
+            return new Dictionary<string, string>();
+        }
+
         public virtual bool GetRtmp(out string rtmpUrl, out string streamName)
         {
             rtmpUrl = streamName = null;
@@ -220,6 +242,46 @@ namespace BriviRa.Quamelix.AddinFramework
         }
     }
 
+    /// <summary>A stored profile of a service account: named string and integer values.</summary>
+    public class ServiceProperties
+    {
+        public Dictionary<string, string> StringProperties { get; set; } = new Dictionary<string, string>();
+        public Dictionary<string, int> IntegerProperties { get; set; } = new Dictionary<string, int>();
+
+        public void SetStringProperty(string name, string value) { StringProperties[name] = value; }
+
+        public string GetStringProperty(string name)
+        {
+            string value;
+            return StringProperties.TryGetValue(name, out value) ? value : null;
+        }
+
+        public void SetIntegerProperty(string name, int value) { IntegerProperties[name] = value; }
+
+        public int GetIntegerProperty(string name)
+        {
+            int value;
+            return IntegerProperties.TryGetValue(name, out value) ? value : 0;
+        }
+    }
+
+    public class ServicePropertiesList : List<ServiceProperties>
+    {
+        /// <summary>The list stored as text; null or empty text gives an empty list.</summary>
+        public static ServicePropertiesList Deserialize(string data)
+        {
+            var list = new ServicePropertiesList();
+            if (!string.IsNullOrEmpty(data))
+                list.AddRange(new JavaScriptSerializer().Deserialize<List<ServiceProperties>>(data));
+            return list;
+        }
+
+        public string Serialize()
+        {
+            return new JavaScriptSerializer().Serialize(new List<ServiceProperties>(this));
+        }
+    }
+
     /// <summary>An error whose message is shown to the user as it is.</summary>
     public class ShowMessageException : Exception
     {
@@ -239,6 +301,31 @@ namespace BriviRa.Quamelix.AddinFramework
         {
             var control = Control.FromHandle(hWnd);
             return control == null || control.Controls.Count == 0 ? IntPtr.Zero : control.Controls[0].Handle;
+        }
+
+        /// <summary>Sends the request (data as a form body unless the method is GET) and returns the reply's body, an error reply's too.</summary>
+        public static string GenerateHttpWebRequestResponse(string url, string data, string method)
+        {
+            var request = WebRequest.Create(method == "GET" && !string.IsNullOrEmpty(data) ? url + (url.Contains("?") ? "&" : "?") + data : url);
+            request.Method = method;
+            if (method != "GET")
+            {
+                var body = Encoding.UTF8.GetBytes(data ?? "");
+                request.ContentType = "application/x-www-form-urlencoded";
+                using (var s = request.GetRequestStream())
+                    s.Write(body, 0, body.Length);
+            }
+            WebResponse response;
+            try { response = request.GetResponse(); }
+            catch (WebException ex) when (ex.Response != null) { response = ex.Response; }
+            using (response)
+            using (var reader = new StreamReader(response.GetResponseStream()))
+                return reader.ReadToEnd();
+        }
+
+        public static void LogException(Exception ex)
+        {
+            Console.Error.WriteLine(ex);
         }
 
         public static T FromJson<T>(string json)

@@ -29,6 +29,8 @@ namespace BriviRa.Quamelix.AddinFramework
 
         protected virtual Channel ChannelDefaults { get { return _defaults; } }
 
+        protected Channel ChannelDefaults2 { get { return ChannelDefaults; } }
+
         protected virtual bool UseKbitAudioRate { get { return false; } }
 
         /// <summary>The display names of the audio codecs, with the codec each stands for.</summary>
@@ -76,13 +78,14 @@ namespace BriviRa.Quamelix.AddinFramework
         protected string _serviceName;
         protected ResourceManager _resourceManager;
         protected bool fetchChannels = true;
+        ServicePropertiesList _serviceProfiles = new ServicePropertiesList();
 
         protected GroupBox grpChannelCustom, grpChannel, grpVideoEncoding, grpAudioEncoding;
         protected PictureBox pictureBox1, pictureBox2;
         protected Panel pnlBwTest, pnlMainBorder, pnlNConfigure, pnlNExtra, pnlNBuffer, pnlNResolution, pnlNPreset, pnlNMaxKeyint, pnlNQuality, pnlStrictCBR;
         protected NumericUpDown numMaxBitrate;
         protected NumericUpDownEx2 numMaxBitrate2;
-        protected Label lblIngest, lblStreamChannel, lblLiveUsername, lblLivePassword, lblName, lblVersion, lblNMaxBitrate, lblNACodec, lblNAudioBitrate, lblNAudioFormat;
+        protected Label lblIngest, lblChannel, lblTestBW, lblStreamChannel, lblLiveUsername, lblLivePassword, lblName, lblVersion, lblNMaxBitrate, lblNACodec, lblNAudioBitrate, lblNAudioFormat;
         protected ComboBox cboIngest, cboStreamChannel, cboAudioBitrate, cboAudioFormat;
         protected ComboBoxEx2 cboAudioCodec;
         protected CheckBox chkRecordStream, rtmp1ch;
@@ -114,6 +117,11 @@ namespace BriviRa.Quamelix.AddinFramework
         protected bool FetchChannelsOnUsernameInput { get; set; } = true;
         protected bool UseWin7Aac { get { return false; } }
 
+        /// <summary>The profiles of the accounts signed in to from this form.</summary>
+        public ServicePropertiesList ServiceProfiles { get { return _serviceProfiles; } }
+
+        protected string SignUpLinkText { set { lnkSignUpHere.Text = value; } }
+
         protected string SignUpLinkUrl
         {
             get { return lnkSignUpHere.Tag as string; }
@@ -136,9 +144,10 @@ namespace BriviRa.Quamelix.AddinFramework
             txtUsername.Text = Channel.Username;
             txtPassword.Text = Channel.Password;
             txtName.Text = Channel.Name;
-            cboStreamChannel.Items.Clear();
+            var saved = new Dictionary<string, string>();
             if (!string.IsNullOrEmpty(Channel.StreamChannel))
-                cboStreamChannel.SelectedIndex = cboStreamChannel.Items.Add(new KeyValuePair<string, string>(Channel.StreamChannel, Channel.Link));
+                saved[Channel.StreamChannel] = Channel.Link;
+            BindStreamChannels(saved);
             decimal bitrate;
             if (decimal.TryParse((Channel.MaxBitrate ?? "").TrimEnd('k'), out bitrate))
                 numMaxBitrate.Value = Math.Max(numMaxBitrate.Minimum, Math.Min(numMaxBitrate.Maximum, bitrate));
@@ -166,6 +175,8 @@ namespace BriviRa.Quamelix.AddinFramework
                 Channel.StreamChannel = selected.Key;
                 Channel.Link = selected.Value;
             }
+            if (cboIngest.Visible && cboIngest.SelectedValue is string)
+                Channel.RtmpUrl = (string)cboIngest.SelectedValue;
             Channel.MaxBitrate = numMaxBitrate.Value + "k";
             string codec;
             Channel.ACodec = AudioCodecs.TryGetValue(cboAudioCodec.Text, out codec) ? codec : cboAudioCodec.Text;
@@ -187,14 +198,19 @@ namespace BriviRa.Quamelix.AddinFramework
             using (new WaitCursor())
                 channels = StreamAuth.GetChannels();
             fetchChannels = false;
+            BindStreamChannels(channels);
+        }
+
+        /// <summary>Lists the channels (display name to value) and selects the saved one, else the first.</summary>
+        void BindStreamChannels(Dictionary<string, string> channels)
+        {
             var current = Channel.StreamChannel;
-            cboStreamChannel.Items.Clear();
-            foreach (var channel in channels)
-            {
-                int i = cboStreamChannel.Items.Add(channel);
-                if (channel.Key == current || cboStreamChannel.SelectedIndex < 0)
-                    cboStreamChannel.SelectedIndex = i;
-            }
+            cboStreamChannel.DataSource = null;
+            cboStreamChannel.DisplayMember = "Key";
+            cboStreamChannel.ValueMember = "Value";
+            cboStreamChannel.DataSource = new BindingSource { DataSource = channels };
+            if (current != null && channels.ContainsKey(current))
+                cboStreamChannel.SelectedIndex = channels.Keys.ToList().IndexOf(current);
         }
 
         protected void txtUsername_Validated(object sender, EventArgs e)
@@ -276,12 +292,13 @@ namespace BriviRa.Quamelix.AddinFramework
             lblStreamChannel = Add<Label>(grpChannel, "lblStreamChannel", 6, 42, 70, 20, "Channel:");
             cboStreamChannel = Add<ComboBox>(grpChannel, "cboStreamChannel", 80, 40, 140, 21);
             cboStreamChannel.DropDownStyle = ComboBoxStyle.DropDownList;
-            cboStreamChannel.DisplayMember = "Key";
             lblIngest = Add<Label>(grpChannel, "lblIngest", 226, 42, 70, 20, "Server:");
             cboIngest = Add<ComboBox>(grpChannel, "cboIngest", 300, 40, 150, 21);
             lblName = Add<Label>(grpChannelCustom, "lblName", 6, 70, 70, 20, "Name:");
             txtName = Add<BorderlessTextField>(grpChannelCustom, "txtName", 80, 70, 140, 20);
-            pnlBwTest = Add<Panel>(this, "pnlBwTest", 367, 42, 160, 30);
+            pnlBwTest = Add<Panel>(grpChannel, "pnlBwTest", 367, 42, 92, 21);
+            lblTestBW = Add<Label>(pnlBwTest, "lblTestBW", 0, 0, 92, 21, "Test bandwidth");
+            lblChannel = Add<Label>(grpChannel, "lblChannel", 6, 68, 70, 20);
             grpVideoEncoding = Add<GroupBox>(this, "grpVideoEncoding", 71, 86, 462, 80, "Video");
             lblNMaxBitrate = Add<Label>(grpVideoEncoding, "lblNMaxBitrate", 6, 20, 90, 20, "Max bitrate (k):");
             numMaxBitrate = Add<NumericUpDown>(grpVideoEncoding, "numMaxBitrate", 100, 18, 80, 20);
@@ -325,7 +342,6 @@ namespace BriviRa.Quamelix.AddinFramework
             txtUsername.TextChanged += (s, e) => fetchChannels = true;
             txtPassword.TextChanged += (s, e) => fetchChannels = true;
             txtUsername.Validated += txtUsername_Validated;
-            txtPassword.Validated += txtUsername_Validated;
             ResumeLayout(false);
         }
     }

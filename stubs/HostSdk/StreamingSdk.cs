@@ -15,7 +15,7 @@ namespace BriviRa.StreamingSdk
         /// <summary>How often the broadcaster polls, in milliseconds.</summary>
         public int Interval { get; set; }
 
-        protected void SetFetchChannelMetricsHandler(Action handler)
+        public void SetFetchChannelMetricsHandler(Action handler)
         {
             _fetch = handler;
         }
@@ -28,6 +28,34 @@ namespace BriviRa.StreamingSdk
         public int GetViewerCount()
         {
             return _viewers;
+        }
+    }
+
+    /// <summary>The viewer monitor of the token-based add-ins (002, 004): the add-in hands it each count it reads.</summary>
+    public class LiveStats : StreamMonitor
+    {
+        public void SetViewerCount(int viewers)
+        {
+            _viewers = viewers;
+        }
+    }
+
+    /// <summary>A token reply of the token-based add-ins (002, 004); error_desc is set where the service refused.</summary>
+    public class AccessTokenJson
+    {
+        public string access_token, refresh_token, scope, token_type, username, error, error_desc;
+        public int expires_in;
+    }
+
+    /// <summary>A live-channel reply of the token-based add-ins (002, 004).</summary>
+    public class LiveChannelJson
+    {
+        public LiveChannel channel;
+
+        public class LiveChannel
+        {
+            public string name;
+            public int viewers;
         }
     }
 

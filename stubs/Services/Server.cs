@@ -70,6 +70,38 @@ namespace Services
             return Guid.NewGuid().ToString("N");
         }
 
+        protected readonly Dictionary<string, Account> Tokens = new Dictionary<string, Account>();
+
+        /// <summary>The account a token was issued to, or null.</summary>
+        protected Account Holder(string token)
+        {
+            Account account;
+            return token != null && Tokens.TryGetValue(token, out account) ? account : null;
+        }
+
+        /// <summary>The OAuth password grant: a token pair for the right user name and password, else error_desc.</summary>
+        protected Reply PasswordGrant(Call call)
+        {
+            var account = Find(call.Form["username"], call.Form["password"]);
+            if (account == null)
+                return Reply.Json(new { error = "invalid_grant", error_desc = "Wrong user name or password." }, 400);
+            var token = NewToken();
+            Tokens[token] = account;
+            return Reply.Json(new { access_token = token, refresh_token = NewToken(), expires_in = 3600, token_type = "bearer", scope = call.Form["scope"] });
+        }
+
+        protected static Reply InvalidToken()
+        {
+            return Reply.Json(new { error = "invalid_token", error_desc = "The access token is not valid." }, 401);
+        }
+
+        /// <summary>The account's stream key: its channel and a digest of its user name.</summary>
+        protected static string StreamKey(Account account)
+        {
+            using (var sha = System.Security.Cryptography.SHA1.Create())
+                return account.channel + "_" + string.Concat(sha.ComputeHash(Encoding.UTF8.GetBytes(account.user)).Take(4).Select(b => b.ToString("x2")));
+        }
+
         protected static string Escape(string text)
         {
             return System.Security.SecurityElement.Escape(text ?? "");
@@ -80,6 +112,7 @@ namespace Services
     {
         public List<Account> accounts = new List<Account>();
         public List<string> normelio_games = new List<string>();
+        public List<string> lorretia_ingests = new List<string>();
     }
 
     public class ServiceServer : IDisposable
@@ -93,7 +126,7 @@ namespace Services
         {
             var file = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(new Uri(typeof(ServiceServer).Assembly.CodeBase).LocalPath), "accounts.json");
             Data = new JavaScriptSerializer().Deserialize<ServiceData>(File.ReadAllText(file));
-            foreach (var service in new Service[] { new NicoVideo(this), new NormeLio(this) })
+            foreach (var service in new Service[] { new NicoVideo(this), new NormeLio(this), new LorreTia(this), new GoodGame(this) })
                 foreach (var host in service.Hosts)
                     _services[host] = service;
             BaseUrl = "http://127.0.0.1:" + port + "/";
@@ -105,7 +138,7 @@ namespace Services
         /// <summary>The service hosts this server stands in for.</summary>
         public static string[] Hosts
         {
-            get { return new[] { NicoVideo.HostNames, NormeLio.HostNames }.SelectMany(h => h).ToArray(); }
+            get { return new[] { NicoVideo.HostNames, NormeLio.HostNames, LorreTia.HostNames, GoodGame.HostNames }.SelectMany(h => h).ToArray(); }
         }
 
         public static ServiceServer StartOnFreePort()

@@ -100,5 +100,11 @@ namespace AddIns.Tests
         {
             Find<Control>(form, name).Text = text;
         }
+
+        /// <summary>Leaves a text field, as tabbing out of it does.</summary>
+        public static void Leave(ChannelProps form, string name)
+        {
+            Find<QuameLix.ControlLibrary.BorderlessTextField>(form, name).Validate();
+        }
     }
 }
