@@ -95,6 +95,8 @@ namespace LorreTia
         public override Dictionary<string, string> GetChannels()
         {
             var channels = base.GetChannels();
+            if (!IsAuthorized && string.IsNullOrEmpty(Username))
+                return channels;
             var json = Get<ChannelsJson>(Urls.GetChannelsUrl);
             foreach (var channel in json.channels ?? new List<ChannelJson>())
                 channels[channel.title] = channel.name + "@" + channel.channel_id + "@" + channel.link;

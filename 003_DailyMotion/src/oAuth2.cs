@@ -89,7 +89,7 @@ namespace DailyMotion
                 canClose = false;
                 // The code returned by the redirect is exchanged for tokens. redirect_uri must
                 // match the one used to start the flow.
-                parameters = "scope=manage_videos userinfo&grant_type=authorization_code&client_id=" + mClientId + "&client_secret=" + mClientSecret + "&redirect_uri=http://www.redirect-host.example&code=" + queryValues["code"];
+                parameters = "scope=manage_videos userinfo&grant_type=authorization_code&client_id=" + mClientId + "&client_secret=" + mClientSecret + "&redirect_uri=http://www.broadcaster.example&code=" + queryValues["code"];
                 authToken = Utils.GenerateHttpWebRequestResponse("https://api.dailymotion.com/oauth/token", parameters, "POST");
                 if (!string.IsNullOrEmpty(authToken))
                 {

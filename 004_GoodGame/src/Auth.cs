@@ -97,6 +97,8 @@ namespace GoodGame
         {
             var channels = base.GetChannels();
             _channelIds.Clear();
+            if (!IsAuthorized && string.IsNullOrEmpty(Username))
+                return channels;
             foreach (var channel in Get<ChannelsJson>(Urls.GetChannelsUrl + "?" + UrlParams.OauthToken + "={0}").channels ?? new List<ChannelJson>())
             {
                 channels[channel.name] = channel.link;

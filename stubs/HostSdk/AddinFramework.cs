@@ -85,6 +85,7 @@ namespace BriviRa.Quamelix.AddinFramework
         public string StreamName { get; set; }
         public string ShareLink { get; set; }
         public Exception Exception { get; set; }
+        public string FlashUserAgent { get; set; }
     }
 
     /// <summary>What an add-in asks of the broadcaster that loads it.</summary>
@@ -202,7 +203,7 @@ namespace BriviRa.Quamelix.AddinFramework
         }
     }
 
-    /// <summary>The auth object of a channel form: it signs in for the channel it is given.</summary>
+    /// <summary>The auth object of a channel form: it signs in for the channel it is given (with the channel's credentials where it has none).</summary>
     public class StreamAuth : OAuth
     {
         Channel _channel;
@@ -213,7 +214,7 @@ namespace BriviRa.Quamelix.AddinFramework
             set
             {
                 _channel = value;
-                if (value != null)
+                if (value != null && string.IsNullOrEmpty(username))
                 {
                     username = value.Username;
                     password = value.Password;
@@ -236,7 +237,7 @@ namespace BriviRa.Quamelix.AddinFramework
 
         public override bool GetRtmp(StartStreamArgs args)
         {
-            if (args.Channel != null)
+            if (args.Channel != null && args.Channel != Channel)
                 Channel = args.Channel;
             return base.GetRtmp(args);
         }
@@ -321,6 +322,12 @@ namespace BriviRa.Quamelix.AddinFramework
             using (response)
             using (var reader = new StreamReader(response.GetResponseStream()))
                 return reader.ReadToEnd();
+        }
+
+        /// <summary>The file version of the broadcaster's core assembly.</summary>
+        public static string CoreAssemblyFileVersion
+        {
+            get { return typeof(Utils).Assembly.GetName().Version.ToString(); }
         }
 
         public static void LogException(Exception ex)

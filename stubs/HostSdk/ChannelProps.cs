@@ -90,7 +90,7 @@ namespace BriviRa.Quamelix.AddinFramework
         protected ComboBoxEx2 cboAudioCodec;
         protected CheckBox chkRecordStream, rtmp1ch;
         protected Button btnOK, btnCancel;
-        protected BorderlessTextField txtUsername, txtPassword, txtName;
+        protected BorderlessTextField txtUsername, txtPassword, txtName, txtLink, txtDescription, txtStreamName, txtRtmpUrl;
         protected LinkLabel lnkSignUpHere;
 
         public ChannelPropsForm1()
@@ -137,6 +137,14 @@ namespace BriviRa.Quamelix.AddinFramework
         {
             base.OnLoad(e);
             SetChannelToUi();
+        }
+
+        /// <summary>Shown: the channel list is fetched for the channel as it is.</summary>
+        protected override void OnShown(EventArgs e)
+        {
+            if (fetchChannels && FetchChannelsOnUsernameInput)
+                FetchChannels2();
+            base.OnShown(e);
         }
 
         protected virtual void SetChannelToUi()
@@ -195,8 +203,16 @@ namespace BriviRa.Quamelix.AddinFramework
             StreamAuth.Username = txtUsername.Text;
             StreamAuth.Password = txtPassword.Text;
             Dictionary<string, string> channels;
-            using (new WaitCursor())
-                channels = StreamAuth.GetChannels();
+            try
+            {
+                using (new WaitCursor())
+                    channels = StreamAuth.GetChannels();
+            }
+            catch (Exception ex) when (ex is ShowMessageException || ex is System.Net.WebException)
+            {
+                MessageBox.Show(ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                channels = new Dictionary<string, string>();
+            }
             fetchChannels = false;
             BindStreamChannels(channels);
         }
@@ -211,6 +227,41 @@ namespace BriviRa.Quamelix.AddinFramework
             cboStreamChannel.DataSource = new BindingSource { DataSource = channels };
             if (current != null && channels.ContainsKey(current))
                 cboStreamChannel.SelectedIndex = channels.Keys.ToList().IndexOf(current);
+        }
+
+        protected void txtUsername_TextChanged(object sender, EventArgs e)
+        {
+            fetchChannels = true;
+        }
+
+        /// <summary>Image-button labels show pressed while the mouse is down on them.</summary>
+        protected void lbl_MouseDown(object sender, MouseEventArgs e)
+        {
+            ((Label)sender).BorderStyle = BorderStyle.Fixed3D;
+        }
+
+        protected void lbl_MouseUp(object sender, MouseEventArgs e)
+        {
+            ((Label)sender).BorderStyle = BorderStyle.None;
+        }
+
+        protected void lbl_MouseHover(object sender, EventArgs e)
+        {
+            ((Label)sender).Cursor = Cursors.Hand;
+        }
+
+        protected void lbl_MouseLeave(object sender, EventArgs e)
+        {
+            ((Label)sender).BorderStyle = BorderStyle.None;
+        }
+
+        protected void lbl_Leave(object sender, EventArgs e)
+        {
+            ((Label)sender).BorderStyle = BorderStyle.None;
+        }
+
+        protected void lbl_Paint(object sender, PaintEventArgs e)
+        {
         }
 
         protected void txtUsername_Validated(object sender, EventArgs e)
@@ -296,6 +347,10 @@ namespace BriviRa.Quamelix.AddinFramework
             cboIngest = Add<ComboBox>(grpChannel, "cboIngest", 300, 40, 150, 21);
             lblName = Add<Label>(grpChannelCustom, "lblName", 6, 70, 70, 20, "Name:");
             txtName = Add<BorderlessTextField>(grpChannelCustom, "txtName", 80, 70, 140, 20);
+            txtLink = Add<BorderlessTextField>(grpChannelCustom, "txtLink", 80, 70, 140, 20);
+            txtDescription = Add<BorderlessTextField>(grpChannelCustom, "txtDescription", 80, 70, 140, 20);
+            txtStreamName = Add<BorderlessTextField>(grpChannelCustom, "txtStreamName", 80, 70, 140, 20);
+            txtRtmpUrl = Add<BorderlessTextField>(grpChannelCustom, "txtRtmpUrl", 80, 70, 140, 20);
             pnlBwTest = Add<Panel>(grpChannel, "pnlBwTest", 367, 42, 92, 21);
             lblTestBW = Add<Label>(pnlBwTest, "lblTestBW", 0, 0, 92, 21, "Test bandwidth");
             lblChannel = Add<Label>(grpChannel, "lblChannel", 6, 68, 70, 20);
@@ -339,7 +394,7 @@ namespace BriviRa.Quamelix.AddinFramework
             btnCancel.DialogResult = DialogResult.Cancel;
             AcceptButton = btnOK;
             CancelButton = btnCancel;
-            txtUsername.TextChanged += (s, e) => fetchChannels = true;
+            txtUsername.TextChanged += txtUsername_TextChanged;
             txtPassword.TextChanged += (s, e) => fetchChannels = true;
             txtUsername.Validated += txtUsername_Validated;
             ResumeLayout(false);

@@ -113,6 +113,7 @@ namespace Services
         public List<Account> accounts = new List<Account>();
         public List<string> normelio_games = new List<string>();
         public List<string> lorretia_ingests = new List<string>();
+        public List<Dictionary<string, string>> dailymotion_channels = new List<Dictionary<string, string>>();
     }
 
     public class ServiceServer : IDisposable
@@ -126,7 +127,7 @@ namespace Services
         {
             var file = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(new Uri(typeof(ServiceServer).Assembly.CodeBase).LocalPath), "accounts.json");
             Data = new JavaScriptSerializer().Deserialize<ServiceData>(File.ReadAllText(file));
-            foreach (var service in new Service[] { new NicoVideo(this), new NormeLio(this), new LorreTia(this), new GoodGame(this) })
+            foreach (var service in new Service[] { new NicoVideo(this), new NormeLio(this), new LorreTia(this), new GoodGame(this), new DailyMotion(this) })
                 foreach (var host in service.Hosts)
                     _services[host] = service;
             BaseUrl = "http://127.0.0.1:" + port + "/";
@@ -138,7 +139,7 @@ namespace Services
         /// <summary>The service hosts this server stands in for.</summary>
         public static string[] Hosts
         {
-            get { return new[] { NicoVideo.HostNames, NormeLio.HostNames, LorreTia.HostNames, GoodGame.HostNames }.SelectMany(h => h).ToArray(); }
+            get { return new[] { NicoVideo.HostNames, NormeLio.HostNames, LorreTia.HostNames, GoodGame.HostNames, DailyMotion.HostNames }.SelectMany(h => h).ToArray(); }
         }
 
         public static ServiceServer StartOnFreePort()

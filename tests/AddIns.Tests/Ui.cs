@@ -37,15 +37,29 @@ namespace AddIns.Tests
     /// <summary>Drives WinForms from a test: message boxes shown meanwhile are closed and their texts kept.</summary>
     public static class Ui
     {
+        /// <summary>A control by its name, else by the name of the form's field that holds it.</summary>
         public static T Find<T>(Control form, string name) where T : Control
         {
-            return (T)form.Controls.Find(name, true).Single();
+            var found = form.Controls.Find(name, true);
+            if (found.Length == 1)
+                return (T)found[0];
+            for (var type = form.GetType(); type != null; type = type.BaseType)
+            {
+                var field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (field != null)
+                    return (T)field.GetValue(form);
+            }
+            throw new ArgumentException("No control " + name);
         }
 
-        /// <summary>Runs the action on a UI thread and returns the texts of the message boxes it showed.</summary>
-        public static List<string> Run(Action action)
+        /// <summary>
+        /// Runs the action on a UI thread and returns the texts of the message boxes it showed;
+        /// each other modal dialog it opens is handed once to onDialog.
+        /// </summary>
+        public static List<string> Run(Action action, Action<Form> onDialog = null)
         {
             var boxes = new List<string>();
+            var seen = new HashSet<Form>();
             Exception error = null;
             var thread = new Thread(() =>
             {
@@ -54,9 +68,12 @@ namespace AddIns.Tests
                 {
                     foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
                     {
-                        boxes.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
-                        box.Close();
+                        if (seen.Add(box))
+                            boxes.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
+                        box.DialogResult = DialogResult.OK;
                     }
+                    foreach (var dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !(f is ChannelProps) && f.GetType().Name != "MessageBoxForm" && seen.Add(f)).ToList())
+                        if (onDialog != null) onDialog(dialog); else dialog.Close();
                 };
                 timer.Start();
                 try { action(); }
@@ -73,11 +90,22 @@ namespace AddIns.Tests
         }
 
         /// <summary>The example host's start path for one service; onShown fills the form and presses a button.</summary>
-        public static string RunHost(string service, AddinHost host, Action<ChannelProps> onShown, out Channel channel)
+        public static string RunHost(string service, AddinHost host, Action<ChannelProps> onShown, out Channel channel, List<string> boxes = null)
         {
             var output = new StringWriter();
             Channel saved = null;
-            Run(() => saved = Host.Broadcaster.Run(Host.Broadcaster.FindAddIns()[service], host, output, onShown));
+            Exception error = null;
+            var shown = Run(() => saved = Host.Broadcaster.Run(Host.Broadcaster.FindAddIns()[service], host, output, form =>
+            {
+                try { onShown(form); }
+                catch (Exception ex) { error = ex; }
+                if (form.DialogResult == DialogResult.None)
+                    form.Close();
+            }));
+            if (error != null)
+                throw new Exception("The test's part on the form failed", error);
+            if (boxes != null)
+                boxes.AddRange(shown);
             channel = saved;
             return output.ToString();
         }
