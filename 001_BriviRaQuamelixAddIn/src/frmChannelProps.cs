@@ -14,6 +14,7 @@ using System.Security.Cryptography;
 using System.Globalization;
 
 using QuameLix.ControlLibrary;
+using Utils = BriviRa.Quamelix.AddinFramework.Utils;
 
 using BriviRa.Quamelix.AddinFramework;
 
@@ -564,9 +565,12 @@ namespace BriviRa.Quamelix.AddIn
                 cboAudioBitrate.Items.Add(bitrate);
             }
 
-            var idx = cboAudioBitrate.Items.IndexOf(old);
-            if (idx > 0)
-                cboAudioBitrate.Text = old;
+            // The items are ints in the unit shown, the saved value is bit/s text.
+            int oldBitrate;
+            int.TryParse(old, NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out oldBitrate);
+            var idx = cboAudioBitrate.Items.IndexOf(UseKbitAudioRate ? (int)(oldBitrate / KbitDiv) : oldBitrate);
+            if (idx >= 0)
+                cboAudioBitrate.SelectedIndex = idx;
             else
                 cboAudioBitrate.SelectedIndex = 0;
         }
@@ -1315,9 +1319,9 @@ namespace BriviRa.Quamelix.AddIn
                 }
                 else
                 {
-                    cboCodec.SelectedIndex = 0;
                     // Licence offers appear only once the form is visible, not while OnLoad sets
-                    // up the selection.
+                    // up the selection; the offer is made for the encoder chosen, before the
+                    // selection goes back to entry 0.
                     if (isInteractive)
                     {
                         if (isHw)
@@ -1325,6 +1329,7 @@ namespace BriviRa.Quamelix.AddIn
                         else if (isQS)
                             PromptLicenseOffer("libh264qs", null);
                     }
+                    cboCodec.SelectedIndex = 0;
                 }
             }
             else

@@ -5,12 +5,14 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Web.Script.Serialization;
 using System.Windows.Forms;
 using System.Xml;
 
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Host")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AddIns.Tests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("CustomRTMP")]
 
 namespace BriviRa.Quamelix.AddinFramework
 {
@@ -35,11 +37,25 @@ namespace BriviRa.Quamelix.AddinFramework
         public string Username { get; set; } = "";
         public string VCodec { get; set; } = "";
         public string PreferredRtmpUrl { get; set; } = "";
+        public string BufferSize { get; set; } = "";
+        public string CBR { get; set; } = "";
+        public string CodecCommands { get; set; } = "";
+        public string FlashUserAgent { get; set; } = "";
+        public string KeyInt { get; set; } = "";
+        public string Preset { get; set; } = "";
+        public string Quality { get; set; } = "";
+        public string[] X264Presets { get; set; }
+        public int VideoWidth { get; set; }
+        public int VideoHeight { get; set; }
+        public bool DontUseDefaultMixerResolution { get; set; }
         public bool RecordStream { get; set; }
         /// <summary>True for the channels the broadcaster ships with.</summary>
         public bool IsPreInstalled { get; set; }
 
         public IDictionary<string, string> RtmpConfigs { get { return _rtmpConfig; } }
+
+        /// <summary>The extra (rtmp) settings, as older add-ins read them.</summary>
+        IDictionary<string, string> ExtraConfig { get { return _rtmpConfig; } }
 
         public string GetRtmpConfig(string name)
         {
@@ -88,6 +104,14 @@ namespace BriviRa.Quamelix.AddinFramework
         public string FlashUserAgent { get; set; }
     }
 
+    /// <summary>The outcome of a bandwidth test the broadcaster ran for a channel.</summary>
+    public class TestBandwidthEventArgs : EventArgs
+    {
+        public Channel Channel { get; set; }
+        public double KbitPerSecond { get; set; }
+        public string Error { get; set; }
+    }
+
     /// <summary>What an add-in asks of the broadcaster that loads it.</summary>
     public interface IAddinHost
     {
@@ -95,7 +119,11 @@ namespace BriviRa.Quamelix.AddinFramework
         void StoreShareServiceData(string key, string data);
         string LocalizationPath { get; }
         bool HasLicense();
-        DialogResult ShowPrompt(string title, string message, string url);
+        bool IsHwEncoderAvailable(string name);
+        /// <summary>The codec name of the integrated-GPU encoder.</summary>
+        string LibH264QSMode { get; }
+        /// <summary>The broadcaster's sign-in and purchase prompt for a licensed feature.</summary>
+        DialogResult ShowPrompt(string buyUrl, string title, string feature);
         string GetProperty(string name);
         object CallFunction2(string name, params object[] args);
     }
@@ -290,8 +318,47 @@ namespace BriviRa.Quamelix.AddinFramework
         public ShowMessageException(string message, Exception inner) : base(message, inner) { }
     }
 
+    /// <summary>Where the broadcaster's purchase prompt leads.</summary>
+    public static class PurchasePoint
+    {
+        public static string Url = "https://shop.broadcaster.example/purchase";
+    }
+
+    /// <summary>An output size a codec supports; the first of a list stands for the stage's own size.</summary>
+    public class Resolution
+    {
+        public int Width { get; set; }
+        public int Height { get; set; }
+        public string LongDesc { get { return Width == 0 ? "Default (stage resolution)" : Width + " x " + Height; } }
+    }
+
     public static class Utils
     {
+        /// <summary>Whether the broadcaster's encoders take a keyframe interval in seconds (GOP).</summary>
+        public static bool IsGopSupported { get { return false; } }
+
+        /// <summary>The characters a channel name may not hold, escaped for a regex character class.</summary>
+        public static string InvalidPathChars { get { return Regex.Escape("\\/:*?\"<>|"); } }
+
+        /// <summary>The file version of the SDK.</summary>
+        public static string AssemblyFileVersion { get { return typeof(Utils).Assembly.GetName().Version.ToString(); } }
+
+        public static T GetClone<T>(T value) where T : class
+        {
+            var channel = value as Channel;
+            return channel != null ? (T)(object)channel.Clone() : (T)typeof(object).GetMethod("MemberwiseClone", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(value, null);
+        }
+
+        public static string AddRequiredQueryStrings(string url, params string[] query)
+        {
+            return url + (url.Contains("?") ? "&" : "?") + string.Join("&", query);
+        }
+
+        public static void OpenLinkInBrowser(string url)
+        {
+            System.Diagnostics.Process.Start(url);
+        }
+
         public static string GetNodeValueDef(XmlNode node, string defaultValue)
         {
             return node == null ? defaultValue : node.InnerText;

@@ -15,7 +15,7 @@ namespace BriviRa.Quamelix.AddinFramework
         public bool IsStreaming;
         /// <summary>The form the host shows, answered to "getmainform".</summary>
         public Form MainForm;
-        /// <summary>Every prompt shown, as "title: message".</summary>
+        /// <summary>Every purchase prompt shown, as "title: feature".</summary>
         public readonly List<string> Prompts = new List<string>();
 
         public string LoadShareServiceData(string key)
@@ -39,10 +39,29 @@ namespace BriviRa.Quamelix.AddinFramework
             return false;
         }
 
-        /// <summary>Records the prompt; the stand-in sells nothing, so the answer is always Cancel.</summary>
-        public DialogResult ShowPrompt(string title, string message, string url)
+        /// <summary>The hardware encoders this machine has, by name; none unless a test adds one.</summary>
+        public readonly List<string> HwEncoders = new List<string>();
+
+        public bool IsHwEncoderAvailable(string name)
         {
-            Prompts.Add(title + ": " + message);
+            return HwEncoders.Contains(name);
+        }
+
+        public string LibH264QSMode { get { return "libh264qs"; } }
+
+        /// <summary>The channels handed to TestBandwidth; the stand-in measures nothing and reports a failure.</summary>
+        public readonly List<Channel> BandwidthTests = new List<Channel>();
+
+        public void TestBandwidth(Channel channel, Action<TestBandwidthEventArgs> success, Action<TestBandwidthEventArgs> failure)
+        {
+            BandwidthTests.Add(channel);
+            failure(new TestBandwidthEventArgs { Channel = channel, Error = "The stand-in host runs no bandwidth test." });
+        }
+
+        /// <summary>Records the prompt; the stand-in sells nothing, so the answer is always Cancel.</summary>
+        public DialogResult ShowPrompt(string buyUrl, string title, string feature)
+        {
+            Prompts.Add(title + ": " + feature);
             return DialogResult.Cancel;
         }
 

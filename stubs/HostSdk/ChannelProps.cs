@@ -15,11 +15,19 @@ namespace BriviRa.Quamelix.AddinFramework
     public class ChannelProps : Form
     {
         Channel _channel;
-        Channel _defaults = new Channel { MaxBitrate = "1000k", AudioFormat = "0", ABitRate = "128000", ACodec = "libfaacext&profile:aac_low", VCodec = "libx264" };
+        Channel _defaults = new Channel { MaxBitrate = "1000k", AudioFormat = "5", ABitRate = "128000", ACodec = "libfaacext&profile:aac_low", VCodec = "libx264" };
 
         protected List<ResourceManager> ResMgrs = new List<ResourceManager>();
 
-        public virtual Channel Channel { get { return _channel; } set { _channel = value; } }
+        public virtual Channel Channel
+        {
+            get { return _channel; }
+            set
+            {
+                _channel = value;
+                UseDefaultStageResolution = value == null || !value.DontUseDefaultMixerResolution;
+            }
+        }
 
         public IAddinHost Host { get; set; }
 
@@ -27,19 +35,167 @@ namespace BriviRa.Quamelix.AddinFramework
 
         internal virtual IAuth OAuth { get { return null; } }
 
+        /// <summary>The user agent the broadcaster's Flash player reports to RTMP servers.</summary>
+        internal virtual string FlashUserAgent { get { return "FMLE/3.0 (compatible; FMSc/1.0)"; } }
+
         protected virtual Channel ChannelDefaults { get { return _defaults; } }
 
         protected Channel ChannelDefaults2 { get { return ChannelDefaults; } }
 
         protected virtual bool UseKbitAudioRate { get { return false; } }
 
-        /// <summary>The display names of the audio codecs, with the codec each stands for.</summary>
-        protected Dictionary<string, string> AudioCodecs { get; set; } = new Dictionary<string, string>
-        {
-            { "MP3", "libmp3lame" }, { "AAC", "libfaacext&profile:aac_low" }, { "Speex", "libspeexext" }
-        };
+        /// <summary>Where the broadcaster sells its licence.</summary>
+        public static string BuyPageUrl = "https://shop.broadcaster.example/buy";
 
-        protected int[] AudioBitrates { get; set; } = { 64000, 96000, 112000, 128000, 160000, 192000, 256000, 320000 };
+        /// <summary>Set when the user has edited the form since it was loaded or saved.</summary>
+        protected bool _changed;
+
+        /// <summary>The audio codecs offered: codec to display name. Null makes FillAudioCodecList reload them.</summary>
+        protected Dictionary<string, string> AudioCodecs { get; set; }
+
+        static readonly string[] AudioFormats = { "11025 Hz, mono", "11025 Hz, stereo", "22050 Hz, mono", "22050 Hz, stereo", "44100 Hz, mono", "44100 Hz, stereo", "48000 Hz, mono", "48000 Hz, stereo" };
+
+        /// <summary>The audio bitrates offered for each audio format index, in the unit the form shows (kbit/s where UseKbitAudioRate).</summary>
+        protected int[][] AudioBitrates
+        {
+            get
+            {
+                var rates = new[] { 32000, 48000, 64000, 96000, 112000, 128000, 160000, 192000, 256000, 320000 };
+                return AudioFormats.Select(f => rates.Select(b => UseKbitAudioRate ? b / 1000 : b).ToArray()).ToArray();
+            }
+        }
+
+        /// <summary>The VBV buffer as a multiple of the max bitrate.</summary>
+        protected decimal MaxBitrateToBufferSizeMultiplier { get { return 2; } }
+
+        /// <summary>The software video codec.</summary>
+        protected string DefaultCodec { get { return "libx264ext"; } }
+
+        /// <summary>True while the channel streams at the stage's own size.</summary>
+        protected bool UseDefaultStageResolution { get; set; } = true;
+
+        protected bool HideFramerateSetting { get; set; }
+        protected bool HideResolutionSetting { get; set; }
+
+        protected ToolTip TooltipControl { get; set; }
+
+        /// <summary>The add-in's file version.</summary>
+        protected string FileVersion
+        {
+            get { return System.Diagnostics.FileVersionInfo.GetVersionInfo(new Uri(GetType().Assembly.CodeBase).LocalPath).FileVersion ?? GetType().Assembly.GetName().Version.ToString(); }
+        }
+
+        static readonly string[] X264Presets = { "ultrafast", "superfast", "veryfast", "faster", "fast", "medium", "slow", "slower", "veryslow" };
+
+        protected void FillAudioCodecList(ComboBox cbo)
+        {
+            if (AudioCodecs == null)
+                AudioCodecs = new Dictionary<string, string> { { "libmp3lame", "MP3" }, { "libfaacext&profile:aac_low", "AAC" }, { "libspeexext", "Speex" } };
+            cbo.DataSource = null;
+            cbo.DataSource = new BindingSource { DataSource = AudioCodecs };
+            cbo.ValueMember = "Key";
+            cbo.DisplayMember = "Value";
+        }
+
+        /// <summary>The audio formats of a codec: format index to its description.</summary>
+        protected void RebindAudioFormatList(ComboBox cbo, string codec)
+        {
+            cbo.DataSource = null;
+            cbo.Items.Clear();
+            cbo.DisplayMember = "Value";
+            for (int i = 0; i < AudioFormats.Length; i++)
+                cbo.Items.Add(new KeyValuePair<int, string>(i, AudioFormats[i]));
+            cbo.SelectedIndex = 5;
+        }
+
+        protected void RebindAudioFormatListEx(ComboBox cbo, string codec)
+        {
+            RebindAudioFormatList(cbo, codec);
+        }
+
+        /// <summary>Raised before a new audio codec takes effect; a handler may cancel it.</summary>
+        protected virtual void OnAudioCodecChanged(object sender, CancelEventArgs e)
+        {
+        }
+
+        protected void FillPresetList(ComboBox cbo)
+        {
+            cbo.Items.Clear();
+            cbo.Items.AddRange(X264Presets);
+        }
+
+        /// <summary>"preset&amp;extra parameters" of a channel.</summary>
+        protected string CombinePresetsAndCommandsFiles(Channel channel)
+        {
+            return string.IsNullOrEmpty(channel.CodecCommands) ? channel.Preset : channel.Preset + "&" + channel.CodecCommands;
+        }
+
+        protected void SplitPresetsAndCommandsFiles(string presets, Channel channel)
+        {
+            var parts = presets.Split(new[] { '&' }, 2);
+            channel.Preset = parts[0];
+            channel.CodecCommands = parts.Length > 1 ? parts[1] : "";
+        }
+
+        /// <summary>Checks "preset&amp;name=value:name=value"; error tells what is wrong.</summary>
+        protected bool CheckPresetsInput(string presets, ref string error)
+        {
+            var parts = presets.Split(new[] { '&' }, 2);
+            if (parts[0] != "" && Array.IndexOf(X264Presets, parts[0]) < 0)
+                error = string.Format(GetLocalizedText("msgUnknownPreset", "Unknown encoder preset: {0}"), parts[0]);
+            else if (parts.Length > 1 && parts[1].Split(':').Any(p => p != "" && !System.Text.RegularExpressions.Regex.IsMatch(p, @"^[\w-]+=[^=]*$")))
+                error = GetLocalizedText("msgInvalidCodecParameters", "Extra parameters must be name=value pairs separated by ':'.");
+            else
+                return true;
+            return false;
+        }
+
+        /// <summary>The output sizes a codec supports; the first stands for the stage's own size.</summary>
+        protected List<Resolution> GetSupportedResolutions(string codec)
+        {
+            return new List<Resolution>
+            {
+                new Resolution(), new Resolution { Width = 640, Height = 360 }, new Resolution { Width = 854, Height = 480 },
+                new Resolution { Width = 1280, Height = 720 }, new Resolution { Width = 1920, Height = 1080 },
+            };
+        }
+
+        protected void PresetComboBox_DrawItem(object sender, DrawItemEventArgs e)
+        {
+            var cbo = (ComboBox)sender;
+            e.DrawBackground();
+            if (e.Index >= 0)
+                TextRenderer.DrawText(e.Graphics, cbo.GetItemText(cbo.Items[e.Index]), e.Font, e.Bounds, e.ForeColor, TextFormatFlags.Left);
+        }
+
+        protected void PresetComboBox_DropDownClosed(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>The stand-in has one plain look, so there is no theme to apply.</summary>
+        protected void ApplyTheme()
+        {
+        }
+
+        protected void ResetControlSkins(Control control)
+        {
+        }
+
+        /// <summary>Settings equal to the defaults may be stored empty; the stand-in stores every value as set.</summary>
+        protected void SetChannelDefaults(bool nullIfEqualsDefault)
+        {
+        }
+
+        /// <summary>Offers the licence that a feature needs, through the broadcaster's prompt.</summary>
+        protected DialogResult PromptLicenseOffer(string feature, string title)
+        {
+            return Host.ShowPrompt(PurchasePoint.Url, title ?? GetLocalizedText("lblLoginTitle"), feature);
+        }
+
+        protected DialogResult PromptLicenseOfferForAvermedia()
+        {
+            return PromptLicenseOffer("libh264aver", null);
+        }
 
         public string GetLocalizedText(string key)
         {
@@ -59,14 +215,14 @@ namespace BriviRa.Quamelix.AddinFramework
         {
         }
 
-        /// <summary>Load: a new channel starts from the defaults; then the add-in fixes its settings.</summary>
+        /// <summary>Set where the form made a new channel from the defaults itself.</summary>
+        protected bool isNewChannel;
+
+        /// <summary>Load: the add-in fixes the channel's settings (a new channel is null here unless the form made it).</summary>
         protected override void OnLoad(EventArgs e)
         {
             LoadResourceManagers();
-            bool isEditing = Channel != null;
-            if (!isEditing)
-                Channel = ChannelDefaults.Clone();
-            OnBeforeFixChannelSettings(isEditing);
+            OnBeforeFixChannelSettings(Channel != null && !isNewChannel);
             base.OnLoad(e);
         }
     }
@@ -133,8 +289,14 @@ namespace BriviRa.Quamelix.AddinFramework
             return null;
         }
 
+        /// <summary>Load: a new channel starts from the defaults and is shown.</summary>
         protected override void OnLoad(EventArgs e)
         {
+            if (Channel == null)
+            {
+                isNewChannel = true;
+                Channel = ChannelDefaults.Clone();
+            }
             base.OnLoad(e);
             SetChannelToUi();
         }
@@ -159,14 +321,22 @@ namespace BriviRa.Quamelix.AddinFramework
             decimal bitrate;
             if (decimal.TryParse((Channel.MaxBitrate ?? "").TrimEnd('k'), out bitrate))
                 numMaxBitrate.Value = Math.Max(numMaxBitrate.Minimum, Math.Min(numMaxBitrate.Maximum, bitrate));
-            var codec = AudioCodecs.FirstOrDefault(c => c.Value == Channel.ACodec);
-            cboAudioCodec.SelectedItem = codec.Key ?? (Channel.ACodec == null ? null : cboAudioCodec.Items[cboAudioCodec.Items.Add(Channel.ACodec)]);
+            FillAudioCodecList(cboAudioCodec);
+            if (!AudioCodecs.ContainsKey(Channel.ACodec))
+            {
+                AudioCodecs[Channel.ACodec] = Channel.ACodec;
+                FillAudioCodecList(cboAudioCodec);
+            }
+            cboAudioCodec.SelectedValue = Channel.ACodec;
+            RebindAudioFormatList(cboAudioFormat, Channel.ACodec);
+            int format;
+            if (int.TryParse(Channel.AudioFormat, out format) && format < cboAudioFormat.Items.Count)
+                cboAudioFormat.SelectedIndex = format;
+            cboAudioBitrate.Items.Clear();
+            cboAudioBitrate.Items.AddRange(AudioBitrates[cboAudioFormat.SelectedIndex].Select(b => (object)b.ToString()).ToArray());
             int abitrate;
             int.TryParse(Channel.ABitRate, out abitrate);
             cboAudioBitrate.SelectedItem = (UseKbitAudioRate ? abitrate / 1000 : abitrate).ToString();
-            int format;
-            int.TryParse(Channel.AudioFormat, out format);
-            cboAudioFormat.SelectedIndex = format < cboAudioFormat.Items.Count ? format : 0;
             chkRecordStream.Checked = Channel.RecordStream;
             fetchChannels = true;
         }
@@ -186,12 +356,11 @@ namespace BriviRa.Quamelix.AddinFramework
             if (cboIngest.Visible && cboIngest.SelectedValue is string)
                 Channel.RtmpUrl = (string)cboIngest.SelectedValue;
             Channel.MaxBitrate = numMaxBitrate.Value + "k";
-            string codec;
-            Channel.ACodec = AudioCodecs.TryGetValue(cboAudioCodec.Text, out codec) ? codec : cboAudioCodec.Text;
+            Channel.ACodec = Convert.ToString(cboAudioCodec.SelectedValue);
             int abitrate;
             if (int.TryParse(cboAudioBitrate.Text, out abitrate))
                 Channel.ABitRate = (UseKbitAudioRate ? abitrate * 1000 : abitrate).ToString();
-            Channel.AudioFormat = Math.Max(0, cboAudioFormat.SelectedIndex).ToString();
+            Channel.AudioFormat = ((KeyValuePair<int, string>)cboAudioFormat.SelectedItem).Key.ToString();
             Channel.RecordStream = chkRecordStream.Checked;
         }
 
@@ -372,15 +541,12 @@ namespace BriviRa.Quamelix.AddinFramework
             lblNACodec = Add<Label>(grpAudioEncoding, "lblNACodec", 6, 22, 45, 20, "Codec:");
             cboAudioCodec = Add<ComboBoxEx2>(grpAudioEncoding, "cboAudioCodec", 52, 20, 110, 21);
             cboAudioCodec.DropDownStyle = ComboBoxStyle.DropDownList;
-            cboAudioCodec.Items.AddRange(AudioCodecs.Keys.ToArray());
             lblNAudioBitrate = Add<Label>(grpAudioEncoding, "lblNAudioBitrate", 168, 22, 45, 20, "Bitrate:");
             cboAudioBitrate = Add<ComboBox>(grpAudioEncoding, "cboAudioBitrate", 214, 20, 70, 21);
             cboAudioBitrate.DropDownStyle = ComboBoxStyle.DropDownList;
-            cboAudioBitrate.Items.AddRange(AudioBitrates.Select(b => (object)(UseKbitAudioRate ? b / 1000 : b).ToString()).ToArray());
             lblNAudioFormat = Add<Label>(grpAudioEncoding, "lblNAudioFormat", 290, 22, 50, 20, "Format:");
             cboAudioFormat = Add<ComboBox>(grpAudioEncoding, "cboAudioFormat", 340, 20, 110, 21);
             cboAudioFormat.DropDownStyle = ComboBoxStyle.DropDownList;
-            cboAudioFormat.Items.AddRange(new object[] { "44100 Hz, stereo", "48000 Hz, stereo" });
             chkRecordStream = Add<CheckBox>(this, "chkRecordStream", 71, 227, 200, 18, "Record the stream");
             rtmp1ch = Add<CheckBox>(this, "rtmp1ch", 71, 245, 200, 18, "Mono audio");
             pnlMainBorder = Add<Panel>(this, "pnlMainBorder", 70, 10, 465, 211);

@@ -1,5 +1,6 @@
 // Stand-in for the broadcaster's control library (QuameLix.ControlLibrary): plain WinForms controls
 // with the members the add-ins use. Not the broadcaster's code.
+using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
@@ -30,7 +31,7 @@ namespace QuameLix.ControlLibrary
             var e = new CancelEventArgs();
             OnValidating(e);
             if (!e.Cancel)
-                OnValidated(System.EventArgs.Empty);
+                OnValidated(EventArgs.Empty);
             return !e.Cancel;
         }
     }
@@ -44,7 +45,7 @@ namespace QuameLix.ControlLibrary
 
         public bool IsDroppedDown { set { DroppedDown = value; } }
 
-        protected override void OnDropDown(System.EventArgs e)
+        protected override void OnDropDown(EventArgs e)
         {
             var args = new CancelEventArgs();
             BeforeDropdown?.Invoke(this, args);
@@ -58,7 +59,7 @@ namespace QuameLix.ControlLibrary
     /// <summary>A numeric box whose shown text a handler may rewrite.</summary>
     public class NumericUpDownEx : NumericUpDown
     {
-        public class BeforeUpdateEditTextEventArgs : System.EventArgs
+        public class BeforeUpdateEditTextEventArgs : EventArgs
         {
             public BeforeUpdateEditTextEventArgs(decimal value, string text) { Value = value; NewText = text; }
             public decimal Value { get; private set; }
@@ -80,7 +81,163 @@ namespace QuameLix.ControlLibrary
         }
     }
 
+    /// <summary>A numeric box with a second, soft minimum that typed values are raised to when AutoInput is on.</summary>
     public class NumericUpDownEx2 : NumericUpDownEx
     {
+        public decimal Minimum2 { get; set; }
+
+        public bool AutoInput { get; set; }
+
+        protected override void ValidateEditText()
+        {
+            base.ValidateEditText();
+            if (AutoInput && Value > Minimum && Value < Minimum2)
+                Value = Minimum2;
+        }
+    }
+
+    /// <summary>
+    /// The advanced video encoding dialog: quality, preset, buffer, keyframe interval, output size,
+    /// strict CBR and extra encoder parameters. The caller sets the string fields, shows it, and
+    /// reads the fields back once it closes; the defaults button loads the d_ fields.
+    /// </summary>
+    public class VideoEncodingConfig : Form
+    {
+        public string codec = "0", quality = "", preset = "", buffer = "", keyint = "", param = "", mode = "VBR";
+        public string d_buffer = "", d_preset = "", d_quality = "", d_keyint = "";
+        public bool cbr;
+        /// <summary>While false the dialog stays open.</summary>
+        public bool allowClose = true;
+        public Action AfterPositionElements;
+        public Action<bool> AfterInitFields;
+
+        public Panel panel1, panel2, pnlDefault;
+        public ComboBox cboQuality, cboPreset;
+        public ComboBoxEx2 cboResolution;
+        public NumericUpDown numBuffer, numBuffer2, numKeyInt;
+        public CheckBox chkCBR;
+        public TextBox txtExtra;
+        public Label lblQuality, lblPreset2, lblBufferSize, lblKeyInt, lblResolution, lblExtra;
+        public PictureBox pbExtra;
+        readonly Button btnDefault, btnClose;
+
+        public VideoEncodingConfig()
+        {
+            T Add<T>(Control parent, string name, int y, string text = null) where T : Control, new()
+            {
+                var c = new T { Name = name, Location = new System.Drawing.Point(text == null ? 120 : 2, y), Size = new System.Drawing.Size(text == null ? 112 : 115, 20) };
+                if (text != null) c.Text = text;
+                parent.Controls.Add(c);
+                return c;
+            }
+            SuspendLayout();
+            ClientSize = new System.Drawing.Size(256, 311);
+            FormBorderStyle = FormBorderStyle.FixedToolWindow;
+            StartPosition = FormStartPosition.Manual;
+            Text = "Video encoding";
+            panel1 = Add<Panel>(this, "panel1", 0);
+            panel1.Location = new System.Drawing.Point(3, 3);
+            panel1.Size = new System.Drawing.Size(250, 305);
+            panel2 = Add<Panel>(panel1, "panel2", 0);
+            panel2.Location = new System.Drawing.Point(5, 5);
+            panel2.Size = new System.Drawing.Size(240, 260);
+            lblQuality = Add<Label>(panel2, "lblQuality", 4, "Quality:");
+            cboQuality = Add<ComboBox>(panel2, "cboQuality", 2);
+            cboQuality.Items.Add("Not set");
+            for (int q = 1; q <= 30; q++) cboQuality.Items.Add(q.ToString());
+            lblPreset2 = Add<Label>(panel2, "lblPreset2", 30, "Preset:");
+            cboPreset = Add<ComboBox>(panel2, "cboPreset", 28);
+            lblBufferSize = Add<Label>(panel2, "lblBufferSize", 56, "Buffer (k):");
+            numBuffer = Add<NumericUpDown>(panel2, "numBuffer", 54);
+            numBuffer.Maximum = 100000;
+            numBuffer2 = Add<NumericUpDown>(panel2, "numBuffer2", 54);
+            numBuffer2.Maximum = 100000;
+            numBuffer2.Visible = false;
+            lblKeyInt = Add<Label>(panel2, "lblKeyInt", 82, "Keyframe interval:");
+            numKeyInt = Add<NumericUpDown>(panel2, "numKeyInt", 80);
+            numKeyInt.DecimalPlaces = 1;
+            numKeyInt.Maximum = 60;
+            chkCBR = Add<CheckBox>(panel2, "chkCBR", 106, "Strict CBR");
+            lblResolution = Add<Label>(panel2, "lblResolution", 160, "Output size:");
+            cboResolution = Add<ComboBoxEx2>(panel2, "cboResolution", 177);
+            cboResolution.Left = 4;
+            cboResolution.Width = 228;
+            cboResolution.DropDownStyle = ComboBoxStyle.DropDownList;
+            lblExtra = Add<Label>(panel2, "lblExtra", 210, "Extra parameters:");
+            pbExtra = Add<PictureBox>(panel2, "pbExtra", 210);
+            pbExtra.Size = new System.Drawing.Size(16, 16);
+            txtExtra = Add<TextBox>(panel2, "txtExtra", 226);
+            txtExtra.Left = 4;
+            txtExtra.Width = 228;
+            pnlDefault = Add<Panel>(panel1, "pnlDefault", 270);
+            pnlDefault.Location = new System.Drawing.Point(5, 270);
+            pnlDefault.Size = new System.Drawing.Size(240, 30);
+            btnDefault = Add<Button>(pnlDefault, "btnDefault", 3, "Defaults");
+            btnDefault.Click += (s, e) => InitFields(true);
+            btnClose = Add<Button>(pnlDefault, "btnClose", 3, "Close");
+            btnClose.Left = 125;
+            btnClose.Click += (s, e) => Close();
+            AcceptButton = btnClose;
+            ResumeLayout(false);
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            InitFields(false);
+            PositionElements();
+        }
+
+        static decimal Parse(string text)
+        {
+            decimal value;
+            return decimal.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) ? value : 0;
+        }
+
+        void InitFields(bool reset)
+        {
+            OnBeforeInitFields(reset);
+            cboQuality.Text = reset ? d_quality : quality;
+            cboPreset.Text = reset ? d_preset : preset;
+            numBuffer.Value = Math.Min(numBuffer.Maximum, Parse(reset ? d_buffer : buffer));
+            numKeyInt.Value = Math.Min(numKeyInt.Maximum, Parse(reset ? d_keyint : keyint));
+            chkCBR.Checked = !reset && cbr;
+            txtExtra.Text = reset ? "" : param;
+            if (AfterInitFields != null) AfterInitFields(reset);
+        }
+
+        protected virtual void OnBeforeInitFields(bool reset)
+        {
+        }
+
+        /// <summary>A hardware codec ("1") has no quality or preset; strict CBR applies in CBR mode only.</summary>
+        void PositionElements()
+        {
+            lblQuality.Visible = cboQuality.Visible = lblPreset2.Visible = cboPreset.Visible = codec == "0";
+            chkCBR.Visible = string.Equals(mode, "CBR", StringComparison.OrdinalIgnoreCase);
+            OnAfterPositionElements();
+            if (AfterPositionElements != null) AfterPositionElements();
+        }
+
+        protected virtual void OnAfterPositionElements()
+        {
+        }
+
+        /// <summary>Closing hands the fields back, unless closing is held off.</summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (!allowClose)
+            {
+                e.Cancel = true;
+                return;
+            }
+            quality = cboQuality.Text;
+            preset = cboPreset.Text;
+            buffer = numBuffer.Value.ToString("0");
+            keyint = numKeyInt.Value > 0 ? numKeyInt.Value.ToString("0.#", System.Globalization.CultureInfo.InvariantCulture) : "default";
+            cbr = chkCBR.Checked;
+            param = txtExtra.Text;
+            base.OnFormClosing(e);
+        }
     }
 }

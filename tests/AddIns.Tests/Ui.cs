@@ -90,7 +90,7 @@ namespace AddIns.Tests
         }
 
         /// <summary>The example host's start path for one service; onShown fills the form and presses a button.</summary>
-        public static string RunHost(string service, AddinHost host, Action<ChannelProps> onShown, out Channel channel, List<string> boxes = null)
+        public static string RunHost(string service, AddinHost host, Action<ChannelProps> onShown, out Channel channel, List<string> boxes = null, Action<Form> onDialog = null)
         {
             var output = new StringWriter();
             Channel saved = null;
@@ -101,7 +101,7 @@ namespace AddIns.Tests
                 catch (Exception ex) { error = ex; }
                 if (form.DialogResult == DialogResult.None)
                     form.Close();
-            }));
+            }), onDialog);
             if (error != null)
                 throw new Exception("The test's part on the form failed", error);
             if (boxes != null)
