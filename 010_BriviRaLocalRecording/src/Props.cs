@@ -15,6 +15,7 @@ using BriviRa.Quamelix.AddinFramework;
 using Resources = BriviRa.LocalRecording.Properties.Resources;
 
 using QuameLix.ControlLibrary;
+using Utils = BriviRa.Quamelix.AddinFramework.Utils;
 
 namespace BriviRa.LocalRecording {
     public partial class Props : ChannelProps {
@@ -136,9 +137,12 @@ namespace BriviRa.LocalRecording {
 
             // If the saved bitrate is not found, the first entry is selected so the box never
             // stays empty.
-            int estBRIndex = cboAudioBitrate.Items.IndexOf(savedBr);
-            if (estBRIndex > 0)
-                cboAudioBitrate.Text = savedBr;
+            // The items are ints in the unit shown, the saved value is bit/s text.
+            int savedBitrate;
+            int.TryParse(savedBr, NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out savedBitrate);
+            int estBRIndex = cboAudioBitrate.Items.IndexOf(UseKbitAudioRate ? savedBitrate / 1000 : savedBitrate);
+            if (estBRIndex >= 0)
+                cboAudioBitrate.SelectedIndex = estBRIndex;
             else
                 cboAudioBitrate.SelectedIndex = 0;
         }
@@ -894,14 +898,13 @@ namespace BriviRa.LocalRecording {
 
             if (isHw) {
                 if (index < 4 && index >= 0) {
-                    // Math.Max keeps the index at least 0 when nothing is selected.
-                    temp = AVermediaConfig[Math.Max(cboQuality.SelectedIndex, 0)];
+                    temp = AVermediaConfig[index];
                 }
             }
             else if (isQS) {
                 if (_qsAllowed) {
                     if (index < 4 && index >= 0) {
-                        temp = QuickSyncConfig[Math.Max(cboQuality.SelectedIndex, 0)];
+                        temp = QuickSyncConfig[index];
                     }
                 }
                 else {
@@ -913,14 +916,14 @@ namespace BriviRa.LocalRecording {
             else if (isVCE) {
                 if (_vceAllowed) {
                     if (index < 4 && index >= 0) {
-                        temp = VideoCodecEngineConfig[Math.Max(cboQuality.SelectedIndex, 0)];
+                        temp = VideoCodecEngineConfig[index];
                     }
                 }
                 else {
                     temp = X264Config[0];
                 }
             }
-            else if (index >=0 && index < X264Config.Length) temp = X264Config[Math.Max(cboQuality.SelectedIndex, 0)];
+            else if (index >=0 && index < X264Config.Length) temp = X264Config[index];
 
             return temp;
         }

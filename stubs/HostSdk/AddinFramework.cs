@@ -13,6 +13,7 @@ using System.Xml;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Host")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AddIns.Tests")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("CustomRTMP")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("BriviRa.LocalRecording")]
 
 namespace BriviRa.Quamelix.AddinFramework
 {
@@ -44,6 +45,9 @@ namespace BriviRa.Quamelix.AddinFramework
         public string KeyInt { get; set; } = "";
         public string Preset { get; set; } = "";
         public string Quality { get; set; } = "";
+        public string RecordingFileType { get; set; } = "";
+        /// <summary>"0" forces a constant frame rate.</summary>
+        public string FrametimeMode { get; set; } = "";
         public string[] X264Presets { get; set; }
         public int VideoWidth { get; set; }
         public int VideoHeight { get; set; }
@@ -122,6 +126,11 @@ namespace BriviRa.Quamelix.AddinFramework
         bool IsHwEncoderAvailable(string name);
         /// <summary>The codec name of the integrated-GPU encoder.</summary>
         string LibH264QSMode { get; }
+        /// <summary>The codec name of the second GPU encoder.</summary>
+        string LibH264VCEMode { get; }
+        /// <summary>The size in bytes at which recordings are split; 0 never splits.</summary>
+        double GetMaxFileSize();
+        void SetMaxFileSize(double bytes);
         /// <summary>The broadcaster's sign-in and purchase prompt for a licensed feature.</summary>
         DialogResult ShowPrompt(string buyUrl, string title, string feature);
         string GetProperty(string name);
@@ -218,10 +227,13 @@ namespace BriviRa.Quamelix.AddinFramework
             }
         }
 
-        /// <summary>Reads an attribute of the add-in's &lt;assembly&gt;.config.xml, beside its assembly.</summary>
+        /// <summary>The add-in's settings file; by default &lt;assembly&gt;.config.xml beside the auth class's assembly.</summary>
+        public string ConfigFile { get; set; }
+
+        /// <summary>Reads an attribute of the add-in's settings file.</summary>
         public string GetConfig(string xpath, string attribute, string defaultValue)
         {
-            var path = Path.Combine(Path.GetDirectoryName(new Uri(GetType().Assembly.CodeBase).LocalPath), GetType().Assembly.GetName().Name + ".config.xml");
+            var path = ConfigFile ?? Path.Combine(Path.GetDirectoryName(new Uri(GetType().Assembly.CodeBase).LocalPath), GetType().Assembly.GetName().Name + ".config.xml");
             if (!File.Exists(path))
                 return defaultValue;
             var doc = new XmlDocument();
@@ -356,8 +368,10 @@ namespace BriviRa.Quamelix.AddinFramework
 
         public static void OpenLinkInBrowser(string url)
         {
-            System.Diagnostics.Process.Start(url);
+            QuameLix.ControlLibrary.Utils.OpenLinkInBrowser(url);
         }
+
+        public static float DpiScaleX { get { return QuameLix.ControlLibrary.Utils.DpiScaleX; } }
 
         public static string GetNodeValueDef(XmlNode node, string defaultValue)
         {

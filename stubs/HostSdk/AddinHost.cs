@@ -49,6 +49,20 @@ namespace BriviRa.Quamelix.AddinFramework
 
         public string LibH264QSMode { get { return "libh264qs"; } }
 
+        public string LibH264VCEMode { get { return "libh264vce"; } }
+
+        double _maxFileSize;
+
+        public double GetMaxFileSize()
+        {
+            return _maxFileSize;
+        }
+
+        public void SetMaxFileSize(double bytes)
+        {
+            _maxFileSize = bytes;
+        }
+
         /// <summary>The channels handed to TestBandwidth; the stand-in measures nothing and reports a failure.</summary>
         public readonly List<Channel> BandwidthTests = new List<Channel>();
 

@@ -33,14 +33,18 @@ namespace BriviRa.Quamelix.AddinFramework
 
         public virtual Guid ServiceId { get { return Guid.Empty; } }
 
-        internal virtual IAuth OAuth { get { return null; } }
+        OAuth _oauth;
+
+        /// <summary>The channel's auth object; a plain one where the add-in brings none.</summary>
+        internal virtual IAuth OAuth { get { return _oauth ?? (_oauth = new OAuth()); } }
 
         /// <summary>The user agent the broadcaster's Flash player reports to RTMP servers.</summary>
         internal virtual string FlashUserAgent { get { return "FMLE/3.0 (compatible; FMSc/1.0)"; } }
 
         protected virtual Channel ChannelDefaults { get { return _defaults; } }
 
-        protected Channel ChannelDefaults2 { get { return ChannelDefaults; } }
+        /// <summary>The broadcaster's own channel defaults, whatever ChannelDefaults an add-in gives.</summary>
+        protected Channel ChannelDefaults2 { get { return _defaults; } }
 
         protected virtual bool UseKbitAudioRate { get { return false; } }
 
@@ -172,6 +176,11 @@ namespace BriviRa.Quamelix.AddinFramework
         {
         }
 
+        /// <summary>The broadcaster drops its pending input checks here; the stand-in keeps none.</summary>
+        protected void ClearInputs()
+        {
+        }
+
         /// <summary>The stand-in has one plain look, so there is no theme to apply.</summary>
         protected void ApplyTheme()
         {
@@ -223,7 +232,26 @@ namespace BriviRa.Quamelix.AddinFramework
         {
             LoadResourceManagers();
             OnBeforeFixChannelSettings(Channel != null && !isNewChannel);
+            TrackEdits(this);
             base.OnLoad(e);
+        }
+
+        /// <summary>Any edit of a field from now on sets _changed.</summary>
+        void TrackEdits(Control parent)
+        {
+            foreach (Control control in parent.Controls)
+            {
+                if (control is TextBoxBase || control is BorderlessTextField)
+                    control.TextChanged += (s, e) => _changed = true;
+                else if (control is ComboBox)
+                    ((ComboBox)control).SelectedIndexChanged += (s, e) => _changed = true;
+                else if (control is NumericUpDown)
+                    ((NumericUpDown)control).ValueChanged += (s, e) => _changed = true;
+                else if (control is CheckBox)
+                    ((CheckBox)control).CheckedChanged += (s, e) => _changed = true;
+                else
+                    TrackEdits(control);
+            }
         }
     }
 
@@ -299,6 +327,7 @@ namespace BriviRa.Quamelix.AddinFramework
             }
             base.OnLoad(e);
             SetChannelToUi();
+            _changed = false;
         }
 
         /// <summary>Shown: the channel list is fetched for the channel as it is.</summary>

@@ -6,6 +6,26 @@ using System.Windows.Forms;
 
 namespace QuameLix.ControlLibrary
 {
+    public static class Utils
+    {
+        static float Dpi(bool x)
+        {
+            using (var g = System.Drawing.Graphics.FromHwnd(IntPtr.Zero))
+                return (x ? g.DpiX : g.DpiY) / 96f;
+        }
+
+        /// <summary>The screen's horizontal scale against 96 dpi.</summary>
+        public static float DpiScaleX { get { return Dpi(true); } }
+
+        /// <summary>The screen's vertical scale against 96 dpi.</summary>
+        public static float DpiScaleY { get { return Dpi(false); } }
+
+        public static void OpenLinkInBrowser(string url)
+        {
+            System.Diagnostics.Process.Start(url);
+        }
+    }
+
     /// <summary>A text box without a border.</summary>
     public class BorderlessTextField : UserControl
     {
@@ -70,14 +90,28 @@ namespace QuameLix.ControlLibrary
 
         public event BeforeUpdateEditTextHandler BeforeUpdateEditText;
 
+        bool _updating;
+
         protected override void UpdateEditText()
         {
+            if (_updating)
+                return;
             base.UpdateEditText();
             if (BeforeUpdateEditText == null)
                 return;
             var e = new BeforeUpdateEditTextEventArgs(Value, Text);
             BeforeUpdateEditText(this, e);
-            Text = e.NewText;
+            _updating = true;
+            try
+            {
+                ChangingText = true;
+                Text = e.NewText;
+                UserEdit = false;
+            }
+            finally
+            {
+                _updating = false;
+            }
         }
     }
 
