@@ -13,6 +13,7 @@ using System.Xml;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Host")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AddIns.Tests")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("CustomRTMP")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("LocalStreaming")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("BriviRa.LocalRecording")]
 
 namespace BriviRa.Quamelix.AddinFramework
@@ -342,6 +343,12 @@ namespace BriviRa.Quamelix.AddinFramework
         public int Width { get; set; }
         public int Height { get; set; }
         public string LongDesc { get { return Width == 0 ? "Default (stage resolution)" : Width + " x " + Height; } }
+    }
+
+    /// <summary>An error the add-in has already shown the user; the broadcaster shows nothing more.</summary>
+    public class HandledException : Exception
+    {
+        public HandledException(string message) : base(message) { }
     }
 
     public static class Utils

@@ -52,6 +52,8 @@ namespace BriviRa.Quamelix.AddIn
             startStreamResult = false;//Signal to thread we don't want to wait anymore
             Close();//Kill the process (if it exists) to allow a fresh instantiation
             if (startStreamThread != null) startStreamThread.Join();//Wait for thread
+            startStreamErrorString = null;//An error of the previous start must not end this one
+            startStreamPort = 0;//Nor may its port: the wait below ends only on this start's port
 
             // Busy-waits until a previous server process reference is cleared. Close() above
             // already nulls it, so this only spins if another caller reassigns it in between.
@@ -277,7 +279,9 @@ namespace BriviRa.Quamelix.AddIn
             }
             catch (Win32Exception win32ex)
             {
-                startStreamErrorString = win32ex.Message;
+                // The OS's wording of "file not found" differs between platforms, so a missing
+                // java is told by its error code and reported in the wording GetRtmp matches.
+                startStreamErrorString = win32ex.NativeErrorCode == 2 ? "The system cannot find the file specified" : win32ex.Message;
                 // Clearing the thread reference here lets proc_Exited and later GetRtmp calls skip
                 // joining this thread after a start failure.
                 startStreamThread = null;
