@@ -28,6 +28,8 @@ namespace BriviRa.Quamelix.AddinFramework
         public string AudioFormat { get; set; } = "";
         public string Description { get; set; } = "";
         public string DisplayName { get; set; } = "";
+        /// <summary>An add-in's own settings, as an XML text.</summary>
+        public string ExtraPropsXml { get; set; } = "";
         public string Link { get; set; } = "";
         public string MaxBitrate { get; set; } = "";
         public string Name { get; set; } = "";
@@ -182,6 +184,7 @@ namespace BriviRa.Quamelix.AddinFramework
 
         public string Username { get { return username; } set { username = value; } }
         public string Password { get { return password; } set { password = value; } }
+        public string StreamChannel { get; set; }
 
         public virtual string ShareLink { get { return _shareLink; } set { _shareLink = value; } }
 
@@ -379,6 +382,25 @@ namespace BriviRa.Quamelix.AddinFramework
         }
 
         public static float DpiScaleX { get { return QuameLix.ControlLibrary.Utils.DpiScaleX; } }
+
+        public static string GetXmlValueDef(XmlNode node, string attribute, string defaultValue)
+        {
+            var attr = node == null || node.Attributes == null ? null : node.Attributes[attribute];
+            return attr == null ? defaultValue : attr.Value;
+        }
+
+        /// <summary>Sets an attribute of the node; a null value removes it.</summary>
+        public static void SetAttribute(XmlDocument doc, XmlNode node, string attribute, string value)
+        {
+            if (value == null)
+            {
+                if (node.Attributes[attribute] != null)
+                    node.Attributes.Remove(node.Attributes[attribute]);
+                return;
+            }
+            var attr = node.Attributes[attribute] ?? node.Attributes.Append(doc.CreateAttribute(attribute));
+            attr.Value = value;
+        }
 
         public static string GetNodeValueDef(XmlNode node, string defaultValue)
         {

@@ -258,7 +258,7 @@ namespace BriviRa.Quamelix.AddinFramework
     /// <summary>The settings dialog of a channel on a streaming service that the user signs in to.</summary>
     public class ChannelPropsForm1 : ChannelProps
     {
-        StreamAuth _streamAuth;
+        OAuth _auth;
         protected string _serviceName;
         protected ResourceManager _resourceManager;
         protected bool fetchChannels = true;
@@ -269,6 +269,8 @@ namespace BriviRa.Quamelix.AddinFramework
         protected Panel pnlBwTest, pnlMainBorder, pnlNConfigure, pnlNExtra, pnlNBuffer, pnlNResolution, pnlNPreset, pnlNMaxKeyint, pnlNQuality, pnlStrictCBR;
         protected NumericUpDown numMaxBitrate;
         protected NumericUpDownEx2 numMaxBitrate2;
+        protected Label lblRtmpUrl, lblStreamName, lblLink, lblDescription, lblFlashUserAgent2;
+        protected ComboBox cboFlashUserAgent2;
         protected Label lblIngest, lblChannel, lblTestBW, lblStreamChannel, lblLiveUsername, lblLivePassword, lblName, lblVersion, lblNMaxBitrate, lblNACodec, lblNAudioBitrate, lblNAudioFormat;
         protected ComboBox cboIngest, cboStreamChannel, cboAudioBitrate, cboAudioFormat;
         protected ComboBoxEx2 cboAudioCodec;
@@ -282,13 +284,20 @@ namespace BriviRa.Quamelix.AddinFramework
             InitializeBase();
         }
 
-        protected StreamAuth StreamAuth
+        /// <summary>The form's auth object; StreamAuth is the same slot where it is a StreamAuth.</summary>
+        protected OAuth _oAuth
         {
-            get { return _streamAuth; }
-            set { _streamAuth = value; if (value != null) value.Channel = Channel; }
+            get { return _auth; }
+            set { _auth = value; if (StreamAuth != null) StreamAuth.Channel = Channel; }
         }
 
-        internal override IAuth OAuth { get { return StreamAuth; } }
+        protected StreamAuth StreamAuth
+        {
+            get { return _auth as StreamAuth; }
+            set { _oAuth = value; }
+        }
+
+        internal override IAuth OAuth { get { return _auth; } }
 
         public override Channel Channel
         {
@@ -296,7 +305,14 @@ namespace BriviRa.Quamelix.AddinFramework
             set { base.Channel = value; if (StreamAuth != null) StreamAuth.Channel = value; }
         }
 
-        protected bool RequiresLogin { get; set; } = true;
+        /// <summary>A service sign-in shows the login group; otherwise the channel's own address fields show.</summary>
+        protected bool RequiresLogin
+        {
+            get { return _requiresLogin; }
+            set { _requiresLogin = grpChannel.Visible = value; grpChannelCustom.Visible = !value; }
+        }
+
+        bool _requiresLogin;
         protected bool SelectFlashUserAgent { get; set; }
         protected bool FetchChannelsOnUsernameInput { get; set; } = true;
         protected bool UseWin7Aac { get { return false; } }
@@ -310,6 +326,17 @@ namespace BriviRa.Quamelix.AddinFramework
         {
             get { return lnkSignUpHere.Tag as string; }
             set { lnkSignUpHere.Tag = value; }
+        }
+
+        /// <summary>Lays out the encoding value table: its visible cells side by side.</summary>
+        protected void PositionVESTable()
+        {
+            int x = 0;
+            foreach (var cell in new[] { pnlNQuality, pnlNMaxKeyint, pnlNPreset, pnlNBuffer, pnlNResolution, pnlNExtra, pnlStrictCBR }.Where(p => p.Visible))
+            {
+                cell.Left = x;
+                x += cell.Width;
+            }
         }
 
         public virtual IStreamStat CreateStreamMonitor(string channelName)
@@ -343,6 +370,10 @@ namespace BriviRa.Quamelix.AddinFramework
             txtUsername.Text = Channel.Username;
             txtPassword.Text = Channel.Password;
             txtName.Text = Channel.Name;
+            txtRtmpUrl.Text = Channel.RtmpUrl;
+            txtStreamName.Text = Channel.StreamName;
+            txtLink.Text = Channel.Link;
+            txtDescription.Text = Channel.Description;
             var saved = new Dictionary<string, string>();
             if (!string.IsNullOrEmpty(Channel.StreamChannel))
                 saved[Channel.StreamChannel] = Channel.Link;
@@ -382,6 +413,13 @@ namespace BriviRa.Quamelix.AddinFramework
                 Channel.StreamChannel = selected.Key;
                 Channel.Link = selected.Value;
             }
+            if (!RequiresLogin)
+            {
+                Channel.RtmpUrl = txtRtmpUrl.Text;
+                Channel.StreamName = txtStreamName.Text;
+                Channel.Link = txtLink.Text;
+                Channel.Description = txtDescription.Text;
+            }
             if (cboIngest.Visible && cboIngest.SelectedValue is string)
                 Channel.RtmpUrl = (string)cboIngest.SelectedValue;
             Channel.MaxBitrate = numMaxBitrate.Value + "k";
@@ -396,15 +434,15 @@ namespace BriviRa.Quamelix.AddinFramework
         /// <summary>Signs in with the typed user name and password and lists the account's channels.</summary>
         protected void FetchChannels2()
         {
-            if (StreamAuth == null)
+            if (_oAuth == null)
                 return;
-            StreamAuth.Username = txtUsername.Text;
-            StreamAuth.Password = txtPassword.Text;
+            _oAuth.Username = txtUsername.Text;
+            _oAuth.Password = txtPassword.Text;
             Dictionary<string, string> channels;
             try
             {
                 using (new WaitCursor())
-                    channels = StreamAuth.GetChannels();
+                    channels = _oAuth.GetChannels() ?? new Dictionary<string, string>();
             }
             catch (Exception ex) when (ex is ShowMessageException || ex is System.Net.WebException)
             {
@@ -486,15 +524,15 @@ namespace BriviRa.Quamelix.AddinFramework
         /// <summary>The service check: signs in where the channels are not fetched yet, then asks the auth object for the stream address.</summary>
         protected virtual bool OnAfterValidate()
         {
-            if (StreamAuth == null || !RequiresLogin)
+            if (_oAuth == null || !RequiresLogin)
                 return true;
             if (fetchChannels)
                 FetchChannels2();
-            StreamAuth.Username = txtUsername.Text;
-            StreamAuth.Password = txtPassword.Text;
+            _oAuth.Username = txtUsername.Text;
+            _oAuth.Password = txtPassword.Text;
             try
             {
-                if (StreamAuth.CheckRtmp())
+                if (_oAuth.CheckRtmp())
                     return true;
                 MessageBox.Show(GetLocalizedText("msgCheckRtmpFailed", "The service gave no stream address for this account."), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
@@ -531,8 +569,7 @@ namespace BriviRa.Quamelix.AddinFramework
             ClientSize = new Size(545, 328);
             pictureBox1 = Add<PictureBox>(this, "pictureBox1", 6, 12, 63, 210);
             pictureBox2 = Add<PictureBox>(this, "pictureBox2", 6, 230, 16, 16);
-            grpChannelCustom = Add<GroupBox>(this, "grpChannelCustom", 71, 12, 462, 74);
-            grpChannel = Add<GroupBox>(grpChannelCustom, "grpChannel", 0, 0, 462, 68);
+            grpChannel = Add<GroupBox>(this, "grpChannel", 71, 12, 462, 68);
             lblLiveUsername = Add<Label>(grpChannel, "lblLiveUsername", 6, 16, 70, 20, "Username:");
             txtUsername = Add<BorderlessTextField>(grpChannel, "txtUsername", 80, 14, 140, 20);
             lblLivePassword = Add<Label>(grpChannel, "lblLivePassword", 226, 16, 70, 20, "Password:");
@@ -543,15 +580,23 @@ namespace BriviRa.Quamelix.AddinFramework
             cboStreamChannel.DropDownStyle = ComboBoxStyle.DropDownList;
             lblIngest = Add<Label>(grpChannel, "lblIngest", 226, 42, 70, 20, "Server:");
             cboIngest = Add<ComboBox>(grpChannel, "cboIngest", 300, 40, 150, 21);
-            lblName = Add<Label>(grpChannelCustom, "lblName", 6, 70, 70, 20, "Name:");
-            txtName = Add<BorderlessTextField>(grpChannelCustom, "txtName", 80, 70, 140, 20);
-            txtLink = Add<BorderlessTextField>(grpChannelCustom, "txtLink", 80, 70, 140, 20);
-            txtDescription = Add<BorderlessTextField>(grpChannelCustom, "txtDescription", 80, 70, 140, 20);
-            txtStreamName = Add<BorderlessTextField>(grpChannelCustom, "txtStreamName", 80, 70, 140, 20);
-            txtRtmpUrl = Add<BorderlessTextField>(grpChannelCustom, "txtRtmpUrl", 80, 70, 140, 20);
+            grpChannelCustom = Add<GroupBox>(this, "grpChannelCustom", 71, 12, 462, 74);
+            RequiresLogin = false;
+            lblName = Add<Label>(grpChannelCustom, "lblName", 5, 20, 84, 20, "Name:");
+            txtName = Add<BorderlessTextField>(grpChannelCustom, "txtName", 89, 20, 368, 20);
+            lblRtmpUrl = Add<Label>(grpChannelCustom, "lblRtmpUrl", 5, 20, 84, 20, "RTMP URL:");
+            txtRtmpUrl = Add<BorderlessTextField>(grpChannelCustom, "txtRtmpUrl", 89, 20, 368, 20);
+            lblStreamName = Add<Label>(grpChannelCustom, "lblStreamName", 5, 89, 84, 20, "Stream name:");
+            txtStreamName = Add<BorderlessTextField>(grpChannelCustom, "txtStreamName", 89, 89, 275, 20);
+            lblLink = Add<Label>(grpChannelCustom, "lblLink", 5, 112, 84, 20, "Share link:");
+            txtLink = Add<BorderlessTextField>(grpChannelCustom, "txtLink", 89, 112, 368, 20);
+            lblDescription = Add<Label>(grpChannelCustom, "lblDescription", 5, 135, 84, 20, "Description:");
+            txtDescription = Add<BorderlessTextField>(grpChannelCustom, "txtDescription", 89, 135, 368, 20);
+            lblFlashUserAgent2 = Add<Label>(grpChannelCustom, "lblFlashUserAgent2", 5, 158, 84, 20, "User agent:");
+            cboFlashUserAgent2 = Add<ComboBox>(grpChannelCustom, "cboFlashUserAgent2", 89, 158, 368, 21);
             pnlBwTest = Add<Panel>(grpChannel, "pnlBwTest", 367, 42, 92, 21);
             lblTestBW = Add<Label>(pnlBwTest, "lblTestBW", 0, 0, 92, 21, "Test bandwidth");
-            lblChannel = Add<Label>(grpChannel, "lblChannel", 6, 68, 70, 20);
+            lblChannel = Add<Label>(grpChannel, "lblChannel", 6, 68, 0, 0);
             grpVideoEncoding = Add<GroupBox>(this, "grpVideoEncoding", 71, 86, 462, 80, "Video");
             lblNMaxBitrate = Add<Label>(grpVideoEncoding, "lblNMaxBitrate", 6, 20, 90, 20, "Max bitrate (k):");
             numMaxBitrate = Add<NumericUpDown>(grpVideoEncoding, "numMaxBitrate", 100, 18, 80, 20);
