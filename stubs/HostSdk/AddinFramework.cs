@@ -13,6 +13,7 @@ using System.Xml;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Host")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AddIns.Tests")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("CustomRTMP")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("LivestreamAddin")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("LocalStreaming")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("BriviRa.LocalRecording")]
 
@@ -42,6 +43,8 @@ namespace BriviRa.Quamelix.AddinFramework
         public string VCodec { get; set; } = "";
         public string PreferredRtmpUrl { get; set; } = "";
         public string BufferSize { get; set; } = "";
+        /// <summary>The player's buffer, in seconds.</summary>
+        public string BufferTime { get; set; } = "";
         public string CBR { get; set; } = "";
         public string CodecCommands { get; set; } = "";
         public string FlashUserAgent { get; set; } = "";
@@ -109,6 +112,8 @@ namespace BriviRa.Quamelix.AddinFramework
         public string ShareLink { get; set; }
         public Exception Exception { get; set; }
         public string FlashUserAgent { get; set; }
+        /// <summary>Set when the start is a bandwidth test rather than a broadcast.</summary>
+        public bool bwtest { get; set; }
     }
 
     /// <summary>The outcome of a bandwidth test the broadcaster ran for a channel.</summary>
@@ -214,6 +219,12 @@ namespace BriviRa.Quamelix.AddinFramework
         /// <summary>The broadcast start: the address comes from GetRtmp(out, out); a failure is handed back in args.Exception.</summary>
         public virtual bool GetRtmp(StartStreamArgs args)
         {
+            if (args.Channel != null && string.IsNullOrEmpty(username))
+            {
+                username = args.Channel.Username;
+                password = args.Channel.Password;
+                StreamChannel = args.Channel.StreamChannel;
+            }
             try
             {
                 string url, name;
@@ -346,6 +357,20 @@ namespace BriviRa.Quamelix.AddinFramework
         public int Width { get; set; }
         public int Height { get; set; }
         public string LongDesc { get { return Width == 0 ? "Default (stage resolution)" : Width + " x " + Height; } }
+
+        /// <summary>The smallest whole-number ratio of a width and height, e.g. 1280×720 gives 16:9.</summary>
+        public static void ComputeAspectRatio(int width, int height, out int aspectWidth, out int aspectHeight)
+        {
+            int a = width, b = height;
+            while (b != 0)
+            {
+                int t = a % b;
+                a = b;
+                b = t;
+            }
+            aspectWidth = a == 0 ? 0 : width / a;
+            aspectHeight = a == 0 ? 0 : height / a;
+        }
     }
 
     /// <summary>An error the add-in has already shown the user; the broadcaster shows nothing more.</summary>

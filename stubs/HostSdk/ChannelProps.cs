@@ -262,7 +262,7 @@ namespace BriviRa.Quamelix.AddinFramework
         protected string _serviceName;
         protected ResourceManager _resourceManager;
         protected bool fetchChannels = true;
-        ServicePropertiesList _serviceProfiles = new ServicePropertiesList();
+        protected ServicePropertiesList _serviceProfiles = new ServicePropertiesList();
 
         protected GroupBox grpChannelCustom, grpChannel, grpVideoEncoding, grpAudioEncoding;
         protected PictureBox pictureBox1, pictureBox2;
@@ -270,7 +270,9 @@ namespace BriviRa.Quamelix.AddinFramework
         protected NumericUpDown numMaxBitrate;
         protected NumericUpDownEx2 numMaxBitrate2;
         protected Label lblRtmpUrl, lblStreamName, lblLink, lblDescription, lblFlashUserAgent2;
-        protected ComboBox cboFlashUserAgent2;
+        protected ComboBox cboFlashUserAgent2, cboCodec, cboMode;
+        protected Label lblVideoEncoding, lblNCodec, lblQMode;
+        protected TextBox txtnumBitrate;
         protected Label lblIngest, lblChannel, lblTestBW, lblStreamChannel, lblLiveUsername, lblLivePassword, lblName, lblVersion, lblNMaxBitrate, lblNACodec, lblNAudioBitrate, lblNAudioFormat;
         protected ComboBox cboIngest, cboStreamChannel, cboAudioBitrate, cboAudioFormat;
         protected ComboBoxEx2 cboAudioCodec;
@@ -309,10 +311,17 @@ namespace BriviRa.Quamelix.AddinFramework
         protected bool RequiresLogin
         {
             get { return _requiresLogin; }
-            set { _requiresLogin = grpChannel.Visible = value; grpChannelCustom.Visible = !value; }
+            set { ShowLoginGroup(_requiresLogin = value); }
         }
 
-        bool _requiresLogin;
+        bool _requiresLogin, _loginGroup;
+
+        /// <summary>Shows the sign-in group, or the group of the channel's own address fields.</summary>
+        protected void ShowLoginGroup(bool login)
+        {
+            _loginGroup = grpChannel.Visible = login;
+            grpChannelCustom.Visible = !login;
+        }
         protected bool SelectFlashUserAgent { get; set; }
         protected bool FetchChannelsOnUsernameInput { get; set; } = true;
         protected bool UseWin7Aac { get { return false; } }
@@ -337,6 +346,61 @@ namespace BriviRa.Quamelix.AddinFramework
                 cell.Left = x;
                 x += cell.Width;
             }
+            OnAfterPositionVesTable();
+        }
+
+        protected virtual void OnAfterPositionVesTable()
+        {
+        }
+
+        /// <summary>Puts every cell of the encoding value table back in its place.</summary>
+        void ResetVesTable()
+        {
+            int x = 0;
+            foreach (var cell in new[] { pnlNQuality, pnlNMaxKeyint, pnlNPreset, pnlNBuffer, pnlNResolution, pnlNExtra, pnlStrictCBR })
+            {
+                cell.Left = x;
+                x += cell.Width;
+            }
+            OnAfterResetVesTable();
+        }
+
+        protected virtual void OnAfterResetVesTable()
+        {
+        }
+
+        protected virtual QuameLix.ControlLibrary.VideoEncodingConfig GetVideoEncodingConfigDialog()
+        {
+            return new QuameLix.ControlLibrary.VideoEncodingConfig();
+        }
+
+        protected virtual void OnVideoEncodingConfigBeforeShowDialog(QuameLix.ControlLibrary.VideoEncodingConfig vec)
+        {
+        }
+
+        protected virtual void OnVideoEncodingConfigAfterShowDialog(QuameLix.ControlLibrary.VideoEncodingConfig vec)
+        {
+        }
+
+        /// <summary>The gear: the channel's encoder settings in the advanced dialog, taken back when it closes.</summary>
+        void ShowVideoEncodingConfig()
+        {
+            using (var vec = GetVideoEncodingConfigDialog())
+            {
+                vec.preset = Channel.Preset;
+                vec.buffer = Channel.BufferSize.TrimEnd('k');
+                vec.keyint = Channel.KeyInt;
+                vec.param = Channel.CodecCommands;
+                vec.quality = Channel.Quality;
+                OnVideoEncodingConfigBeforeShowDialog(vec);
+                vec.ShowDialog(this);
+                Channel.Preset = vec.preset;
+                Channel.BufferSize = vec.buffer == "0" ? "" : vec.buffer + "k";
+                Channel.KeyInt = vec.keyint;
+                Channel.CodecCommands = vec.param;
+                Channel.Quality = vec.quality;
+                OnVideoEncodingConfigAfterShowDialog(vec);
+            }
         }
 
         public virtual IStreamStat CreateStreamMonitor(string channelName)
@@ -354,6 +418,7 @@ namespace BriviRa.Quamelix.AddinFramework
             }
             base.OnLoad(e);
             SetChannelToUi();
+            ResetVesTable();
             _changed = false;
         }
 
@@ -369,6 +434,12 @@ namespace BriviRa.Quamelix.AddinFramework
         {
             txtUsername.Text = Channel.Username;
             txtPassword.Text = Channel.Password;
+            if (_oAuth != null)
+            {
+                _oAuth.Username = Channel.Username;
+                _oAuth.Password = Channel.Password;
+                _oAuth.StreamChannel = Channel.StreamChannel;
+            }
             txtName.Text = Channel.Name;
             txtRtmpUrl.Text = Channel.RtmpUrl;
             txtStreamName.Text = Channel.StreamName;
@@ -413,7 +484,9 @@ namespace BriviRa.Quamelix.AddinFramework
                 Channel.StreamChannel = selected.Key;
                 Channel.Link = selected.Value;
             }
-            if (!RequiresLogin)
+            if (_oAuth != null)
+                _oAuth.StreamChannel = Channel.StreamChannel;
+            if (!_loginGroup)
             {
                 Channel.RtmpUrl = txtRtmpUrl.Text;
                 Channel.StreamName = txtStreamName.Text;
@@ -451,6 +524,8 @@ namespace BriviRa.Quamelix.AddinFramework
             }
             fetchChannels = false;
             BindStreamChannels(channels);
+            if (channels.Count == 0 && txtUsername.Text != "" && txtPassword.Text != "")
+                MessageBox.Show(GetLocalizedText("StreamChannelIsEmpty", "No channel was found for this account."), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
 
         /// <summary>Lists the channels (display name to value) and selects the saved one, else the first.</summary>
@@ -547,7 +622,7 @@ namespace BriviRa.Quamelix.AddinFramework
         {
         }
 
-        void btnOK_Click(object sender, EventArgs e)
+        internal virtual void btnOK_Click(object sender, EventArgs e)
         {
             if (!OnBeforeValidate() || !ChannelIsValid2() || !OnAfterValidate())
                 return;
@@ -598,19 +673,30 @@ namespace BriviRa.Quamelix.AddinFramework
             lblTestBW = Add<Label>(pnlBwTest, "lblTestBW", 0, 0, 92, 21, "Test bandwidth");
             lblChannel = Add<Label>(grpChannel, "lblChannel", 6, 68, 0, 0);
             grpVideoEncoding = Add<GroupBox>(this, "grpVideoEncoding", 71, 86, 462, 80, "Video");
+            lblVideoEncoding = Add<Label>(grpVideoEncoding, "lblVideoEncoding", 0, 0, 0, 0);
+            lblNCodec = Add<Label>(grpVideoEncoding, "lblNCodec", 0, 0, 0, 0);
+            cboCodec = Add<ComboBox>(grpVideoEncoding, "cboCodec", 0, 0, 0, 0);
+            cboCodec.Visible = false;
+            lblQMode = Add<Label>(grpVideoEncoding, "lblQMode", 0, 0, 0, 0);
+            cboMode = Add<ComboBox>(grpVideoEncoding, "cboMode", 0, 0, 0, 0);
+            cboMode.Visible = false;
+            txtnumBitrate = Add<TextBox>(grpVideoEncoding, "txtnumBitrate", 0, 0, 0, 0);
+            txtnumBitrate.Visible = false;
             lblNMaxBitrate = Add<Label>(grpVideoEncoding, "lblNMaxBitrate", 6, 20, 90, 20, "Max bitrate (k):");
             numMaxBitrate = Add<NumericUpDown>(grpVideoEncoding, "numMaxBitrate", 100, 18, 80, 20);
             numMaxBitrate.Maximum = 100000;
             numMaxBitrate2 = Add<NumericUpDownEx2>(grpVideoEncoding, "numMaxBitrate2", 100, 18, 80, 20);
             numMaxBitrate2.Visible = false;
-            pnlNConfigure = Add<Panel>(grpVideoEncoding, "pnlNConfigure", 200, 14, 250, 60);
-            pnlNExtra = Add<Panel>(pnlNConfigure, "pnlNExtra", 0, 0, 0, 0);
-            pnlNBuffer = Add<Panel>(pnlNConfigure, "pnlNBuffer", 0, 0, 0, 0);
-            pnlNResolution = Add<Panel>(pnlNConfigure, "pnlNResolution", 0, 0, 0, 0);
-            pnlNPreset = Add<Panel>(pnlNConfigure, "pnlNPreset", 0, 0, 0, 0);
-            pnlNMaxKeyint = Add<Panel>(pnlNConfigure, "pnlNMaxKeyint", 0, 0, 0, 0);
-            pnlNQuality = Add<Panel>(pnlNConfigure, "pnlNQuality", 0, 0, 0, 0);
-            pnlStrictCBR = Add<Panel>(pnlNConfigure, "pnlStrictCBR", 0, 0, 0, 0);
+            pnlNQuality = Add<Panel>(grpVideoEncoding, "pnlNQuality", 6, 44, 60, 28);
+            pnlNMaxKeyint = Add<Panel>(grpVideoEncoding, "pnlNMaxKeyint", 66, 44, 60, 28);
+            pnlNPreset = Add<Panel>(grpVideoEncoding, "pnlNPreset", 126, 44, 60, 28);
+            pnlNBuffer = Add<Panel>(grpVideoEncoding, "pnlNBuffer", 186, 44, 60, 28);
+            pnlNResolution = Add<Panel>(grpVideoEncoding, "pnlNResolution", 246, 44, 60, 28);
+            pnlNExtra = Add<Panel>(grpVideoEncoding, "pnlNExtra", 306, 44, 60, 28);
+            pnlStrictCBR = Add<Panel>(grpVideoEncoding, "pnlStrictCBR", 366, 44, 60, 28);
+            pnlNConfigure = Add<Panel>(grpVideoEncoding, "pnlNConfigure", 430, 44, 24, 28);
+            pnlNConfigure.BorderStyle = BorderStyle.FixedSingle;
+            pnlNConfigure.Click += (s, e) => ShowVideoEncodingConfig();
             grpAudioEncoding = Add<GroupBox>(this, "grpAudioEncoding", 71, 168, 462, 56, "Audio");
             lblNACodec = Add<Label>(grpAudioEncoding, "lblNACodec", 6, 22, 45, 20, "Codec:");
             cboAudioCodec = Add<ComboBoxEx2>(grpAudioEncoding, "cboAudioCodec", 52, 20, 110, 21);
@@ -637,20 +723,66 @@ namespace BriviRa.Quamelix.AddinFramework
             txtUsername.TextChanged += txtUsername_TextChanged;
             txtPassword.TextChanged += (s, e) => fetchChannels = true;
             txtUsername.Validated += txtUsername_Validated;
+            // A form that does not fetch on the user name alone fetches once the password is in.
+            txtPassword.Validated += (s, e) => { if (!FetchChannelsOnUsernameInput && fetchChannels) FetchChannels2(); };
             ResumeLayout(false);
         }
     }
 
-    /// <summary>A streaming service's settings dialog that also offers a panel to update the live channel.</summary>
-    public class SocialChannelProps1 : ChannelPropsForm1
+    /// <summary>The colours of a form's links.</summary>
+    public class LinkColors
     {
+        public Color ActiveLinkColor { get; set; }
+        public Color LinkColor { get; set; }
+        public Color DisabledLinkColor { get; set; }
+        public Color VisitedLinkColor { get; set; }
+    }
+
+    /// <summary>A streaming service's settings dialog that also offers a panel to update the live channel.</summary>
+    public class SocialChannel1 : ChannelPropsForm1
+    {
+        /// <summary>A social form signs in to its service.</summary>
+        public SocialChannel1()
+        {
+            ShowLoginGroup(true);
+        }
+
+        /// <summary>Whether the chosen video codec is a hardware encoder; the stand-in offers the software one only.</summary>
+        protected bool isHw { get { return cboCodec.SelectedIndex > 0; } }
+
         protected string UserName { get { return Channel == null ? txtUsername.Text : Channel.Username; } }
+
+        /// <summary>The caption of the broadcaster's button that opens the panel.</summary>
+        public virtual string AnnounceText { get { return Text; } }
 
         protected virtual bool IsShowingChannelIntro { get { return false; } }
 
+        protected LinkColors LinkColors
+        {
+            set
+            {
+                lnkSignUpHere.ActiveLinkColor = value.ActiveLinkColor;
+                lnkSignUpHere.LinkColor = value.LinkColor;
+                lnkSignUpHere.DisabledLinkColor = value.DisabledLinkColor;
+                lnkSignUpHere.VisitedLinkColor = value.VisitedLinkColor;
+            }
+        }
+
+        /// <summary>The broadcaster hands the form its host.</summary>
+        protected void OnActivate(IAddinHost host)
+        {
+            Host = host;
+        }
+
+        /// <summary>Posts the panel's update to the service.</summary>
         public virtual bool UpdateChannel()
         {
             return true;
+        }
+
+        public virtual Control CreateSocialConfigurationGUI(Channel channel)
+        {
+            return CreateSocialConfigurationGUI(channel, false, UserName);
         }
 
         public virtual Control CreateSocialConfigurationGUI(Channel channel, bool skipIntro, string userName)
@@ -662,5 +794,9 @@ namespace BriviRa.Quamelix.AddinFramework
         {
             return null;
         }
+    }
+
+    public class SocialChannelProps1 : SocialChannel1
+    {
     }
 }

@@ -127,7 +127,7 @@ namespace Services
         {
             var file = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(new Uri(typeof(ServiceServer).Assembly.CodeBase).LocalPath), "accounts.json");
             Data = new JavaScriptSerializer().Deserialize<ServiceData>(File.ReadAllText(file));
-            foreach (var service in new Service[] { new NicoVideo(this), new NormeLio(this), new LorreTia(this), new GoodGame(this), new DailyMotion(this) })
+            foreach (var service in new Service[] { new NicoVideo(this), new NormeLio(this), new LorreTia(this), new GoodGame(this), new DailyMotion(this), new Livestream(this) })
                 foreach (var host in service.Hosts)
                     _services[host] = service;
             BaseUrl = "http://127.0.0.1:" + port + "/";
@@ -139,7 +139,7 @@ namespace Services
         /// <summary>The service hosts this server stands in for.</summary>
         public static string[] Hosts
         {
-            get { return new[] { NicoVideo.HostNames, NormeLio.HostNames, LorreTia.HostNames, GoodGame.HostNames, DailyMotion.HostNames }.SelectMany(h => h).ToArray(); }
+            get { return new[] { NicoVideo.HostNames, NormeLio.HostNames, LorreTia.HostNames, GoodGame.HostNames, DailyMotion.HostNames, Livestream.HostNames }.SelectMany(h => h).ToArray(); }
         }
 
         public static ServiceServer StartOnFreePort()

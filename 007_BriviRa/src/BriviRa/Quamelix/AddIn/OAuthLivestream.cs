@@ -107,7 +107,7 @@ namespace BriviRa.Quamelix.AddIn
                 streamArgs.RtmpUrl = streamArgs.Channel.RtmpUrl = sb.ToString();
             }
 
-            streamArgs.xsplitbwtest = false;
+            streamArgs.bwtest = false;
             return ok;
         }
 
