@@ -16,6 +16,7 @@ using System.Web;
 using BriviRa.Quamelix.AddinFramework;
 
 using QuameLix.ControlLibrary;
+using Utils = BriviRa.Quamelix.AddinFramework.Utils;
 
 using Twitch;
 
@@ -139,8 +140,7 @@ namespace BriviRa.Quamelix.AddIn
                     return null;
 
                 // A user change, or no cached document, goes to the API and returns the channel
-                // URL directly. _docShow is then left as an empty document, so the next call reads
-                // no channel_url and returns "".
+                // URL directly; the URL is kept in _docShow as channel_url for the next calls.
                 if (!string.Equals(_docShowUserName, Username) || _docShow == null)
                 {
                     _docShowUserName = Username;
@@ -148,6 +148,7 @@ namespace BriviRa.Quamelix.AddIn
                     try
                     {
                         var channel = GetChannel(Username);
+                        _docShow.AppendChild(_docShow.CreateElement("channel_url")).InnerText = channel.url;
                         return channel.url;
                     }
                     catch
@@ -200,7 +201,7 @@ namespace BriviRa.Quamelix.AddIn
         /// </summary>
         public override bool GetRtmp(StartStreamArgs streamArgs)
         {
-            _isBwTesting = streamArgs.xsplitbwtest;
+            _isBwTesting = streamArgs.bwtest;
             streamArgs.RtmpUrl = DefaultRtmpUrl;
 
             if (String.IsNullOrEmpty(streamArgs.Channel.Password))
@@ -211,7 +212,7 @@ namespace BriviRa.Quamelix.AddIn
                 {
                     // The bandwidth-test flag is appended to the stream key itself; it is appended
                     // again on each call, so the key must come in without it.
-                    streamArgs.Channel.StreamName = streamArgs.StreamName = String.Concat(streamArgs.Channel.StreamName, streamArgs.xsplitbwtest ? "?bandwidthtest=true" : "");
+                    streamArgs.Channel.StreamName = streamArgs.StreamName = String.Concat(streamArgs.Channel.StreamName, streamArgs.bwtest ? "?bandwidthtest=true" : "");
                     streamArgs.Channel.Link = streamArgs.ShareLink = String.Concat(HomeUrl, streamArgs.Channel.Username);
                 }
 
@@ -291,7 +292,7 @@ namespace BriviRa.Quamelix.AddIn
 
                 if (!string.IsNullOrEmpty(streamArgs.StreamName))
                 {
-                    streamArgs.Channel.StreamName = streamArgs.StreamName = streamArgs.StreamName + (streamArgs.xsplitbwtest ? "?bandwidthtest=true" : "");
+                    streamArgs.Channel.StreamName = streamArgs.StreamName = streamArgs.StreamName + (streamArgs.bwtest ? "?bandwidthtest=true" : "");
                     streamArgs.Channel.Link = streamArgs.ShareLink = HomeUrl + streamArgs.Channel.Username;
                 }
 
@@ -660,7 +661,7 @@ namespace BriviRa.Quamelix.AddIn
                 if (streamArgs.Ingests.Count > 1)
                     streamArgs.IngestsRemove("Automatic");
 
-            if (streamArgs.xsplitbwtest)
+            if (streamArgs.bwtest)
                 return;
 
             // The localized auto-ingest entry is a placeholder with an empty URL (see
@@ -679,7 +680,7 @@ namespace BriviRa.Quamelix.AddIn
             if (_parent != null)
                 _parent.WriteLogLine(string.Format(_parent.GetLocalizedText("rtbAutoIngestResult"), string.IsNullOrEmpty(streamArgs.AutoIngestName) ? _parent.GetLocalizedText("AutoIngestName") : streamArgs.AutoIngestName));
 
-            if (streamArgs.xsplitbwtest)
+            if (streamArgs.bwtest)
                 return;
 
             LogAutoIngestResult(streamArgs.PingTable, streamArgs.PingData);
@@ -702,7 +703,7 @@ namespace BriviRa.Quamelix.AddIn
 
         public override void OnGetBestLocationElapsed(StartStreamArgs streamArgs)
         {
-            if (streamArgs.xsplitbwtest)
+            if (streamArgs.bwtest)
                 return;
 
             // Elapsed ticks can arrive before the popup exists or after it is disposed; both cases

@@ -108,6 +108,10 @@ namespace Host
             {
                 args.Exception = ex;
             }
+            if (started && !string.IsNullOrEmpty(channel.PreferredRtmpUrl))
+                args.RtmpUrl = channel.PreferredRtmpUrl;
+            if (started && auth.IsAutoSelectLocation(args))
+                started = GetBestLocation(auth, args, output);
             if (started)
             {
                 output.WriteLine("Broadcast start:");
@@ -120,13 +124,96 @@ namespace Host
                 output.WriteLine("Broadcast start failed: " + (args.Exception != null ? args.Exception.Message : "no stream address"));
                 return args;
             }
-            var monitor = (form as ChannelPropsForm1)?.CreateStreamMonitor(channel.StreamChannel);
+            var monitor = form.CreateStreamMonitor(channel.StreamChannel);
             if (monitor != null)
             {
                 monitor.FetchChannelMetrics();
                 output.WriteLine("  Viewers: " + monitor.GetViewerCount());
             }
             return args;
+        }
+
+        /// <summary>How long the best-location test may take, and each ping, in milliseconds.</summary>
+        public static int BestLocationTime = 4000, PingTimeout = 1000;
+
+        /// <summary>
+        /// The best-location test: pings each of the add-in's ingests (the time a TCP connection to
+        /// its host takes) on a worker thread, reports the elapsed time, and takes the fastest.
+        /// </summary>
+        static bool GetBestLocation(OAuth auth, StartStreamArgs args, TextWriter output)
+        {
+            args.Ingests = auth.GetRtmpTargets();
+            args.AutoIngestTime = BestLocationTime;
+            args.PingData = new DisplayStore();
+            var done = false;
+            var worker = new System.Threading.Thread(() =>
+            {
+                auth.OnBeforeGetBestLocationAsync(args);
+                var ingests = args.Ingests.ToList();
+                args.PingTable = ingests.Select(i => new[] { i.Key }).ToArray();
+                long best = long.MaxValue;
+                for (int row = 0; row < ingests.Count; row++)
+                {
+                    var ms = Ping(ingests[row].Value);
+                    if (ms >= 0)
+                    {
+                        args.PingData.Add(row, ms);
+                        args.PingTable[row] = new[] { ingests[row].Key, ms + "ms" };
+                        if (ms < best)
+                        {
+                            best = ms;
+                            args.AutoIngestName = ingests[row].Key;
+                            args.AutoIngestUrl = ingests[row].Value;
+                        }
+                    }
+                    args.AutoIngestElapsedTime = (row + 1) * BestLocationTime / ingests.Count;
+                    auth.OnGetBestLocationElapsed(args);
+                }
+                args.AutoIngestElapsedTime = BestLocationTime + 1;
+                auth.OnGetBestLocationElapsed(args);
+                var result = args;
+                auth.OnAfterGetBestLocationAsync(ref result);
+                args = result;
+                done = true;
+            });
+            worker.Start();
+            while (!done)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            if (args.Cancel)
+            {
+                output.WriteLine("Broadcast start cancelled.");
+                return false;
+            }
+            if (!string.IsNullOrEmpty(args.AutoIngestUrl))
+                args.RtmpUrl = args.AutoIngestUrl;
+            return true;
+        }
+
+        /// <summary>The milliseconds a TCP connection to an RTMP URL's host takes, or -1 where none is made.</summary>
+        static long Ping(string rtmpUrl)
+        {
+            Uri uri;
+            if (!Uri.TryCreate(rtmpUrl, UriKind.Absolute, out uri))
+                return -1;
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            using (var client = new System.Net.Sockets.TcpClient())
+            {
+                try
+                {
+                    var connect = client.BeginConnect(uri.Host, uri.Port > 0 ? uri.Port : 1935, null, null);
+                    if (!connect.AsyncWaitHandle.WaitOne(PingTimeout))
+                        return -1;
+                    client.EndConnect(connect);
+                    return watch.ElapsedMilliseconds;
+                }
+                catch (Exception)
+                {
+                    return -1;
+                }
+            }
         }
     }
 }

@@ -13,6 +13,7 @@ using System.Xml;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Host")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AddIns.Tests")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("CustomRTMP")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Twitch")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("LivestreamAddin")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("LocalStreaming")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("BriviRa.LocalRecording")]
@@ -27,6 +28,8 @@ namespace BriviRa.Quamelix.AddinFramework
         public string ABitRate { get; set; } = "";
         public string ACodec { get; set; } = "";
         public string AudioFormat { get; set; } = "";
+        /// <summary>The audio format as "rate/channels", e.g. "44100/2".</summary>
+        public string AudioFormat2 { get; set; } = "";
         public string Description { get; set; } = "";
         public string DisplayName { get; set; } = "";
         /// <summary>An add-in's own settings, as an XML text.</summary>
@@ -114,6 +117,64 @@ namespace BriviRa.Quamelix.AddinFramework
         public string FlashUserAgent { get; set; }
         /// <summary>Set when the start is a bandwidth test rather than a broadcast.</summary>
         public bool bwtest { get; set; }
+        /// <summary>Set by the add-in to call the start off.</summary>
+        public bool Cancel { get; set; }
+
+        /// <summary>The page of the add-in's ingest popup, or null for none.</summary>
+        public string IngestPopupUrl { get; set; }
+        /// <summary>The ingest chosen by the best-location test.</summary>
+        public string AutoIngestName { get; set; }
+        public string AutoIngestUrl { get; set; }
+        /// <summary>How long the best-location test runs, and how much of it has run, in milliseconds.</summary>
+        public int AutoIngestTime { get; set; }
+        public int AutoIngestElapsedTime { get; set; }
+        /// <summary>The ingests the best-location test tries: name to RTMP URL.</summary>
+        public Dictionary<string, string> Ingests { get; set; }
+        /// <summary>One row an ingest: its name, then the results of the pings so far.</summary>
+        public string[][] PingTable { get; set; }
+        public DisplayStore PingData { get; set; }
+
+        public void IngestsAdd(string name, string url)
+        {
+            if (Ingests == null) Ingests = new Dictionary<string, string>();
+            Ingests[name] = url;
+        }
+
+        public void IngestsRemove(string name)
+        {
+            if (Ingests != null) Ingests.Remove(name);
+        }
+
+        public void IngestsClear()
+        {
+            if (Ingests != null) Ingests.Clear();
+        }
+
+        public StartStreamArgs Clone()
+        {
+            var clone = (StartStreamArgs)MemberwiseClone();
+            if (Ingests != null) clone.Ingests = new Dictionary<string, string>(Ingests);
+            return clone;
+        }
+    }
+
+    /// <summary>The ping results of the best-location test, by ingest row.</summary>
+    public class DisplayStore
+    {
+        readonly Dictionary<int, List<long>> _results = new Dictionary<int, List<long>>();
+
+        public void Add(int row, long milliseconds)
+        {
+            if (!_results.ContainsKey(row)) _results[row] = new List<long>();
+            _results[row].Add(milliseconds);
+        }
+
+        /// <summary>A row's pings for the log, e.g. "12ms 15ms", or "-" where none answered.</summary>
+        public string ResultsToLogString(int row)
+        {
+            List<long> results;
+            return _results.TryGetValue(row, out results) && results.Count > 0 ? string.Join(" ", results.ConvertAll(r => r + "ms").ToArray()) : "-";
+        }
     }
 
     /// <summary>The outcome of a bandwidth test the broadcaster ran for a channel.</summary>
@@ -167,6 +228,8 @@ namespace BriviRa.Quamelix.AddinFramework
         {
             var request = System.Net.WebRequest.Create(url);
             request.Method = method.ToString();
+            var auth = this as OAuth;
+            if (auth != null) request.Timeout = auth.RequestTimeout;
             if (method == Method.POST)
             {
                 var body = Encoding.UTF8.GetBytes(data ?? "");
@@ -242,17 +305,79 @@ namespace BriviRa.Quamelix.AddinFramework
             }
         }
 
+        /// <summary>The broadcaster's UI thread, for add-ins that show windows from the streaming thread.</summary>
+        protected System.Threading.SynchronizationContext Context = System.Threading.SynchronizationContext.Current ?? new WindowsFormsSynchronizationContext();
+
+        /// <summary>How long a web request may take, in milliseconds.</summary>
+        protected internal int RequestTimeout { get; set; } = 100000;
+
+        protected string UrlEncode(string text)
+        {
+            return System.Web.HttpUtility.UrlEncode(text);
+        }
+
+        /// <summary>Whether the broadcaster should test the ingests for the best one before the start.</summary>
+        public virtual bool IsAutoSelectLocation(StartStreamArgs args)
+        {
+            return false;
+        }
+
+        public virtual void OnBeforeGetBestLocationAsync(StartStreamArgs args)
+        {
+        }
+
+        public virtual void OnGetBestLocationElapsed(StartStreamArgs args)
+        {
+        }
+
+        public virtual void OnAfterGetBestLocationAsync(ref StartStreamArgs args)
+        {
+        }
+
+        /// <summary>Runs a commercial on the channel; the broadcaster's own channels have none.</summary>
+        public virtual bool ShowAds(Channel channel, ushort length)
+        {
+            return false;
+        }
+
+        public virtual bool ShowAds(Channel channel, ushort length, IStreamStat streamStat)
+        {
+            return false;
+        }
+
+        public virtual bool ShowAds(Channel channel, string triggerName, out ushort length)
+        {
+            length = 0;
+            return false;
+        }
+
         /// <summary>The add-in's settings file; by default &lt;assembly&gt;.config.xml beside the auth class's assembly.</summary>
         public string ConfigFile { get; set; }
+
+        string ConfigPath
+        {
+            get { return ConfigFile ?? Path.Combine(Path.GetDirectoryName(new Uri(GetType().Assembly.CodeBase).LocalPath), GetType().Assembly.GetName().Name + ".config.xml"); }
+        }
+
+        /// <summary>The add-in's settings file, loaded (empty where there is none).</summary>
+        protected XmlDocument GetXmlConfig()
+        {
+            var doc = new XmlDocument();
+            if (File.Exists(ConfigPath))
+                doc.Load(ConfigPath);
+            return doc;
+        }
+
+        /// <summary>Whether audio and video go in separate RTMP channels, from config/rtmpParams@rtmp_2ch.</summary>
+        protected void SetRtmp2ChFromConfigFile(Channel channel)
+        {
+            channel.SetRtmpConfig("rtmp_2ch", GetConfig("config/rtmpParams", "rtmp_2ch", "1"));
+        }
 
         /// <summary>Reads an attribute of the add-in's settings file.</summary>
         public string GetConfig(string xpath, string attribute, string defaultValue)
         {
-            var path = ConfigFile ?? Path.Combine(Path.GetDirectoryName(new Uri(GetType().Assembly.CodeBase).LocalPath), GetType().Assembly.GetName().Name + ".config.xml");
-            if (!File.Exists(path))
-                return defaultValue;
-            var doc = new XmlDocument();
-            doc.Load(path);
+            var doc = GetXmlConfig();
             var attr = doc.SelectSingleNode(xpath)?.Attributes?[attribute];
             return attr == null ? defaultValue : attr.Value;
         }
@@ -442,12 +567,22 @@ namespace BriviRa.Quamelix.AddinFramework
         /// <summary>Sends the request (data as a form body unless the method is GET) and returns the reply's body, an error reply's too.</summary>
         public static string GenerateHttpWebRequestResponse(string url, string data, string method)
         {
-            var request = WebRequest.Create(method == "GET" && !string.IsNullOrEmpty(data) ? url + (url.Contains("?") ? "&" : "?") + data : url);
+            return GenerateHttpWebRequestResponse(url, data, method, null, null, null);
+        }
+
+        public static string GenerateHttpWebRequestResponse(string url, string data, string method, string contentType, string accept, Dictionary<string, string> headers)
+        {
+            var request = (HttpWebRequest)WebRequest.Create(method == "GET" && !string.IsNullOrEmpty(data) ? url + (url.Contains("?") ? "&" : "?") + data : url);
             request.Method = method;
+            if (accept != null)
+                request.Accept = accept;
+            if (headers != null)
+                foreach (var header in headers)
+                    request.Headers[header.Key] = header.Value;
             if (method != "GET")
             {
                 var body = Encoding.UTF8.GetBytes(data ?? "");
-                request.ContentType = "application/x-www-form-urlencoded";
+                request.ContentType = contentType ?? "application/x-www-form-urlencoded";
                 using (var s = request.GetRequestStream())
                     s.Write(body, 0, body.Length);
             }
@@ -457,6 +592,19 @@ namespace BriviRa.Quamelix.AddinFramework
             using (response)
             using (var reader = new StreamReader(response.GetResponseStream()))
                 return reader.ReadToEnd();
+        }
+
+        /// <summary>
+        /// A copy of an add-in's resource file (beside the given assembly, else the calling one) in
+        /// the temp folder, made anew where it changed; returns the copy's path.
+        /// </summary>
+        public static string DoResourceFileCheck(System.Reflection.Assembly assembly, string folder, string fileName)
+        {
+            var source = Path.Combine(Path.GetDirectoryName(new Uri((assembly ?? System.Reflection.Assembly.GetCallingAssembly()).CodeBase).LocalPath), folder ?? "", fileName);
+            var copy = Path.Combine(Path.GetTempPath(), fileName);
+            if (!File.Exists(copy) || File.ReadAllText(copy) != File.ReadAllText(source))
+                File.Copy(source, copy, true);
+            return copy;
         }
 
         /// <summary>The file version of the broadcaster's core assembly.</summary>

@@ -206,6 +206,35 @@ namespace BriviRa.Quamelix.AddinFramework
             return PromptLicenseOffer("libh264aver", null);
         }
 
+        /// <summary>The viewer monitor of a live channel, where the add-in has one.</summary>
+        public virtual IStreamStat CreateStreamMonitor(string channelName)
+        {
+            return null;
+        }
+
+        /// <summary>A value of an account's profile, kept in the host's share data under the profile's id.</summary>
+        public T GetProfileData<T>(string profileId, string name)
+        {
+            var profiles = ServicePropertiesList.Deserialize(Host.LoadShareServiceData(profileId));
+            var value = profiles.Count == 0 ? null : profiles[0].GetStringProperty(name);
+            return value == null ? default(T) : (T)Convert.ChangeType(value, typeof(T));
+        }
+
+        public void SetProfileData(string profileId, string name, string value)
+        {
+            var profiles = ServicePropertiesList.Deserialize(Host.LoadShareServiceData(profileId));
+            if (profiles.Count == 0)
+                profiles.Add(new ServiceProperties());
+            profiles[0].SetStringProperty(name, value);
+            Host.StoreShareServiceData(profileId, profiles.Serialize());
+        }
+
+        /// <summary>A line of the broadcaster's log (null writes an empty line).</summary>
+        public void WriteLogLine(string line)
+        {
+            Console.WriteLine(line ?? "");
+        }
+
         public string GetLocalizedText(string key)
         {
             return GetLocalizedText(key, null);
@@ -401,11 +430,6 @@ namespace BriviRa.Quamelix.AddinFramework
                 Channel.Quality = vec.quality;
                 OnVideoEncodingConfigAfterShowDialog(vec);
             }
-        }
-
-        public virtual IStreamStat CreateStreamMonitor(string channelName)
-        {
-            return null;
         }
 
         /// <summary>Load: a new channel starts from the defaults and is shown.</summary>

@@ -29,6 +29,20 @@ namespace BriviRa.StreamingSdk
         {
             return _viewers;
         }
+
+        readonly System.Collections.Generic.Dictionary<string, string> _properties = new System.Collections.Generic.Dictionary<string, string>();
+
+        /// <summary>A status the add-in reports for the broadcaster to show, e.g. of a commercial.</summary>
+        public void SetProperty(string name, string value)
+        {
+            _properties[name] = value;
+        }
+
+        public string GetProperty(string name)
+        {
+            string value;
+            return _properties.TryGetValue(name, out value) ? value : null;
+        }
     }
 
     /// <summary>The viewer monitor of the token-based add-ins (002, 004): the add-in hands it each count it reads.</summary>

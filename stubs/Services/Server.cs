@@ -19,7 +19,7 @@ namespace Services
     public class Call
     {
         public string Method, Host, Path, Body, BaseUrl;
-        public NameValueCollection Query, Form;
+        public NameValueCollection Query, Form, Headers;
     }
 
     public class Reply
@@ -114,6 +114,7 @@ namespace Services
         public List<string> normelio_games = new List<string>();
         public List<string> lorretia_ingests = new List<string>();
         public List<Dictionary<string, string>> dailymotion_channels = new List<Dictionary<string, string>>();
+        public List<string> twitch_ingests = new List<string>();
     }
 
     public class ServiceServer : IDisposable
@@ -127,7 +128,7 @@ namespace Services
         {
             var file = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(new Uri(typeof(ServiceServer).Assembly.CodeBase).LocalPath), "accounts.json");
             Data = new JavaScriptSerializer().Deserialize<ServiceData>(File.ReadAllText(file));
-            foreach (var service in new Service[] { new NicoVideo(this), new NormeLio(this), new LorreTia(this), new GoodGame(this), new DailyMotion(this), new Livestream(this) })
+            foreach (var service in new Service[] { new NicoVideo(this), new NormeLio(this), new LorreTia(this), new GoodGame(this), new DailyMotion(this), new Livestream(this), new Twitch(this) })
                 foreach (var host in service.Hosts)
                     _services[host] = service;
             BaseUrl = "http://127.0.0.1:" + port + "/";
@@ -139,7 +140,7 @@ namespace Services
         /// <summary>The service hosts this server stands in for.</summary>
         public static string[] Hosts
         {
-            get { return new[] { NicoVideo.HostNames, NormeLio.HostNames, LorreTia.HostNames, GoodGame.HostNames, DailyMotion.HostNames, Livestream.HostNames }.SelectMany(h => h).ToArray(); }
+            get { return new[] { NicoVideo.HostNames, NormeLio.HostNames, LorreTia.HostNames, GoodGame.HostNames, DailyMotion.HostNames, Livestream.HostNames, Twitch.HostNames }.SelectMany(h => h).ToArray(); }
         }
 
         public static ServiceServer StartOnFreePort()
@@ -188,6 +189,7 @@ namespace Services
                 Body = body,
                 BaseUrl = BaseUrl,
                 Query = HttpUtility.ParseQueryString(request.Url.Query),
+                Headers = request.Headers,
                 Form = (request.ContentType ?? "").StartsWith("application/x-www-form-urlencoded") ? HttpUtility.ParseQueryString(body) : new NameValueCollection(),
             };
             Service service;
