@@ -27,61 +27,75 @@ namespace BriviRa.Quamelix.AddIn
                 Text = parent.Text;
         }
 
+        private string _current;
+        private string[][] _pingTable;
+        private bool _finished;
+
+        // The best-location test calls the methods below from its own thread: they keep what they
+        // are told, and the popup shows it on its own thread.
+
         public void Init(StartStreamArgs args)
         {
             _args = args;
-            OnUiThread(() =>
-            {
-                lvIngests.Items.Clear();
-                if (args.Ingests != null)
-                    foreach (var ingest in args.Ingests)
-                        lvIngests.Items.Add(new ListViewItem(new[] { ingest.Key, "" }) { Tag = ingest.Value });
-            });
+            ShowState();
         }
 
         /// <summary>Marks the ingest being tested.</summary>
         public void SetCurrentIngest(StartStreamArgs args)
         {
-            OnUiThread(() =>
-            {
-                foreach (ListViewItem item in lvIngests.Items)
-                    item.Font = new System.Drawing.Font(lvIngests.Font, item.Text == args.AutoIngestName ? System.Drawing.FontStyle.Bold : System.Drawing.FontStyle.Regular);
-            });
+            _current = args.AutoIngestName;
+            ShowState();
         }
 
         /// <summary>Selects the ingest the test chose.</summary>
         public void SetAutoIngest(string name)
         {
             _autoIngest = name;
-            OnUiThread(() =>
-            {
-                foreach (ListViewItem item in lvIngests.Items)
-                    item.Selected = item.Text == name;
-            });
+            ShowState();
         }
 
         /// <summary>Shows each ingest's ping results; once the test is finished the chosen one can be confirmed.</summary>
         public void SetIngests(string[][] pingTable, bool finished, string autoName)
         {
-            OnUiThread(() =>
-            {
-                if (pingTable != null)
-                    foreach (var row in pingTable)
-                        foreach (ListViewItem item in lvIngests.Items)
-                            if (item.Text == row[0])
-                                item.SubItems[1].Text = string.Join(" ", row, 1, row.Length - 1);
-                btnOK.Enabled = finished;
-            });
+            _pingTable = pingTable;
+            _finished = finished;
             if (finished)
-                SetAutoIngest(autoName);
+                _autoIngest = autoName;
+            ShowState();
         }
 
-        void OnUiThread(Action action)
+        void ShowState()
         {
-            if (IsHandleCreated && InvokeRequired)
-                BeginInvoke(action);
-            else
-                action();
+            if (IsHandleCreated && !IsDisposed)
+                BeginInvoke(new Action(Fill));
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            Fill();
+        }
+
+        void Fill()
+        {
+            if (IsDisposed || _args == null)
+                return;
+            lvIngests.BeginUpdate();
+            lvIngests.Items.Clear();
+            foreach (var ingest in _args.Ingests ?? new System.Collections.Generic.Dictionary<string, string>())
+            {
+                var item = new ListViewItem(new[] { ingest.Key, "" }) { Tag = ingest.Value };
+                if (_pingTable != null)
+                    foreach (var row in _pingTable)
+                        if (row[0] == ingest.Key)
+                            item.SubItems[1].Text = string.Join(" ", row, 1, row.Length - 1);
+                if (ingest.Key == _current)
+                    item.Font = new System.Drawing.Font(lvIngests.Font, System.Drawing.FontStyle.Bold);
+                item.Selected = ingest.Key == _autoIngest;
+                lvIngests.Items.Add(item);
+            }
+            lvIngests.EndUpdate();
+            btnOK.Enabled = _finished;
         }
 
         private void Confirm(DialogResult result)
@@ -125,6 +139,7 @@ namespace BriviRa.Quamelix.AddIn
             // 
             // btnOK
             // 
+            this.btnOK.Enabled = false;
             this.btnOK.Location = new System.Drawing.Point(216, 220);
             this.btnOK.Name = "btnOK";
             this.btnOK.Size = new System.Drawing.Size(75, 23);

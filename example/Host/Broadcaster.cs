@@ -111,7 +111,7 @@ namespace Host
             if (started && !string.IsNullOrEmpty(channel.PreferredRtmpUrl))
                 args.RtmpUrl = channel.PreferredRtmpUrl;
             if (started && auth.IsAutoSelectLocation(args))
-                started = GetBestLocation(auth, args, output);
+                started = GetBestLocation(auth, ref args);
             if (started)
             {
                 output.WriteLine("Broadcast start:");
@@ -140,40 +140,17 @@ namespace Host
         /// The best-location test: pings each of the add-in's ingests (the time a TCP connection to
         /// its host takes) on a worker thread, reports the elapsed time, and takes the fastest.
         /// </summary>
-        static bool GetBestLocation(OAuth auth, StartStreamArgs args, TextWriter output)
+        static bool GetBestLocation(OAuth auth, ref StartStreamArgs args)
         {
             args.Ingests = auth.GetRtmpTargets();
             args.AutoIngestTime = BestLocationTime;
             args.PingData = new DisplayStore();
+            var result = args;
             var done = false;
             var worker = new System.Threading.Thread(() =>
             {
-                auth.OnBeforeGetBestLocationAsync(args);
-                var ingests = args.Ingests.ToList();
-                args.PingTable = ingests.Select(i => new[] { i.Key }).ToArray();
-                long best = long.MaxValue;
-                for (int row = 0; row < ingests.Count; row++)
-                {
-                    var ms = Ping(ingests[row].Value);
-                    if (ms >= 0)
-                    {
-                        args.PingData.Add(row, ms);
-                        args.PingTable[row] = new[] { ingests[row].Key, ms + "ms" };
-                        if (ms < best)
-                        {
-                            best = ms;
-                            args.AutoIngestName = ingests[row].Key;
-                            args.AutoIngestUrl = ingests[row].Value;
-                        }
-                    }
-                    args.AutoIngestElapsedTime = (row + 1) * BestLocationTime / ingests.Count;
-                    auth.OnGetBestLocationElapsed(args);
-                }
-                args.AutoIngestElapsedTime = BestLocationTime + 1;
-                auth.OnGetBestLocationElapsed(args);
-                var result = args;
-                auth.OnAfterGetBestLocationAsync(ref result);
-                args = result;
+                try { TestIngests(auth, ref result); }
+                catch (Exception ex) { result.Exception = ex; }
                 done = true;
             });
             worker.Start();
@@ -182,14 +159,42 @@ namespace Host
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(10);
             }
-            if (args.Cancel)
-            {
-                output.WriteLine("Broadcast start cancelled.");
+            args = result;
+            if (args.Cancel && args.Exception == null)
+                args.Exception = new OperationCanceledException("The add-in cancelled the start.");
+            if (args.Exception != null)
                 return false;
-            }
             if (!string.IsNullOrEmpty(args.AutoIngestUrl))
                 args.RtmpUrl = args.AutoIngestUrl;
             return true;
+        }
+
+        static void TestIngests(OAuth auth, ref StartStreamArgs args)
+        {
+            auth.OnBeforeGetBestLocationAsync(args);
+            var ingests = args.Ingests.ToList();
+            args.PingTable = ingests.Select(i => new[] { i.Key }).ToArray();
+            long best = long.MaxValue;
+            for (int row = 0; row < ingests.Count; row++)
+            {
+                var ms = Ping(ingests[row].Value);
+                if (ms >= 0)
+                {
+                    args.PingData.Add(row, ms);
+                    args.PingTable[row] = new[] { ingests[row].Key, ms + "ms" };
+                    if (ms < best)
+                    {
+                        best = ms;
+                        args.AutoIngestName = ingests[row].Key;
+                        args.AutoIngestUrl = ingests[row].Value;
+                    }
+                }
+                args.AutoIngestElapsedTime = (row + 1) * BestLocationTime / ingests.Count;
+                auth.OnGetBestLocationElapsed(args);
+            }
+            args.AutoIngestElapsedTime = BestLocationTime + 1;
+            auth.OnGetBestLocationElapsed(args);
+            auth.OnAfterGetBestLocationAsync(ref args);
         }
 
         /// <summary>The milliseconds a TCP connection to an RTMP URL's host takes, or -1 where none is made.</summary>

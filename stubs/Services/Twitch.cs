@@ -61,7 +61,7 @@ namespace Services
             if (path == "/" || path == "")
                 return Reply.Json(new { token = holder == null ? (object)new { valid = false } : new { valid = true, user_name = holder.user, authorization = new { scopes = _scopes[auth.Substring(6)] } } });
             if (path == "/ingests")
-                return Reply.Json(new { ingests = _server.Data.twitch_ingests.Select(n => new { name = n, url_template = "rtmp://" + IngestHost(n) + "/app/{stream_key}" }) });
+                return Reply.Json(new { ingests = _server.Data.twitch_ingests.Select(n => new { name = n, url_template = IngestUrl(call, n) + "{stream_key}" }) });
             if (path == "/channel")
                 return holder == null ? Error(401, "Unauthorized", "Token invalid or missing required scope") : Reply.Json(ChannelOf(holder, true));
             if (path == "/user")
@@ -87,10 +87,13 @@ namespace Services
             return new Reply { Status = 404 };
         }
 
-        /// <summary>An ingest's server name, made from its display name.</summary>
-        static string IngestHost(string name)
+        /// <summary>
+        /// An ingest's RTMP base, made from its display name. The ingests stand on this machine, at
+        /// the stand-in's own address, so that a ping reaches them; nothing streams to them.
+        /// </summary>
+        static string IngestUrl(Call call, string name)
         {
-            return "live-" + new string(name.ToLowerInvariant().Where(char.IsLetter).ToArray()) + ".twitch.tv";
+            return "rtmp" + call.BaseUrl.Substring(4) + "live-" + new string(name.ToLowerInvariant().Where(char.IsLetter).ToArray()) + "/app/";
         }
     }
 }

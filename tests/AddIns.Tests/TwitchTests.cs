@@ -44,8 +44,9 @@ namespace AddIns.Tests
             Assert.Contains("\"token\"", host.LoadShareServiceData(ServiceId + "streamer"));
             Assert.Contains("EU: Amsterdam, NL", host.LoadShareServiceData(ServiceId + "-ingest-streamer"));
             Assert.StartsWith("Streamer_", channel.StreamName);
-            Assert.Equal("rtmp://live-euamsterdamnl.twitch.tv/app/", channel.PreferredRtmpUrl);
-            Assert.Contains("RTMP URL: rtmp://live-euamsterdamnl.twitch.tv/app/", output);
+            var amsterdam = "rtmp" + server.BaseUrl.Substring(4) + "live-euamsterdamnl/app/";
+            Assert.Equal(amsterdam, channel.PreferredRtmpUrl);
+            Assert.Contains("RTMP URL: " + amsterdam, output);
             Assert.Contains("Stream name: " + channel.StreamName, output);
             Assert.Contains("Share link: http://www.twitch.tv/streamer", output);
             Assert.Contains("Viewers: 1234", output);
@@ -138,6 +139,64 @@ namespace AddIns.Tests
                 Assert.Equal("http://www.twitch.tv/streamer", auth.ShareLink);
                 Assert.Equal("http://www.twitch.tv/streamer", auth.ShareLink);
                 Assert.False((bool)typeof(OAuthTwitch).GetProperty("IsPartner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(auth));
+            });
+        }
+
+        /// <summary>The automatic choice's popup: once the test is done, confirms (or cancels) the ingest it chose.</summary>
+        static Action<Form> AnswerPopup(bool confirm)
+        {
+            return dialog =>
+            {
+                var ok = Ui.Find<Button>(dialog, "btnOK");
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    if (dialog.IsDisposed) timer.Dispose();
+                    if (dialog.IsDisposed || !ok.Enabled) return;
+                    timer.Dispose();
+                    Ui.Find<Button>(dialog, confirm ? "btnOK" : "btnCancel").PerformClick();
+                };
+                timer.Start();
+            };
+        }
+
+        static string StartAutomatic(bool confirmOnBroadcast, bool confirm, out Channel channel)
+        {
+            return Ui.RunHost("Twitch", new AddinHost(), form =>
+            {
+                Ui.Type(form, "txtUsername", "streamer");
+                Ui.Type(form, "txtPassword", "twitch-pass");
+                Ui.Find<ComboBox>(form, "cboIngest").SelectedIndex = 0;
+                Ui.Find<CheckBox>(form, "chkConfirmIngest").Checked = confirmOnBroadcast;
+                form.AcceptButton.PerformClick();
+            }, out channel, null, AnswerPopup(confirm));
+        }
+
+        [Fact]
+        public void AnAutomaticIngestIsChosenByPingInThePopupAndConfirmOrCancelDecidesTheStart()
+        {
+            var server = Stand.Server;
+            Channel channel;
+            var output = StartAutomatic(false, true, out channel);
+            Assert.Matches(@"RTMP URL: rtmp://127\.0\.0\.1:\d+/live-(euamsterdamnl|useastnewyorkny)/app/", output);
+
+            output = StartAutomatic(true, true, out channel);
+            Assert.Matches(@"RTMP URL: rtmp://127\.0\.0\.1:\d+/live-(euamsterdamnl|useastnewyorkny)/app/", output);
+
+            output = StartAutomatic(true, false, out channel);
+            Assert.Contains("Broadcast start failed: The add-in cancelled the start.", output);
+        }
+
+        [Fact]
+        public void CommercialsAreRefusedWithoutALicence()
+        {
+            var server = Stand.Server;
+            var host = new AddinHost();
+            Ui.WithForm("Twitch", host, Saved(), form =>
+            {
+                var monitor = (BriviRa.StreamingSdk.StreamMonitor)form.CreateStreamMonitor("Streamer");
+                Assert.False(Auth(form).ShowAds(form.Channel, 30, monitor));
+                Assert.Equal("Ad failed: not a licensed user", monitor.GetProperty("PropAdsStatus"));
             });
         }
     }

@@ -53,7 +53,30 @@ namespace AddIns.Tests
         }
 
         /// <summary>
-        /// Runs the action on a UI thread and returns the texts of the message boxes it showed;
+        /// The one UI thread of the test run, as a program has one: WinForms under Mono binds its
+        /// synchronization context to the first UI thread.
+        /// </summary>
+        static readonly Control UiThread = StartUiThread();
+
+        static Control StartUiThread()
+        {
+            Control control = null;
+            var ready = new ManualResetEvent(false);
+            var thread = new Thread(() =>
+            {
+                control = new Control();
+                control.CreateControl();
+                ready.Set();
+                Application.Run();
+            }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            ready.WaitOne();
+            return control;
+        }
+
+        /// <summary>
+        /// Runs the action on the UI thread and returns the texts of the message boxes it showed;
         /// each other modal dialog it opens is handed once to onDialog.
         /// </summary>
         public static List<string> Run(Action action, Action<Form> onDialog = null)
@@ -61,7 +84,8 @@ namespace AddIns.Tests
             var boxes = new List<string>();
             var seen = new HashSet<Form>();
             Exception error = null;
-            var thread = new Thread(() =>
+            var done = new ManualResetEvent(false);
+            UiThread.BeginInvoke(new Action(() =>
             {
                 var timer = new System.Windows.Forms.Timer { Interval = 50 };
                 timer.Tick += (s, e) =>
@@ -78,11 +102,9 @@ namespace AddIns.Tests
                 timer.Start();
                 try { action(); }
                 catch (Exception ex) { error = ex; }
-                finally { timer.Dispose(); }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            if (!thread.Join(TimeSpan.FromSeconds(60)))
+                finally { timer.Dispose(); done.Set(); }
+            }));
+            if (!done.WaitOne(TimeSpan.FromSeconds(60)))
                 throw new TimeoutException("The UI did not finish.");
             if (error != null)
                 throw new Exception("UI action failed", error);
