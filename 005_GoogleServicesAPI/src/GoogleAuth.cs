@@ -116,9 +116,14 @@ namespace GoogleServicesAPI
             };
 
             // The out-of-band callback makes the server show the code to the user, who pastes it
-            // into Authorize instead of being redirected.
+            // into Authorize instead of being redirected. Stored tokens go into the state that
+            // the authenticator reads.
             _state = new AuthorizationState(scopes) {
-                Callback = new Uri("urn:ietf:wg:oauth:2.0:oob")
+                Callback = new Uri("urn:ietf:wg:oauth:2.0:oob"),
+                AccessToken = accessToken,
+                RefreshToken = refreshToken,
+                AccessTokenIssueDateUtc = accessTokenIssued,
+                AccessTokenExpirationUtc = accessTokenExpiry
             };
 
             Initializer = new BaseClientService.Initializer();

@@ -237,7 +237,7 @@ namespace GoogleServicesAPI.YouTube
 		}
 
 		public LiveBroadcast UpdateLiveBroadcast(
-			string title, string description, DateTime startTime, DateTime endTime, YouTubeVideoPrivacy privacyStatus, string category, string tags,
+			string id, string title, string description, DateTime startTime, DateTime endTime, YouTubeVideoPrivacy privacyStatus, string category, string tags,
 			bool enableMonitorStream, long broadcastStreamDelayMs, bool enableDvr, bool recordFromStart,
 			bool enableContentEncryption, bool enableEmbed, bool startWithSlate)
 		{
@@ -248,6 +248,7 @@ namespace GoogleServicesAPI.YouTube
 
 			_service = new YoutubeService(Initializer);
 			LiveBroadcast body = new LiveBroadcast();
+			body.Id = id;
 
 			// Unlike insert, update always sends every contentDetails field, so each one must be
 			// given.
@@ -554,12 +555,12 @@ namespace GoogleServicesAPI.YouTube
 			return null;
 		}
 
-		public LiveStream UpdateLiveStream(string title, string description, LiveStreamCdnFormat format)
+		public LiveStream UpdateLiveStream(string id, string title, string description, LiveStreamCdnFormat format)
 		{
-			return updateLiveStream(title, description, format, "rtmp");
+			return updateLiveStream(id, title, description, format, "rtmp");
 		}
 
-		private LiveStream updateLiveStream(string title, string description, LiveStreamCdnFormat format, string ingestionType)
+		private LiveStream updateLiveStream(string id, string title, string description, LiveStreamCdnFormat format, string ingestionType)
 		{
 			if (this.Authorized == false)
 			{
@@ -568,6 +569,7 @@ namespace GoogleServicesAPI.YouTube
 
 			_service = new YoutubeService(Initializer);
 			LiveStream body = new LiveStream();
+			body.Id = id;
 
 			string parts = "id,snippet,cdn,status";
 

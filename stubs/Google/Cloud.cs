@@ -1,0 +1,87 @@
+// Stand-in for the Google client libraries: the in-memory state that stands for Google's servers
+// (accounts, tokens, broadcasts, streams, videos, moments). Not Google's code.
+using System;
+using System.Collections.Generic;
+
+namespace Google.StandIn
+{
+    /// <summary>A Google account, named by the sign-in code that reached it.</summary>
+    internal class Account
+    {
+        public string Name;
+        public readonly List<Apis.Youtube.v3.Data.LiveBroadcast> Broadcasts = new List<Apis.Youtube.v3.Data.LiveBroadcast>();
+        public readonly List<Apis.Youtube.v3.Data.LiveStream> Streams = new List<Apis.Youtube.v3.Data.LiveStream>();
+        public readonly List<YouTube.Video> Videos = new List<YouTube.Video>();
+        public readonly List<Apis.Plus.v1.Data.Moment> Moments = new List<Apis.Plus.v1.Data.Moment>();
+    }
+
+    internal static class Cloud
+    {
+        public static readonly object Lock = new object();
+        static readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
+        static readonly Dictionary<string, KeyValuePair<Account, DateTime>> AccessTokens = new Dictionary<string, KeyValuePair<Account, DateTime>>();
+        static readonly Dictionary<string, Account> RefreshTokens = new Dictionary<string, Account>();
+        static readonly Random Random = new Random();
+        public static readonly TimeSpan TokenLifetime = TimeSpan.FromHours(1);
+
+        public static string NewId(int length = 11)
+        {
+            const string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789-_";
+            var id = new char[length];
+            lock (Random)
+                for (int i = 0; i < length; i++)
+                    id[i] = chars[Random.Next(chars.Length)];
+            return new string(id);
+        }
+
+        /// <summary>The account a sign-in code names ("name", or "name/anything"); null for an unknown code.</summary>
+        public static Account ForCode(string code)
+        {
+            var name = (code ?? "").Split('/')[0];
+            if (!System.Text.RegularExpressions.Regex.IsMatch(name, @"^[A-Za-z0-9._@-]+$"))
+                return null;
+            lock (Lock)
+            {
+                Account account;
+                if (!Accounts.TryGetValue(name, out account))
+                    Accounts[name] = account = new Account { Name = name };
+                return account;
+            }
+        }
+
+        public static string IssueAccessToken(Account account)
+        {
+            var token = "ya29." + NewId(24);
+            lock (Lock)
+                AccessTokens[token] = new KeyValuePair<Account, DateTime>(account, DateTime.UtcNow + TokenLifetime);
+            return token;
+        }
+
+        public static string IssueRefreshToken(Account account)
+        {
+            var token = "1/" + NewId(32);
+            lock (Lock)
+                RefreshTokens[token] = account;
+            return token;
+        }
+
+        public static Account ForRefreshToken(string token)
+        {
+            lock (Lock)
+            {
+                Account account;
+                return token != null && RefreshTokens.TryGetValue(token, out account) ? account : null;
+            }
+        }
+
+        /// <summary>The account an unexpired access token belongs to, or null.</summary>
+        public static Account ForAccessToken(string token)
+        {
+            lock (Lock)
+            {
+                KeyValuePair<Account, DateTime> entry;
+                return token != null && AccessTokens.TryGetValue(token, out entry) && entry.Value > DateTime.UtcNow ? entry.Key : null;
+            }
+        }
+    }
+}
