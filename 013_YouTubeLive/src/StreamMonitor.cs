@@ -38,6 +38,8 @@ namespace YouTubeLive
             this.ytClient = ytClient;
             this.broadcastId = broadcastId;
             this.enableMonitorStream = enableMonitorStream;
+            // A new broadcast starts not live, also when the monitor is reused.
+            isLive = false;
             Initialized = true;
         }
 

@@ -279,7 +279,7 @@ namespace YouTubeLive
                 #region Only apply audio codec and bitrate if the I am not using another application's bandwidth test function
                 // A bandwidth test keeps its own audio settings, so defaults are applied only for
                 // a real stream.
-                if (!streamArgs.xsplitbwtest)
+                if (!streamArgs.bwtest)
                 {
                     Channel.ACodec = defaultOptionsForm.ACodec;
                     Channel.AudioFormat = defaultOptionsForm.AudioFormat;
@@ -301,14 +301,14 @@ namespace YouTubeLive
 
         public override bool IsAutoSelectLocation(StartStreamArgs streamArgs)
         {
-            return !streamArgs.xsplitbwtest;
+            return !streamArgs.bwtest;
         }
 
         public override void OnBeforeGetBestLocationAsync(StartStreamArgs streamArgs)
         {
             // This does nothing for bandwidth tests and clipboard copies, matching
             // IsAutoSelectLocation and GetRtmp.
-            if (streamArgs.xsplitbwtest || streamArgs.CopyToClipboard)
+            if (streamArgs.bwtest || streamArgs.CopyToClipboard)
                 return;   // don't do anything if I am not auto selecting the best location
             
             Debug.WriteLine("YouTubeLive OnBeforeGetBestLocationAsync");
@@ -387,14 +387,14 @@ namespace YouTubeLive
                     GetPrivacy(Channel.GetRtmpConfig("privacy")), 
                     Channel.GetRtmpConfig("channel_category"),
                     Channel.GetRtmpConfig("tags"), 
-                    false);
+                    false, null, null, null, null, null, null);
 
                 if (newBroadcast != null)
                 {
                     // The title holds the height and the event id. This lets a stream left from an
                     // earlier attempt for the same event and size be found and reused.
                     newLiveStreamTitle = "XSplitBroadcaster " + newHeight.ToString() +"p " + newBroadcast.Id;
-                    foreach (LiveStream ls in YTClient.ListLiveStreams(true, 50).Items)
+                    foreach (LiveStream ls in YTClient.ListLiveStreams(true, 50, null).Items)
                     {
                         if (ls.Snippet.Title.Equals(newLiveStreamTitle))
                         {
@@ -438,7 +438,7 @@ namespace YouTubeLive
                         if (newBroadcast != null)
                         {
                             newLiveStreamTitle = "XSplitBroadcaster " + newHeight.ToString() + "p " + newBroadcast.Id;
-                            foreach (LiveStream ls in YTClient.ListLiveStreams(true, 50).Items)
+                            foreach (LiveStream ls in YTClient.ListLiveStreams(true, 50, null).Items)
                             {
                                 if (ls.Snippet.Title.Equals(newLiveStreamTitle))
                                 {
@@ -715,7 +715,7 @@ namespace YouTubeLive
 
         public override void OnAfterGetBestLocationAsync(ref StartStreamArgs streamArgs)
         {
-            if (streamArgs.xsplitbwtest)
+            if (streamArgs.bwtest)
                 return;
             
             Debug.WriteLine("YouTubeLive OnAfterGetBestLocationAsync");

@@ -94,11 +94,12 @@ namespace Host
                 output.WriteLine("  rtmp config " + config.Key + ": " + config.Value);
         }
 
-        /// <summary>The broadcast start: asks the add-in's auth class for the stream address, then polls its monitor once.</summary>
+        /// <summary>The broadcast start: asks the add-in's auth class for the stream address, polls its monitor once, and stops.</summary>
         public static StartStreamArgs StartBroadcast(ChannelProps form, IAddinHost host, Channel channel, TextWriter output)
         {
             var args = new StartStreamArgs { AddinHost = host, Channel = channel };
             var auth = form.OAuth as OAuth;
+            var monitor = form.CreateStreamMonitor(channel.StreamChannel);
             bool started = false;
             try
             {
@@ -124,12 +125,12 @@ namespace Host
                 output.WriteLine("Broadcast start failed: " + (args.Exception != null ? args.Exception.Message : "no stream address"));
                 return args;
             }
-            var monitor = form.CreateStreamMonitor(channel.StreamChannel);
             if (monitor != null)
             {
                 monitor.FetchChannelMetrics();
                 output.WriteLine("  Viewers: " + monitor.GetViewerCount());
             }
+            auth.OnAfterStreamStop(args);
             return args;
         }
 
@@ -172,29 +173,39 @@ namespace Host
         static void TestIngests(OAuth auth, ref StartStreamArgs args)
         {
             auth.OnBeforeGetBestLocationAsync(args);
-            var ingests = args.Ingests.ToList();
-            args.PingTable = ingests.Select(i => new[] { i.Key }).ToArray();
-            long best = long.MaxValue;
-            for (int row = 0; row < ingests.Count; row++)
-            {
-                var ms = Ping(ingests[row].Value);
-                if (ms >= 0)
-                {
-                    args.PingData.Add(row, ms);
-                    args.PingTable[row] = new[] { ingests[row].Key, ms + "ms" };
-                    if (ms < best)
-                    {
-                        best = ms;
-                        args.AutoIngestName = ingests[row].Key;
-                        args.AutoIngestUrl = ingests[row].Value;
-                    }
-                }
-                args.AutoIngestElapsedTime = (row + 1) * BestLocationTime / ingests.Count;
-                auth.OnGetBestLocationElapsed(args);
-            }
-            args.AutoIngestElapsedTime = BestLocationTime + 1;
-            auth.OnGetBestLocationElapsed(args);
+            auth.OnGetBestLocation(new PingThread.GetBestLocationArgs { StreamArgs = args, Callback = PingIngests(auth) });
             auth.OnAfterGetBestLocationAsync(ref args);
+        }
+
+        /// <summary>Pings each ingest in turn, reporting the elapsed time, and takes the fastest.</summary>
+        static Action<PingThread.GetBestLocationArgs> PingIngests(OAuth auth)
+        {
+            return test =>
+            {
+                var args = test.StreamArgs;
+                var ingests = (args.Ingests ?? new Dictionary<string, string>()).ToList();
+                args.PingTable = ingests.Select(i => new[] { i.Key }).ToArray();
+                long best = long.MaxValue;
+                for (int row = 0; row < ingests.Count; row++)
+                {
+                    var ms = Ping(ingests[row].Value);
+                    if (ms >= 0)
+                    {
+                        args.PingData.Add(row, ms);
+                        args.PingTable[row] = new[] { ingests[row].Key, ms + "ms" };
+                        if (ms < best)
+                        {
+                            best = ms;
+                            args.AutoIngestName = ingests[row].Key;
+                            args.AutoIngestUrl = ingests[row].Value;
+                        }
+                    }
+                    args.AutoIngestElapsedTime = (row + 1) * BestLocationTime / ingests.Count;
+                    auth.OnGetBestLocationElapsed(args);
+                }
+                args.AutoIngestElapsedTime = BestLocationTime + 1;
+                auth.OnGetBestLocationElapsed(args);
+            };
         }
 
         /// <summary>The milliseconds a TCP connection to an RTMP URL's host takes, or -1 where none is made.</summary>

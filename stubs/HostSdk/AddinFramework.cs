@@ -13,6 +13,7 @@ using System.Xml;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Host")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AddIns.Tests")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("CustomRTMP")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("YouTubeLive")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Twitch")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("LivestreamAddin")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("LocalStreaming")]
@@ -57,6 +58,9 @@ namespace BriviRa.Quamelix.AddinFramework
         public string RecordingFileType { get; set; } = "";
         /// <summary>"0" forces a constant frame rate.</summary>
         public string FrametimeMode { get; set; } = "";
+        /// <summary>The frame rate, and the time of a frame in 100-ns units.</summary>
+        public string Framerate { get; set; } = "";
+        public string Frametime { get; set; } = "";
         public string[] X264Presets { get; set; }
         public int VideoWidth { get; set; }
         public int VideoHeight { get; set; }
@@ -117,6 +121,8 @@ namespace BriviRa.Quamelix.AddinFramework
         public string FlashUserAgent { get; set; }
         /// <summary>Set when the start is a bandwidth test rather than a broadcast.</summary>
         public bool bwtest { get; set; }
+        /// <summary>Set when the broadcaster only copies the address to the clipboard instead of streaming.</summary>
+        public bool CopyToClipboard { get; set; }
         /// <summary>Set by the add-in to call the start off.</summary>
         public bool Cancel { get; set; }
 
@@ -155,6 +161,17 @@ namespace BriviRa.Quamelix.AddinFramework
             var clone = (StartStreamArgs)MemberwiseClone();
             if (Ingests != null) clone.Ingests = new Dictionary<string, string>(Ingests);
             return clone;
+        }
+    }
+
+    /// <summary>The broadcaster's best-location test.</summary>
+    public static class PingThread
+    {
+        public class GetBestLocationArgs
+        {
+            public StartStreamArgs StreamArgs { get; set; }
+            /// <summary>Called when the test is over.</summary>
+            public Action<GetBestLocationArgs> Callback { get; set; }
         }
     }
 
@@ -204,6 +221,7 @@ namespace BriviRa.Quamelix.AddinFramework
         DialogResult ShowPrompt(string buyUrl, string title, string feature);
         string GetProperty(string name);
         object CallFunction2(string name, params object[] args);
+        WeiScore GetWeiScore();
     }
 
     public interface IAuth
@@ -331,6 +349,17 @@ namespace BriviRa.Quamelix.AddinFramework
         }
 
         public virtual void OnAfterGetBestLocationAsync(ref StartStreamArgs args)
+        {
+        }
+
+        /// <summary>The best-location test itself; an add-in that picks its ingest another way answers through args.Callback.</summary>
+        public virtual void OnGetBestLocation(PingThread.GetBestLocationArgs args)
+        {
+            args.Callback(args);
+        }
+
+        /// <summary>Called once a broadcast has stopped.</summary>
+        public virtual void OnAfterStreamStop(StartStreamArgs args)
         {
         }
 
@@ -463,6 +492,24 @@ namespace BriviRa.Quamelix.AddinFramework
         }
     }
 
+    /// <summary>Thrown from an add-in form's constructor to call the dialog off.</summary>
+    public class ChannelPropsCanceledException : Exception
+    {
+        public ChannelPropsCanceledException(string message) : base(message) { }
+    }
+
+    /// <summary>The computer's performance score, as the broadcaster rates it.</summary>
+    public class WeiScore
+    {
+        public double Score { get; set; }
+
+        /// <summary>Whether the computer can encode the size at the frame rate: a score of 5 handles 720p30.</summary>
+        public bool IsFpsCapable(decimal fps, int width, int height)
+        {
+            return (double)fps * width * height <= Score / 5 * 30 * 1280 * 720;
+        }
+    }
+
     /// <summary>An error whose message is shown to the user as it is.</summary>
     public class ShowMessageException : Exception
     {
@@ -506,6 +553,11 @@ namespace BriviRa.Quamelix.AddinFramework
 
     public static class Utils
     {
+        public static bool IsWin7OrLater
+        {
+            get { return Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version >= new Version(6, 1); }
+        }
+
         /// <summary>Whether the broadcaster's encoders take a keyframe interval in seconds (GOP).</summary>
         public static bool IsGopSupported { get { return false; } }
 

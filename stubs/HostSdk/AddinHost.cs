@@ -90,6 +90,14 @@ namespace BriviRa.Quamelix.AddinFramework
             }
         }
 
+        /// <summary>The performance score the stand-in reports.</summary>
+        public double Score = 5;
+
+        public WeiScore GetWeiScore()
+        {
+            return new WeiScore { Score = Score };
+        }
+
         public object CallFunction2(string name, params object[] args)
         {
             return name == "getmainform" ? MainForm : null;

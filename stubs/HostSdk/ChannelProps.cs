@@ -300,7 +300,8 @@ namespace BriviRa.Quamelix.AddinFramework
         protected NumericUpDownEx2 numMaxBitrate2;
         protected Label lblRtmpUrl, lblStreamName, lblLink, lblDescription, lblFlashUserAgent2;
         protected ComboBox cboFlashUserAgent2, cboCodec, cboMode;
-        protected Label lblVideoEncoding, lblNCodec, lblQMode;
+        protected Label lblVideoEncoding, lblNCodec, lblQMode, lblAudioEncoding, lblNVBuffer, lblNBuffer2, lblNVKeyint, lblNMaxKeyint2, lblStrictCBR, lblVStrictCBR;
+        protected ToolTip toolTip1;
         protected TextBox txtnumBitrate;
         protected Label lblIngest, lblChannel, lblTestBW, lblStreamChannel, lblLiveUsername, lblLivePassword, lblName, lblVersion, lblNMaxBitrate, lblNACodec, lblNAudioBitrate, lblNAudioFormat;
         protected ComboBox cboIngest, cboStreamChannel, cboAudioBitrate, cboAudioFormat;
@@ -610,6 +611,30 @@ namespace BriviRa.Quamelix.AddinFramework
             return true;
         }
 
+        /// <summary>Around the host's bandwidth test of the channel.</summary>
+        protected virtual void OnBeforeTestBandwidth()
+        {
+        }
+
+        /// <summary>Test bandwidth: the host tests the channel as it stands, between the add-in's two hooks.</summary>
+        void TestBandwidth()
+        {
+            OnBeforeTestBandwidth();
+            var test = Host.GetType().GetMethod("TestBandwidth");
+            if (test != null)
+                test.Invoke(Host, new object[] { Channel, new Action<TestBandwidthEventArgs>(e => { }), new Action<TestBandwidthEventArgs>(e => { }) });
+            OnAfterTestBandwidth();
+        }
+
+        protected virtual void OnAfterTestBandwidth()
+        {
+        }
+
+        /// <summary>Raised before a new audio bitrate takes effect; a handler may cancel it.</summary>
+        protected virtual void OnAudioBitrateChanged(object sender, CancelEventArgs e)
+        {
+        }
+
         protected virtual bool ChannelIsValid2()
         {
             if (RequiresLogin && (string.IsNullOrEmpty(txtUsername.Text) || string.IsNullOrEmpty(txtPassword.Text)))
@@ -666,6 +691,7 @@ namespace BriviRa.Quamelix.AddinFramework
             }
             SuspendLayout();
             ClientSize = new Size(545, 328);
+            toolTip1 = new ToolTip();
             pictureBox1 = Add<PictureBox>(this, "pictureBox1", 6, 12, 63, 210);
             pictureBox2 = Add<PictureBox>(this, "pictureBox2", 6, 230, 16, 16);
             grpChannel = Add<GroupBox>(this, "grpChannel", 71, 12, 462, 68);
@@ -695,6 +721,7 @@ namespace BriviRa.Quamelix.AddinFramework
             cboFlashUserAgent2 = Add<ComboBox>(grpChannelCustom, "cboFlashUserAgent2", 89, 158, 368, 21);
             pnlBwTest = Add<Panel>(grpChannel, "pnlBwTest", 367, 42, 92, 21);
             lblTestBW = Add<Label>(pnlBwTest, "lblTestBW", 0, 0, 92, 21, "Test bandwidth");
+            lblTestBW.Click += (s, e) => TestBandwidth();
             lblChannel = Add<Label>(grpChannel, "lblChannel", 6, 68, 0, 0);
             grpVideoEncoding = Add<GroupBox>(this, "grpVideoEncoding", 71, 86, 462, 80, "Video");
             lblVideoEncoding = Add<Label>(grpVideoEncoding, "lblVideoEncoding", 0, 0, 0, 0);
@@ -718,10 +745,17 @@ namespace BriviRa.Quamelix.AddinFramework
             pnlNResolution = Add<Panel>(grpVideoEncoding, "pnlNResolution", 246, 44, 60, 28);
             pnlNExtra = Add<Panel>(grpVideoEncoding, "pnlNExtra", 306, 44, 60, 28);
             pnlStrictCBR = Add<Panel>(grpVideoEncoding, "pnlStrictCBR", 366, 44, 60, 28);
+            lblNBuffer2 = Add<Label>(pnlNBuffer, "lblNBuffer2", 0, 0, 60, 14, "Buffer");
+            lblNVBuffer = Add<Label>(pnlNBuffer, "lblNVBuffer", 0, 14, 60, 14);
+            lblNMaxKeyint2 = Add<Label>(pnlNMaxKeyint, "lblNMaxKeyint2", 0, 0, 60, 14, "Keyframes");
+            lblNVKeyint = Add<Label>(pnlNMaxKeyint, "lblNVKeyint", 0, 14, 60, 14);
+            lblStrictCBR = Add<Label>(pnlStrictCBR, "lblStrictCBR", 0, 0, 60, 14, "Strict CBR");
+            lblVStrictCBR = Add<Label>(pnlStrictCBR, "lblVStrictCBR", 0, 14, 60, 14);
             pnlNConfigure = Add<Panel>(grpVideoEncoding, "pnlNConfigure", 430, 44, 24, 28);
             pnlNConfigure.BorderStyle = BorderStyle.FixedSingle;
             pnlNConfigure.Click += (s, e) => ShowVideoEncodingConfig();
             grpAudioEncoding = Add<GroupBox>(this, "grpAudioEncoding", 71, 168, 462, 56, "Audio");
+            lblAudioEncoding = Add<Label>(grpAudioEncoding, "lblAudioEncoding", 0, 0, 0, 0);
             lblNACodec = Add<Label>(grpAudioEncoding, "lblNACodec", 6, 22, 45, 20, "Codec:");
             cboAudioCodec = Add<ComboBoxEx2>(grpAudioEncoding, "cboAudioCodec", 52, 20, 110, 21);
             cboAudioCodec.DropDownStyle = ComboBoxStyle.DropDownList;

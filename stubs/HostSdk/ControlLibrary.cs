@@ -24,6 +24,27 @@ namespace QuameLix.ControlLibrary
         {
             System.Diagnostics.Process.Start(url);
         }
+
+        /// <summary>Escapes text for a query string, in pieces short enough for Uri.EscapeDataString.</summary>
+        public static string SafeEscapeDataString(string text)
+        {
+            var sb = new System.Text.StringBuilder();
+            for (int i = 0; i < (text ?? "").Length; i += 30000)
+                sb.Append(Uri.EscapeDataString(text.Substring(i, Math.Min(30000, text.Length - i))));
+            return sb.ToString();
+        }
+
+        /// <summary>The name=value pairs of a query string, unescaped where asked.</summary>
+        public static System.Collections.Generic.Dictionary<string, string> SplitQueryString(string query, bool unescape)
+        {
+            var pairs = new System.Collections.Generic.Dictionary<string, string>();
+            foreach (var pair in (query ?? "").TrimStart('?').Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                var parts = pair.Split(new[] { '=' }, 2);
+                pairs[parts[0]] = parts.Length < 2 ? "" : unescape ? Uri.UnescapeDataString(parts[1].Replace('+', ' ')) : parts[1];
+            }
+            return pairs;
+        }
     }
 
     /// <summary>A text box without a border.</summary>
@@ -272,6 +293,66 @@ namespace QuameLix.ControlLibrary
             cbr = chkCBR.Checked;
             param = txtExtra.Text;
             base.OnFormClosing(e);
+        }
+    }
+}
+
+namespace QuameLix.ControlLibrary
+{
+    /// <summary>A page's overlay in the embedded browser.</summary>
+    public class Overlay
+    {
+    }
+
+    /// <summary>
+    /// Stand-in for the broadcaster's embedded browser control. It has no engine: loading a page
+    /// ends at once (OnLoadEnd), and the callbacks the control sends to the page are kept in
+    /// Callbacks instead of running in it.
+    /// </summary>
+    public class CefControl : UserControl
+    {
+        public readonly System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>> Callbacks = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>>();
+
+        /// <summary>Called for each call from the page, after ProcessJSCall.</summary>
+        protected Action<string, string, string> OnProcessJSCall;
+
+        public bool Transparent { get; set; }
+
+        public string Url { get; private set; }
+
+        public void LoadUrl(string url)
+        {
+            Url = url;
+            OnLoadEnd(new Overlay(), url);
+        }
+
+        protected virtual void OnLoadEnd(Overlay overlay, string url)
+        {
+        }
+
+        /// <summary>A call from the page into the control.</summary>
+        public object ExecuteExternal(string function, params object[] args)
+        {
+            return OnExecuteExternal2(function, args);
+        }
+
+        protected virtual object OnExecuteExternal2(string function, object[] args)
+        {
+            return null;
+        }
+
+        protected virtual void ProcessJSCall(string methodName, string callback, string param)
+        {
+        }
+
+        protected void ProcessJSCallback(string callback, string param)
+        {
+            Callbacks.Add(new System.Collections.Generic.KeyValuePair<string, string>(callback, param));
+        }
+
+        protected void CefResize(int width, int height)
+        {
+            Size = new System.Drawing.Size(width, height);
         }
     }
 }
