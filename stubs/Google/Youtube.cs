@@ -193,12 +193,23 @@ namespace Google.Apis.Youtube.v3
                 broadcast.Status = broadcast.Status ?? new LiveBroadcastStatus();
                 broadcast.Status.PrivacyStatus = broadcast.Status.PrivacyStatus ?? "public";
                 broadcast.Status.LifeCycleStatus = "created";
-                broadcast.ContentDetails = broadcast.ContentDetails ?? new LiveBroadcastContentDetails();
-                broadcast.ContentDetails.MonitorStream = broadcast.ContentDetails.MonitorStream ?? new LiveBroadcastContentDetails.MonitorStreamData { EnableMonitorStream = true, BroadcastStreamDelayMs = 0 };
+                // What the body leaves out takes YouTube's defaults.
+                var details = broadcast.ContentDetails = broadcast.ContentDetails ?? new LiveBroadcastContentDetails();
+                details.EnableDvr = details.EnableDvr ?? true;
+                details.RecordFromStart = details.RecordFromStart ?? true;
+                details.EnableEmbed = details.EnableEmbed ?? true;
+                details.EnableContentEncryption = details.EnableContentEncryption ?? false;
+                details.StartWithSlate = details.StartWithSlate ?? false;
+                details.MonitorStream = details.MonitorStream ?? new LiveBroadcastContentDetails.MonitorStreamData();
+                details.MonitorStream.EnableMonitorStream = details.MonitorStream.EnableMonitorStream ?? true;
+                details.MonitorStream.BroadcastStreamDelayMs = details.MonitorStream.BroadcastStreamDelayMs ?? 0;
                 lock (Cloud.Lock)
                 {
                     account.Broadcasts.Add(broadcast);
-                    account.Videos.Add(new YouTube.Video(broadcast.Id) { Title = broadcast.Snippet.Title, Description = broadcast.Snippet.Description });
+                    // Like every video, the broadcast's starts in the default category.
+                    var video = new YouTube.Video(broadcast.Id) { Title = broadcast.Snippet.Title, Description = broadcast.Snippet.Description };
+                    video.Tags.Add(new GData.Extensions.MediaRss.MediaCategory("People", "http://gdata.youtube.com/schemas/2007/categories.cat"));
+                    account.Videos.Add(video);
                 }
                 return Paging.Copy(broadcast);
             }

@@ -212,5 +212,51 @@ namespace AddIns.Tests
                 Assert.Equal("service=YouTube Live", sent["set-service"]);
             });
         }
+
+        [Fact]
+        public void WithDetailsBeforeEveryBroadcastThePopupListsTheEventsAndStartsTheChosenOne()
+        {
+            var host = SignedIn("tina");
+            var channel = Saved(host, "tina", true);
+            var elsewhere = new GoogleServicesAPI.YouTube.YouTubeClient("Tests", "key", "id", "secret");
+            Assert.True(elsewhere.Authorize("tina"));
+            var start = DateTime.UtcNow.AddHours(1);
+            var planned = elsewhere.InsertLiveBroadcast("Planned talk", "", start, start.AddHours(1), GoogleServicesAPI.YouTube.YouTubeClient.YouTubeVideoPrivacy.Public, "Tech", "talk").Id;
+            ForStart(host, channel, form =>
+            {
+                var args = Broadcaster.StartBroadcast(form, host, channel, TextWriter.Null);
+                Assert.Null(args.Exception);
+                Assert.Equal("https://www.youtube.com/watch?v=" + planned, args.ShareLink);
+                Assert.Equal("rtmp://a.rtmp.youtube.com/live2", args.RtmpUrl);
+                Assert.Equal(Client(form).ListLiveStreams(true).Items.Single().Id, Client(form).ListLiveBroadcasts(planned).Items[0].ContentDetails.BoundStreamId);
+            }, dialog =>
+            {
+                if (dialog is EndBroadcastPrompt)
+                {
+                    dialog.DialogResult = DialogResult.No;
+                    return;
+                }
+                var events = Ui.Find<ComboBox>(dialog, "cboEvents");
+                Assert.Contains(events.Items.Cast<object>(), e => events.GetItemText(e).Contains("Planned talk"));
+                events.SelectedIndex = events.Items.Cast<object>().ToList().FindIndex(e => events.GetItemText(e).Contains("Planned talk"));
+                Ui.Find<Button>(dialog, "btnStartBroadcast").PerformClick();
+            });
+        }
+
+        [Fact]
+        public void AReopenedChannelRestoresTheTokensAndSigningOutRevokesThem()
+        {
+            var server = Stand.Server;
+            var host = SignedIn("uma");
+            WithForm(host, new Channel { Username = "uma" }, form =>
+            {
+                Assert.True(((QuameLix.ControlLibrary.BorderlessTextField)Ui.Find<Control>(form, "txtUsername")).ReadOnly);
+                Assert.True(Client(form).Authorized);
+                Click(Ui.Find<Label>(form, "lblAuthorize"));
+                Assert.False(Client(form).Authorized);
+                Assert.False(((QuameLix.ControlLibrary.BorderlessTextField)Ui.Find<Control>(form, "txtUsername")).ReadOnly);
+                Assert.Equal("", form.Channel.Username);
+            });
+        }
     }
 }
