@@ -131,23 +131,12 @@ namespace LorreTia
         internal void LoadToken(ServiceProperties profile)
         {
             Username = profile.GetStringProperty(UrlParams.Username);
-            AccessTokenJson = new AccessTokenJson
-            {
-                access_token = profile.GetStringProperty("access_token"),
-                refresh_token = profile.GetStringProperty(UrlParams.RefreshToken),
-                expires_in = profile.GetIntegerProperty("expires_in"),
-                username = Username,
-            };
+            AccessTokenJson = AccessTokenJson.FromProfile(profile);
         }
 
         internal ServiceProperties CreateNewAccount()
         {
-            var profile = new ServiceProperties();
-            profile.SetStringProperty(UrlParams.Username, Username);
-            profile.SetStringProperty("access_token", AccessTokenJson.access_token);
-            profile.SetStringProperty(UrlParams.RefreshToken, AccessTokenJson.refresh_token);
-            profile.SetIntegerProperty("expires_in", AccessTokenJson.expires_in);
-            return profile;
+            return AccessTokenJson.ToProfile(Username);
         }
     }
 }

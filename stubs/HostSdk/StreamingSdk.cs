@@ -59,6 +59,29 @@ namespace BriviRa.StreamingSdk
     {
         public string access_token, refresh_token, scope, token_type, username, error, error_desc;
         public int expires_in;
+
+        /// <summary>The token of a stored account profile.</summary>
+        public static AccessTokenJson FromProfile(ServiceProperties profile)
+        {
+            return new AccessTokenJson
+            {
+                username = profile.GetStringProperty("username"),
+                access_token = profile.GetStringProperty("access_token"),
+                refresh_token = profile.GetStringProperty("refresh_token"),
+                expires_in = profile.GetIntegerProperty("expires_in"),
+            };
+        }
+
+        /// <summary>The account profile that keeps this token for the user.</summary>
+        public ServiceProperties ToProfile(string user)
+        {
+            var profile = new ServiceProperties();
+            profile.SetStringProperty("username", user);
+            profile.SetStringProperty("access_token", access_token);
+            profile.SetStringProperty("refresh_token", refresh_token);
+            profile.SetIntegerProperty("expires_in", expires_in);
+            return profile;
+        }
     }
 
     /// <summary>A live-channel reply of the token-based add-ins (002, 004).</summary>

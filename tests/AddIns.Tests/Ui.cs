@@ -96,8 +96,18 @@ namespace AddIns.Tests
                             boxes.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
                         box.DialogResult = DialogResult.OK;
                     }
-                    foreach (var dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !(f is ChannelProps) && f.GetType().Name != "MessageBoxForm" && seen.Add(f)).ToList())
-                        if (onDialog != null) onDialog(dialog); else dialog.Close();
+                    foreach (var dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && !(f is ChannelProps) && f.GetType().Name != "MessageBoxForm" && seen.Add(f)).ToList())
+                    {
+                        try
+                        {
+                            if (onDialog != null) onDialog(dialog); else dialog.Close();
+                        }
+                        catch (Exception ex)
+                        {
+                            error = error ?? ex;
+                            dialog.Close();
+                        }
+                    }
                 };
                 timer.Start();
                 try { action(); }

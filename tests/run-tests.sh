@@ -1,0 +1,19 @@
+#!/usr/bin/env bash
+# Builds the solution, then runs each test class in a process of its own under one X server: the
+# add-ins' WinForms under Mono share process-wide state, so one class's windows stay out of the next.
+set -e
+cd "$(dirname "$0")/.."
+dotnet build AddIns.sln
+classes=$(grep -ho "public class [A-Za-z]*Tests\b" tests/AddIns.Tests/*.cs | awk '{print $3}')
+xvfb-run -a bash -c '
+passed=0; failed=0
+for class in '"$(echo $classes)"'; do
+  log=$(mktemp)
+  dotnet test tests/AddIns.Tests --no-build --filter "FullyQualifiedName~AddIns.Tests.$class." > "$log" 2>&1 || true
+  grep -E "^\s+Failed |Passed!|Failed!" "$log" || cat "$log"
+  p=$(grep -oE "Passed: +[0-9]+" "$log" | grep -oE "[0-9]+" | tail -1); f=$(grep -oE "Failed: +[0-9]+" "$log" | grep -oE "[0-9]+" | tail -1)
+  passed=$((passed + ${p:-0})); failed=$((failed + ${f:-1}))
+  rm -f "$log"
+done
+echo "$passed passed, $failed failed"
+[ "$failed" -eq 0 ]'
