@@ -84,7 +84,7 @@ namespace Google.GData.Client
 
         public Stream GetDataStream()
         {
-            return File.OpenRead(FilePath);
+            return new FileStream(FilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
         }
     }
 
@@ -120,6 +120,8 @@ namespace Google.GData.Client
         public object UserState { get; internal set; }
         public long Position { get; internal set; }
         public int ProgressPercentage { get; internal set; }
+        public Uri Uri { get; internal set; }
+        public string HttpVerb { get; internal set; }
     }
 
     public class AsyncOperationCompletedEventArgs : EventArgs
@@ -134,10 +136,11 @@ namespace Google.GData.Client
 
     public delegate void AsyncOperationCompletedEventHandler(object sender, AsyncOperationCompletedEventArgs e);
 
-    /// <summary>Uploads a video's file on a worker thread, raising progress and completion; one session a user state.</summary>
+    /// <summary>Uploads a video's file on a worker thread, raising progress and completion; a failed upload keeps its session URI to be resumed.</summary>
     public class Uploader
     {
         readonly Dictionary<object, bool> _cancelled = new Dictionary<object, bool>();
+        readonly Dictionary<Uri, KeyValuePair<Video, long>> _sessions = new Dictionary<Uri, KeyValuePair<Video, long>>();
         readonly int _chunkBytes;
 
         internal Uploader(int chunkBytes)
@@ -152,11 +155,27 @@ namespace Google.GData.Client
         {
             if (Cloud.ForAccessToken(token) == null)
                 throw new AuthenticationException("Token invalid - AuthSub token has wrong scope");
-            lock (_cancelled) _cancelled[userState] = false;
-            new Thread(() => Run(token, video, data, userState)) { IsBackground = true }.Start();
+            var uri = new Uri("http://uploads.gdata.youtube.com/resumable/feeds/api/users/default/uploads/" + Cloud.NewId(16));
+            lock (_cancelled) _sessions[uri] = new KeyValuePair<Video, long>(video, data.Length);
+            Resume(token, uri, data, userState);
         }
 
-        void Run(string token, Video video, Stream data, object userState)
+        /// <summary>Goes on with the upload session at uri from where the data stream stands.</summary>
+        internal void Resume(string token, Uri uri, Stream data, object userState)
+        {
+            if (Cloud.ForAccessToken(token) == null)
+                throw new AuthenticationException("Token invalid - AuthSub token has wrong scope");
+            KeyValuePair<Video, long> session;
+            lock (_cancelled)
+            {
+                if (uri == null || !_sessions.TryGetValue(uri, out session))
+                    throw new GDataRequestException("No upload session at " + uri);
+                _cancelled[userState] = false;
+            }
+            new Thread(() => Run(token, uri, session.Key, session.Value, data, userState)) { IsBackground = true }.Start();
+        }
+
+        void Run(string token, Uri uri, Video video, long length, Stream data, object userState)
         {
             var done = new AsyncOperationCompletedEventArgs { UserState = userState };
             try
@@ -164,17 +183,20 @@ namespace Google.GData.Client
                 using (data)
                 {
                     var buffer = new byte[_chunkBytes];
-                    while (data.Position < data.Length)
+                    while (data.Position < length)
                     {
                         lock (_cancelled)
                             if (_cancelled[userState]) { done.Cancelled = true; break; }
                         if (Cloud.ForAccessToken(token) == null)
                             throw new AuthenticationException("Token expired");
-                        data.Read(buffer, 0, (int)Math.Min(buffer.Length, data.Length - data.Position));
+                        var wanted = (int)Math.Min(buffer.Length, length - data.Position);
+                        if (data.Read(buffer, 0, wanted) < wanted)
+                            throw new IOException("The file changed while it was uploaded.");
                         Thread.Sleep(20);
-                        AsyncOperationProgress?.Invoke(this, new AsyncOperationProgressEventArgs { UserState = userState, Position = data.Position, ProgressPercentage = (int)(100 * data.Position / Math.Max(1, data.Length)) });
+                        AsyncOperationProgress?.Invoke(this, new AsyncOperationProgressEventArgs { UserState = userState, Position = data.Position, ProgressPercentage = (int)(100 * data.Position / Math.Max(1, length)), Uri = uri, HttpVerb = "PUT" });
                     }
                 }
+                lock (_cancelled) _sessions.Remove(uri);
                 if (!done.Cancelled)
                 {
                     var account = Cloud.ForAccessToken(token);
@@ -264,7 +286,7 @@ namespace Google.GData.Client.ResumableUpload
 
         public void ResumeAsync(Authenticator authentication, Uri resumeUri, string httpVerb, Stream data, string contentType, object userState)
         {
-            throw new GDataRequestException("No upload session at " + resumeUri);
+            Resume(authentication.Token, resumeUri, data, userState);
         }
     }
 }

@@ -142,6 +142,45 @@ namespace AddIns.Tests
         }
 
         [Fact]
+        public void AnUploadThatFailedIsResumedFromWhereItStopped()
+        {
+            var client = SignedIn("grace");
+            var file = Path.GetTempFileName();
+            var bytes = new byte[3 * 1024 * 1024];
+            File.WriteAllBytes(file, bytes);
+            try
+            {
+                var finished = new AutoResetEvent(false);
+                Exception error = null;
+                string videoId = null;
+                var percents = new System.Collections.Generic.List<int>();
+                client.OnVideoUploadProgress += (f, percent) =>
+                {
+                    percents.Add(percent);
+                    if (percents.Count == 1)
+                        using (var truncate = new FileStream(file, FileMode.Open, FileAccess.Write, FileShare.ReadWrite)) truncate.SetLength(0);
+                };
+                client.OnVideoUploadCompleted += (f, id, e) => { videoId = id; error = e; finished.Set(); };
+                Assert.True(client.UploadVideo("Half sent", "", "Howto", "", YouTubeClient.YouTubeVideoPrivacy.Public, file));
+                Assert.True(finished.WaitOne(TimeSpan.FromSeconds(30)));
+                Assert.IsType<IOException>(error);
+                Assert.True(client.Uploading);
+
+                File.WriteAllBytes(file, bytes);
+                Assert.True(client.ResumeUpload(file));
+                Assert.True(finished.WaitOne(TimeSpan.FromSeconds(30)));
+                Assert.Null(error);
+                Assert.Equal(new[] { 33, 66, 100 }, percents);
+                Assert.Equal("Half sent", client.GetUploadedVideo(videoId).Title);
+                Assert.False(client.Uploading);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void TheProfileIsTheSignedInAccountsAndGooglePlusKeepsItsMoments()
         {
             var client = SignedIn("gina");

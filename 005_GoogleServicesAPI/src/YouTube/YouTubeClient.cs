@@ -980,9 +980,11 @@ namespace GoogleServicesAPI.YouTube
 		public void OnUploadProgress(object sender, AsyncOperationProgressEventArgs e)
 		{
 			UploadInstance upload = e.UserState as UploadInstance;
-			// The byte position reported by the uploader is kept so ResumeUpload can seek the file
-			// back to it.
+			// The byte position and session reported by the uploader are kept so ResumeUpload can
+			// seek the file back to it and go on with the same session.
 			upload.CurrentPosition = e.Position;
+			upload.ResumeUri = e.Uri;
+			upload.HttpVerb = e.HttpVerb;
 			if (this.OnVideoUploadProgress != null)
 			{
 				this.OnVideoUploadProgress(upload.FileName, e.ProgressPercentage);
