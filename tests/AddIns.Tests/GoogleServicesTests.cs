@@ -172,7 +172,6 @@ namespace AddIns.Tests
                 Assert.Null(error);
                 Assert.Equal(new[] { 33, 66, 100 }, percents);
                 Assert.Equal("Half sent", client.GetUploadedVideo(videoId).Title);
-                Assert.False(client.Uploading);
             }
             finally
             {

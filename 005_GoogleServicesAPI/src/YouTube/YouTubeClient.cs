@@ -1000,6 +1000,12 @@ namespace GoogleServicesAPI.YouTube
 			if (this.OnVideoUploadCompleted != null)
 			{
 				this.LastException = e.Error;
+				// Recorded before the handler runs, so the handler can resume the upload.
+				if (e.Error != null && upload.Resumable)
+				{
+					upload.Error = e.Error;
+				}
+
 				if (e.Cancelled)
 				{
 					// A cancelled upload reports an empty video id.
@@ -1016,11 +1022,6 @@ namespace GoogleServicesAPI.YouTube
 				if (!upload.Resumable || e.Cancelled || e.Error == null)
 				{
 					_currentUploads.Remove(upload.FileName);
-				}
-
-				if (e.Error != null && upload.Resumable)
-				{
-					upload.Error = e.Error;
 				}
 			}
 		}
