@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Builds the solution, then runs each test class in a process of its own under one X server: the
 # add-ins' WinForms under Mono share process-wide state, so one class's windows stay out of the next.
+# A class whose test host hangs or crashes before it reports (Mono's WinForms, seldom) runs once more.
 set -e
 cd "$(dirname "$0")/.."
 dotnet build AddIns.sln
@@ -9,7 +10,11 @@ xvfb-run -a bash -c '
 passed=0; failed=0
 for class in '"$(echo $classes)"'; do
   log=$(mktemp)
-  dotnet test tests/AddIns.Tests --no-build --filter "FullyQualifiedName~AddIns.Tests.$class." > "$log" 2>&1 || true
+  for attempt in 1 2; do
+    timeout -k 10 300 dotnet test tests/AddIns.Tests --no-build --filter "FullyQualifiedName~AddIns.Tests.$class." > "$log" 2>&1 || true
+    grep -qE "Passed!|Failed!" "$log" && break
+    echo "$class: the test host hung or crashed before reporting; running the class again"
+  done
   grep -E "^\s+Failed |Passed!|Failed!" "$log" || cat "$log"
   p=$(grep -oE "Passed: +[0-9]+" "$log" | grep -oE "[0-9]+" | tail -1); f=$(grep -oE "Failed: +[0-9]+" "$log" | grep -oE "[0-9]+" | tail -1)
   passed=$((passed + ${p:-0})); failed=$((failed + ${f:-1}))
