@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using BriviRa.Quamelix.AddinFramework;
 using Host;
@@ -20,11 +19,6 @@ namespace AddIns.Tests
             Ui.Type(form, "txtRtmpUrl", rtmp);
             Ui.Type(form, "txtStreamName", stream);
             Ui.Type(form, "txtLink", link);
-        }
-
-        static void Raise(Control control, string method, EventArgs args)
-        {
-            control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { args });
         }
 
         [Fact]
@@ -93,7 +87,7 @@ namespace AddIns.Tests
             {
                 Fill(form);
                 var gear = Ui.Find<PictureBox>(form, "pictureBox1");
-                Raise(gear, "OnClick", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+                Ui.Raise(gear, "OnClick", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
                 Assert.Equal("fast", Ui.Find<Label>(form, "lblNVPreset").Text);
                 form.AcceptButton.PerformClick();
             }, out channel, null, dialog =>
@@ -127,13 +121,13 @@ namespace AddIns.Tests
                     var codecs = Ui.Find<ComboBox>(form, "cboCodec");
                     codecs.SelectedIndex = 1;
                     Assert.Equal(0, codecs.SelectedIndex);
-                    Raise(Ui.Find<PictureBox>(form, "pictureBox1"), "OnClick", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+                    Ui.Raise(Ui.Find<PictureBox>(form, "pictureBox1"), "OnClick", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
                     Assert.Equal("default", Ui.Find<Label>(form, "lblNVResolution").Text);
                 }
             }, dialog =>
             {
                 var config = (VideoEncodingConfig)dialog;
-                Raise(config.cboResolution, "OnDropDown", EventArgs.Empty);
+                Ui.Raise(config.cboResolution, "OnDropDown", EventArgs.Empty);
                 Assert.False(config.cboResolution.DroppedDown);
                 config.Close();
             });
@@ -147,7 +141,7 @@ namespace AddIns.Tests
             Ui.WithForm("CustomRTMP", host, null, form =>
             {
                 Fill(form);
-                Raise(Ui.Find<Label>(form, "lblTestBW"), "OnClick", EventArgs.Empty);
+                Ui.Raise(Ui.Find<Label>(form, "lblTestBW"), "OnClick", EventArgs.Empty);
                 Assert.Equal("rtmp://media.example.org/live", host.BandwidthTests.Single().RtmpUrl);
                 Assert.Same(form.Channel, host.BandwidthTests.Single());
             });

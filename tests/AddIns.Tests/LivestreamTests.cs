@@ -16,11 +16,6 @@ namespace AddIns.Tests
     {
         static readonly Guid ServiceId = new Guid("2b7115f0-c065-46a2-977b-9e9b64d67b56");
 
-        static void Raise(Control control, string method, EventArgs args)
-        {
-            control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { args });
-        }
-
         static Channel Saved()
         {
             return new Channel { Name = "Livestream - livechan", Username = "liveuser", Password = "live-pass", StreamChannel = "livechan", BufferTime = "2.5", VideoWidth = 1280, VideoHeight = 720, RecordStream = true };
@@ -37,7 +32,7 @@ namespace AddIns.Tests
                 Ui.Type(form, "txtPassword", "live-pass");
                 Ui.Leave(form, "txtPassword");
                 Assert.Equal("livechan", Ui.Find<ComboBox>(form, "cboStreamChannel").Text);
-                Raise(Ui.Find<Panel>(form, "pnlNConfigure"), "OnClick", EventArgs.Empty);
+                Ui.Raise(Ui.Find<Panel>(form, "pnlNConfigure"), "OnClick", EventArgs.Empty);
                 Assert.Equal("1.5", Ui.Find<Label>(form, "lblNVBufferTime").Text);
                 Ui.Find<CheckBox>(form, "chkAutoVod").Checked = true;
                 Ui.Find<CheckBox>(form, "chkRecordStream").Checked = true;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using BriviRa.Quamelix.AddinFramework;
 using Host;
@@ -11,11 +10,6 @@ namespace AddIns.Tests
 {
     public class LocalRecordingTests
     {
-        static void Raise(Control control, string method, EventArgs args)
-        {
-            control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { args });
-        }
-
         static void WithFlag(string name, Action action)
         {
             AppDomain.CurrentDomain.SetData(name, "true");
@@ -65,7 +59,7 @@ namespace AddIns.Tests
             Ui.RunHost("LocalRecording", new AddinHost(), form =>
             {
                 Ui.Find<ComboBox>(form, "cboQuality").SelectedIndex = 4;
-                Raise(Ui.Find<PictureBox>(form, "pictureBoxSettings"), "OnClick", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+                Ui.Raise(Ui.Find<PictureBox>(form, "pictureBoxSettings"), "OnClick", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
                 form.AcceptButton.PerformClick();
             }, out channel, null, dialog =>
             {

@@ -156,6 +156,12 @@ namespace AddIns.Tests
             });
         }
 
+        /// <summary>Calls a control's protected On... method, as the event it raises would.</summary>
+        public static void Raise(Control control, string method, EventArgs args)
+        {
+            control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { args });
+        }
+
         public static void Type(ChannelProps form, string name, string text)
         {
             Find<Control>(form, name).Text = text;
