@@ -36,7 +36,13 @@ namespace GoogleServices
                 Console.WriteLine(error == null ? "Uploaded: " + id : "Upload failed: " + error.Message);
                 done.Set();
             };
-            Console.WriteLine("UploadVideo: " + youtube.UploadVideo("Example upload", "Uploaded by the example", "Tech", "example, upload", YouTubeClient.YouTubeVideoPrivacy.Unlisted, args[1]));
+            var uploading = youtube.UploadVideo("Example upload", "Uploaded by the example", "Tech", "example, upload", YouTubeClient.YouTubeVideoPrivacy.Unlisted, args[1]);
+            Console.WriteLine("UploadVideo: " + uploading);
+            if (!uploading)
+            {
+                Console.WriteLine("Upload failed: " + youtube.LastException?.Message);
+                return 1;
+            }
             done.WaitOne();
 
             foreach (var video in youtube.GetUploadedVideos(null, null, null, null))

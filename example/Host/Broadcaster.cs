@@ -50,13 +50,16 @@ namespace Host
             return form;
         }
 
-        /// <summary>Shows the add-in's form; on OK prints the saved channel and starts a broadcast with it.</summary>
-        public static Channel Run(Type type, AddinHost host, TextWriter output, Action<ChannelProps> onShown = null)
+        /// <summary>
+        /// Shows the add-in's form, for a new channel or a saved one; on OK prints the saved channel,
+        /// starts a broadcast with it and, for a social form, opens its Update Channel window.
+        /// </summary>
+        public static Channel Run(Type type, AddinHost host, TextWriter output, Action<ChannelProps> onShown = null, Channel saved = null)
         {
             ChannelProps form;
             try
             {
-                form = CreateForm(type, host, null);
+                form = CreateForm(type, host, saved);
             }
             catch (TargetInvocationException ex)
             {
@@ -68,7 +71,8 @@ namespace Host
                 host.MainForm = form;
                 if (onShown != null)
                     form.Shown += (s, e) => onShown(form);
-                if (form.ShowDialog() != DialogResult.OK)
+                // A form may come back without a channel when its Cancel ran after a closing prompt.
+                if (form.ShowDialog() != DialogResult.OK || form.Channel == null)
                 {
                     output.WriteLine("Cancelled.");
                     return null;
@@ -76,7 +80,26 @@ namespace Host
                 var channel = form.Channel;
                 PrintChannel(channel, output);
                 StartBroadcast(form, host, channel, output);
+                if (form is SocialChannel1)
+                    ShowUpdateChannel((SocialChannel1)form, channel, output);
                 return channel;
+            }
+        }
+
+        /// <summary>The broadcaster's Update Channel window: the add-in's panel, and a button that posts it.</summary>
+        public static void ShowUpdateChannel(SocialChannel1 form, Channel channel, TextWriter output)
+        {
+            using (var window = new Form { Text = form.AnnounceText, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, StartPosition = FormStartPosition.CenterScreen })
+            {
+                var panel = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, AutoSize = true };
+                var gui = form.CreateSocialConfigurationGUI(channel);
+                if (gui != null)
+                    panel.Controls.Add(gui);
+                var update = new Button { Name = "btnUpdateChannel", Text = form.AnnounceText, AutoSize = true };
+                update.Click += (s, e) => output.WriteLine("Update channel: " + form.UpdateChannel());
+                panel.Controls.Add(update);
+                window.Controls.Add(panel);
+                window.ShowDialog();
             }
         }
 
@@ -97,7 +120,7 @@ namespace Host
         /// <summary>The broadcast start: asks the add-in's auth class for the stream address, polls its monitor once, and stops.</summary>
         public static StartStreamArgs StartBroadcast(ChannelProps form, IAddinHost host, Channel channel, TextWriter output)
         {
-            var args = new StartStreamArgs { AddinHost = host, Channel = channel };
+            var args = new StartStreamArgs { AddinHost = host, Channel = channel, StreamName = channel.StreamName };
             var auth = form.OAuth as OAuth;
             var monitor = form.CreateStreamMonitor(channel.StreamChannel);
             bool started = false;
@@ -160,7 +183,11 @@ namespace Host
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(10);
             }
-            args = result;
+            // An add-in whose popup was cancelled hands back no arguments.
+            if (result == null)
+                args.Cancel = true;
+            else
+                args = result;
             if (args.Cancel && args.Exception == null)
                 args.Exception = new OperationCanceledException("The add-in cancelled the start.");
             if (args.Exception != null)

@@ -23,7 +23,10 @@ namespace Host
                 return args.Length == 0 ? 0 : 1;
             }
             Application.EnableVisualStyles();
-            Broadcaster.Run(type, new AddinHost(), Console.Out);
+            // As the broadcaster's "edit channel": the saved channel reopens as often as the user presses OK.
+            var host = new AddinHost();
+            for (var channel = Broadcaster.Run(type, host, Console.Out); channel != null; )
+                channel = Broadcaster.Run(type, host, Console.Out, null, channel);
             return 0;
         }
     }

@@ -39,6 +39,11 @@ namespace AddIns.Tests
                 form.AcceptButton.PerformClick();
             }, out channel, null, dialog =>
             {
+                if (dialog.Controls.Find("btnUpdateChannel", true).Length > 0)
+                {
+                    dialog.Close();
+                    return;
+                }
                 Assert.Equal("LivestreamAddin.VideoEncodingConfig", dialog.GetType().FullName);
                 ((NumericUpDown)dialog.GetType().GetField("numBufferTime", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).Value = 1.5m;
                 dialog.Close();

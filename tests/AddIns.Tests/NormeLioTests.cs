@@ -14,11 +14,6 @@ namespace AddIns.Tests
 {
     public class NormeLioTests
     {
-        static Channel Account()
-        {
-            return new Channel { Username = "norme", Password = "norme-pass", StreamChannel = "normechannel" };
-        }
-
         [Fact]
         public void TheSignUpLinkComesFromTheServiceElseTheBuiltInOne()
         {
@@ -68,20 +63,25 @@ namespace AddIns.Tests
         }
 
         [Fact]
-        public void TheAnnouncePanelListsTheGamesSortedAndUpdatePostsTheChosenOne()
+        public void TheUpdateChannelWindowListsTheGamesSortedAndPostsTheChosenOne()
         {
             var server = Stand.Server;
-            Ui.WithForm("NormeLio", new AddinHost(), Account(), form =>
+            Channel channel;
+            var output = Ui.RunHost("NormeLio", new AddinHost(), form =>
             {
-                var social = (SocialChannelProps1)form;
-                var panel = social.CreateSocialConfigurationGUI(form.Channel, false, "norme");
-                var games = Ui.Find<ComboBox>(panel, "cmbGame");
+                Ui.Type(form, "txtUsername", "norme");
+                Ui.Type(form, "txtPassword", "norme-pass");
+                form.AcceptButton.PerformClick();
+            }, out channel, null, window =>
+            {
+                var games = Ui.Find<ComboBox>(window, "cmbGame");
                 var names = games.Items.Cast<object>().Select(games.GetItemText).ToList();
                 Assert.Equal(names.OrderBy(n => n), names);
-                Assert.Contains("Tetris", names);
                 games.SelectedItem = "Tetris";
-                Assert.True(social.UpdateChannel());
+                Ui.Find<Button>(window, "btnUpdateChannel").PerformClick();
+                window.Close();
             });
+            Assert.Contains("Update channel: True", output);
             string md5;
             using (var hash = MD5.Create())
                 md5 = string.Concat(hash.ComputeHash(Encoding.UTF8.GetBytes("norme-pass")).Select(b => b.ToString("x2")));

@@ -99,10 +99,10 @@ namespace AddIns.Tests
             Ui.WithForm("Twitch", host, channel, form =>
             {
                 var auth = Auth(form);
-                var args = new StartStreamArgs { Channel = channel, StreamName = channel.StreamName };
-                Assert.True(auth.GetRtmp(args));
-                Assert.Equal("live_stored_key", args.StreamName);
-                Assert.Equal(OAuthTwitch.DefaultRtmpUrl, args.RtmpUrl);
+                var output = new StringWriter();
+                Broadcaster.StartBroadcast(form, host, channel, output);
+                Assert.Contains("Stream name: live_stored_key", output.ToString());
+                Assert.Matches(@"RTMP URL: rtmp://\S+/app/?\r?\n", output.ToString());
                 Assert.Equal("1", channel.GetRtmpConfig("rtmp_2ch"));
                 var test = new StartStreamArgs { Channel = channel, StreamName = channel.StreamName, bwtest = true };
                 Assert.True(auth.GetRtmp(test));

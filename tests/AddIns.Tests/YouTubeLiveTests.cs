@@ -214,7 +214,7 @@ namespace AddIns.Tests
         }
 
         [Fact]
-        public void WithDetailsBeforeEveryBroadcastThePopupListsTheEventsAndStartsTheChosenOne()
+        public void WithDetailsBeforeEveryBroadcastThePopupListsTheEventsAndStartsTheChosenOneOrCancelsTheStart()
         {
             var host = SignedIn("tina");
             var channel = Saved(host, "tina", true);
@@ -241,6 +241,10 @@ namespace AddIns.Tests
                 events.SelectedIndex = events.Items.Cast<object>().ToList().FindIndex(e => events.GetItemText(e).Contains("Planned talk"));
                 Ui.Find<Button>(dialog, "btnStartBroadcast").PerformClick();
             });
+
+            var output = new StringWriter();
+            ForStart(host, channel, form => Broadcaster.StartBroadcast(form, host, channel, output), Answer(DialogResult.Cancel));
+            Assert.Contains("Broadcast start failed: The add-in cancelled the start.", output.ToString());
         }
 
         [Fact]
