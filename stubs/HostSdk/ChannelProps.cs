@@ -447,11 +447,19 @@ namespace BriviRa.Quamelix.AddinFramework
             _changed = false;
         }
 
-        /// <summary>Shown: the channel list is fetched for the channel as it is.</summary>
+        /// <summary>
+        /// Shown: unless the add-in has listed the channels itself, the user name is checked as
+        /// leaving its field does, so an add-in that lists its own channels (and servers) on it
+        /// does so; where that lists none, the channels are fetched for the channel as it is.
+        /// </summary>
         protected override void OnShown(EventArgs e)
         {
-            if (fetchChannels && FetchChannelsOnUsernameInput)
-                FetchChannels2();
+            if (FetchChannelsOnUsernameInput && cboStreamChannel.Items.Count == 0)
+            {
+                txtUsername.Validate();
+                if (fetchChannels && cboStreamChannel.Items.Count == 0)
+                    FetchChannels2();
+            }
             base.OnShown(e);
         }
 
@@ -470,10 +478,9 @@ namespace BriviRa.Quamelix.AddinFramework
             txtStreamName.Text = Channel.StreamName;
             txtLink.Text = Channel.Link;
             txtDescription.Text = Channel.Description;
-            var saved = new Dictionary<string, string>();
-            if (!string.IsNullOrEmpty(Channel.StreamChannel))
-                saved[Channel.StreamChannel] = Channel.Link;
-            BindStreamChannels(saved);
+            // A form that lists no channels when shown shows the saved one.
+            if (!FetchChannelsOnUsernameInput && !string.IsNullOrEmpty(Channel.StreamChannel))
+                BindStreamChannels(new Dictionary<string, string> { { Channel.StreamChannel, Channel.Link } });
             decimal bitrate;
             if (decimal.TryParse((Channel.MaxBitrate ?? "").TrimEnd('k'), out bitrate))
                 numMaxBitrate.Value = Math.Max(numMaxBitrate.Minimum, Math.Min(numMaxBitrate.Maximum, bitrate));
@@ -553,10 +560,11 @@ namespace BriviRa.Quamelix.AddinFramework
                 MessageBox.Show(GetLocalizedText("StreamChannelIsEmpty", "No channel was found for this account."), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
 
-        /// <summary>Lists the channels (display name to value) and selects the saved one, else the first.</summary>
+        /// <summary>Lists the channels (display name to value) and selects the one the user has selected, else the saved one, else the first.</summary>
         void BindStreamChannels(Dictionary<string, string> channels)
         {
-            var current = Channel.StreamChannel;
+            var selected = cboStreamChannel.SelectedItem as KeyValuePair<string, string>?;
+            var current = selected != null && channels.ContainsKey(selected.Value.Key) ? selected.Value.Key : Channel.StreamChannel;
             cboStreamChannel.DataSource = null;
             cboStreamChannel.DisplayMember = "Key";
             cboStreamChannel.ValueMember = "Value";

@@ -129,7 +129,7 @@ namespace AddIns.Tests
                 Ui.Type(form, "txtUsername", "dmuser");
                 Ui.Leave(form, "txtUsername");
                 var categories = Ui.Find<ComboBox>(form, "cboStreamChannel");
-                categories.SelectedValue = "music";
+                categories.SelectedValue = "news";
                 form.AcceptButton.PerformClick();
                 Ui.Type(form, "txtTitle", "Show");
                 form.AcceptButton.PerformClick();
@@ -140,8 +140,8 @@ namespace AddIns.Tests
             Assert.Equal("rtmp://publish.dailymotion.com/publish-dm", channel.RtmpUrl);
             Assert.Matches(@"^x\d+\?auth=dmchannel_", channel.StreamName);
             var video = channel.GetRtmpConfig("videoId");
-            Assert.Equal("http://www.dailymotion.com/video/" + video + "_My-live-show_music", channel.Link);
-            Assert.Equal("DailyMotion - dmuser - Music - My live show", channel.DisplayName);
+            Assert.Equal("http://www.dailymotion.com/video/" + video + "_My-live-show_news", channel.Link);
+            Assert.Equal("DailyMotion - dmuser - News - My live show", channel.DisplayName);
             Assert.Contains("RTMP URL: rtmp://publish.dailymotion.com/publish-dm", output);
         }
 

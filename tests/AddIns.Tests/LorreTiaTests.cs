@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -48,7 +49,7 @@ namespace AddIns.Tests
         }
 
         [Fact]
-        public void AReopenedChannelUsesTheStoredToken()
+        public void AReopenedChannelListsItsServersAndUsesTheStoredToken()
         {
             var server = Stand.Server;
             var host = new AddinHost();
@@ -57,11 +58,15 @@ namespace AddIns.Tests
             var stored = host.LoadShareServiceData(ServiceId + "lorre");
             Assert.NotNull(stored);
             channel.Password = "changed since";
+            channel.RtmpUrl = "rtmp://amsterdam.lorretia.tv/live";
             Ui.WithForm("LorreTia", host, channel, form =>
             {
+                var ingests = Ui.Find<ComboBox>(form, "cboIngest");
+                Assert.Equal(new[] { "Moscow", "Amsterdam" }, ingests.Items.Cast<KeyValuePair<string, string>>().Select(i => i.Key));
+                Assert.Equal("Amsterdam", ingests.Text);
                 var args = Broadcaster.StartBroadcast(form, host, channel, TextWriter.Null);
                 Assert.Null(args.Exception);
-                Assert.Equal("rtmp://moscow.lorretia.tv/live", args.RtmpUrl);
+                Assert.Equal("rtmp://amsterdam.lorretia.tv/live", args.RtmpUrl);
             });
             Assert.Equal(stored, host.LoadShareServiceData(ServiceId + "lorre"));
         }
