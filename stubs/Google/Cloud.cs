@@ -24,6 +24,19 @@ namespace Google.StandIn
         static readonly Random Random = new Random();
         public static readonly TimeSpan TokenLifetime = TimeSpan.FromHours(1);
 
+        /// <summary>Google's token revoke is answered here, where the tokens are kept.</summary>
+        static Cloud()
+        {
+            System.Net.WebRequest.RegisterPrefix(RevokeRequest.Url, new RevokeRequest());
+        }
+
+        /// <summary>Drops a known access or refresh token; false for an unknown one.</summary>
+        public static bool Revoke(string token)
+        {
+            lock (Lock)
+                return token != null && (AccessTokens.Remove(token) | RefreshTokens.Remove(token));
+        }
+
         public static string NewId(int length = 11)
         {
             const string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789-_";
@@ -82,6 +95,32 @@ namespace Google.StandIn
                 KeyValuePair<Account, DateTime> entry;
                 return token != null && AccessTokens.TryGetValue(token, out entry) && entry.Value > DateTime.UtcNow ? entry.Key : null;
             }
+        }
+    }
+
+    /// <summary>Google's token revoke endpoint: a known token is dropped, an unknown one gets Google's 400.</summary>
+    internal class RevokeRequest : System.Net.WebRequest, System.Net.IWebRequestCreate
+    {
+        public const string Url = "https://accounts.google.com/o/oauth2/revoke";
+        Uri _uri;
+
+        public System.Net.WebRequest Create(Uri uri)
+        {
+            return new RevokeRequest { _uri = uri };
+        }
+
+        public override Uri RequestUri { get { return _uri; } }
+
+        public override System.Net.WebResponse GetResponse()
+        {
+            var token = System.Linq.Enumerable.FirstOrDefault(_uri.Query.TrimStart('?').Split('&'), p => p.StartsWith("token="));
+            if (token == null || !Cloud.Revoke(Uri.UnescapeDataString(token.Substring(6))))
+                throw new System.Net.WebException("The remote server returned an error: (400) Bad Request.", System.Net.WebExceptionStatus.ProtocolError);
+            return new Revoked();
+        }
+
+        class Revoked : System.Net.WebResponse
+        {
         }
     }
 }

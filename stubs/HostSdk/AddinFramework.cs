@@ -297,7 +297,7 @@ namespace BriviRa.Quamelix.AddinFramework
             return false;
         }
 
-        /// <summary>The broadcast start: the address comes from GetRtmp(out, out); a failure is handed back in args.Exception.</summary>
+        /// <summary>The broadcast start: the address comes from GetRtmp(out, out), the share link from ShareLink else the channel; a failure is handed back in args.Exception.</summary>
         public virtual bool GetRtmp(StartStreamArgs args)
         {
             if (args.Channel != null && string.IsNullOrEmpty(username))
@@ -313,7 +313,8 @@ namespace BriviRa.Quamelix.AddinFramework
                     return false;
                 args.RtmpUrl = url;
                 args.StreamName = name;
-                args.ShareLink = ShareLink;
+                // An add-in that sets no share link of its own gets its channel's link.
+                args.ShareLink = string.IsNullOrEmpty(ShareLink) ? args.Channel?.Link : ShareLink;
                 return true;
             }
             catch (Exception ex)

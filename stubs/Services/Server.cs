@@ -128,7 +128,7 @@ namespace Services
         {
             var file = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(new Uri(typeof(ServiceServer).Assembly.CodeBase).LocalPath), "accounts.json");
             Data = new JavaScriptSerializer().Deserialize<ServiceData>(File.ReadAllText(file));
-            foreach (var service in new Service[] { new NicoVideo(this), new NormeLio(this), new LorreTia(this), new GoodGame(this), new DailyMotion(this), new Livestream(this), new Twitch(this), new GoogleAccounts(this) })
+            foreach (var service in new Service[] { new NicoVideo(this), new NormeLio(this), new LorreTia(this), new GoodGame(this), new DailyMotion(this), new Livestream(this), new Twitch(this) })
                 foreach (var host in service.Hosts)
                     _services[host] = service;
             BaseUrl = "http://127.0.0.1:" + port + "/";
@@ -140,7 +140,7 @@ namespace Services
         /// <summary>The service hosts this server stands in for.</summary>
         public static string[] Hosts
         {
-            get { return new[] { NicoVideo.HostNames, NormeLio.HostNames, LorreTia.HostNames, GoodGame.HostNames, DailyMotion.HostNames, Livestream.HostNames, Twitch.HostNames, GoogleAccounts.HostNames }.SelectMany(h => h).ToArray(); }
+            get { return new[] { NicoVideo.HostNames, NormeLio.HostNames, LorreTia.HostNames, GoodGame.HostNames, DailyMotion.HostNames, Livestream.HostNames, Twitch.HostNames }.SelectMany(h => h).ToArray(); }
         }
 
         public static ServiceServer StartOnFreePort()

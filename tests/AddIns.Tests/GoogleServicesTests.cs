@@ -32,9 +32,13 @@ namespace AddIns.Tests
             Assert.NotEqual("expired", stored.AccessToken);
             Assert.NotNull(stored.GetDefaultProfile());
 
+            var revoked = stored.AccessToken;
             Assert.True(stored.RevokeToken());
             Assert.Null(stored.RefreshToken);
             Assert.False(stored.Authorized);
+            var again = new YouTubeClient("Tests", "key", "client-id", "client-secret", revoked, null, DateTime.UtcNow, DateTime.UtcNow.AddHours(1));
+            Assert.Null(again.GetDefaultProfile());
+            Assert.False(again.RevokeToken());
 
             var refused = new GoogleAuth("client-id", "client-secret", new[] { "scope" });
             Assert.False(refused.Authorize(""));

@@ -54,6 +54,7 @@ namespace AddIns.Tests
             Assert.Equal("1", channel.GetRtmpConfig("autoVOD"));
             Assert.Contains("RTMP URL: rtmp://publish.livestream.com/mogulus/livechan/username=liveuser/password=live-pass/isAutoLive=true/bufferTime=1.5/autorecord=true/autoVOD=true", output);
             Assert.Contains("Stream name: livechan", output);
+            Assert.Contains("Share link: http://www.livestream.com/livechan", output);
         }
 
         [Fact]
