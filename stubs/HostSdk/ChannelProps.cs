@@ -721,6 +721,7 @@ namespace BriviRa.Quamelix.AddinFramework
             txtRtmpUrl = Add<BorderlessTextField>(grpChannelCustom, "txtRtmpUrl", 89, 20, 368, 20);
             lblStreamName = Add<Label>(grpChannelCustom, "lblStreamName", 5, 89, 84, 20, "Stream name:");
             txtStreamName = Add<BorderlessTextField>(grpChannelCustom, "txtStreamName", 89, 89, 275, 20);
+            txtStreamName.TabIndex = 6;
             lblLink = Add<Label>(grpChannelCustom, "lblLink", 5, 112, 84, 20, "Share link:");
             txtLink = Add<BorderlessTextField>(grpChannelCustom, "txtLink", 89, 112, 368, 20);
             lblDescription = Add<Label>(grpChannelCustom, "lblDescription", 5, 135, 84, 20, "Description:");
@@ -807,10 +808,23 @@ namespace BriviRa.Quamelix.AddinFramework
     /// <summary>A streaming service's settings dialog that also offers a panel to update the live channel.</summary>
     public class SocialChannel1 : ChannelPropsForm1
     {
-        /// <summary>A social form signs in to its service.</summary>
+        /// <summary>A social form signs in to its service: user name, password and channel one under another, with no server list.</summary>
         public SocialChannel1()
         {
             ShowLoginGroup(true);
+            foreach (var row in new[] { new Control[] { lblLiveUsername, txtUsername }, new Control[] { lblLivePassword, txtPassword }, new Control[] { lblStreamChannel, cboStreamChannel } })
+            {
+                var top = 14 + 26 * Array.IndexOf(new[] { lblLiveUsername, lblLivePassword, lblStreamChannel }, row[0]);
+                row[0].SetBounds(6, top + 2, 62, 20);
+                row[1].Location = new Point(70, top);
+            }
+            lblIngest.Visible = cboIngest.Visible = false;
+            pnlBwTest.Location = new Point(367, 66);
+            grpChannel.Height = 96;
+            grpVideoEncoding.Top = 108;
+            grpAudioEncoding.Top = 191;
+            chkRecordStream.Top = 252;
+            rtmp1ch.Top = 270;
         }
 
         /// <summary>Whether the chosen video codec is a hardware encoder; the stand-in offers the software one only.</summary>

@@ -190,6 +190,9 @@ namespace QuameLix.ControlLibrary
             FormBorderStyle = FormBorderStyle.FixedToolWindow;
             StartPosition = FormStartPosition.Manual;
             Text = "Video encoding";
+            // The broadcaster's dark dialog, on which the add-ins' own labels are white.
+            BackColor = System.Drawing.Color.FromArgb(34, 34, 34);
+            ForeColor = System.Drawing.Color.White;
             panel1 = Add<Panel>(this, "panel1", 0);
             panel1.Location = new System.Drawing.Point(3, 3);
             panel1.Size = new System.Drawing.Size(250, 305);
@@ -202,17 +205,18 @@ namespace QuameLix.ControlLibrary
             for (int q = 1; q <= 30; q++) cboQuality.Items.Add(q.ToString());
             lblPreset2 = Add<Label>(panel2, "lblPreset2", 30, "Preset:");
             cboPreset = Add<ComboBox>(panel2, "cboPreset", 28);
-            lblBufferSize = Add<Label>(panel2, "lblBufferSize", 56, "Buffer (k):");
-            numBuffer = Add<NumericUpDown>(panel2, "numBuffer", 54);
-            numBuffer.Maximum = 100000;
-            numBuffer2 = Add<NumericUpDown>(panel2, "numBuffer2", 54);
-            numBuffer2.Maximum = 100000;
-            numBuffer2.Visible = false;
-            lblKeyInt = Add<Label>(panel2, "lblKeyInt", 82, "Keyframe interval:");
-            numKeyInt = Add<NumericUpDown>(panel2, "numKeyInt", 80);
+            lblKeyInt = Add<Label>(panel2, "lblKeyInt", 56, "Keyframe interval:");
+            numKeyInt = Add<NumericUpDown>(panel2, "numKeyInt", 54);
             numKeyInt.DecimalPlaces = 1;
             numKeyInt.Maximum = 60;
-            chkCBR = Add<CheckBox>(panel2, "chkCBR", 106, "Strict CBR");
+            lblBufferSize = Add<Label>(panel2, "lblBufferSize", 82, "Buffer (k):");
+            numBuffer = Add<NumericUpDown>(panel2, "numBuffer", 80);
+            numBuffer.Maximum = 100000;
+            numBuffer2 = Add<NumericUpDown>(panel2, "numBuffer2", 80);
+            numBuffer2.Maximum = 100000;
+            numBuffer2.Visible = false;
+            // The row under the last setting is left for an add-in's own setting.
+            chkCBR = Add<CheckBox>(panel2, "chkCBR", 134, "Strict CBR");
             lblResolution = Add<Label>(panel2, "lblResolution", 160, "Output size:");
             cboResolution = Add<ComboBoxEx2>(panel2, "cboResolution", 177);
             cboResolution.Left = 4;
@@ -231,6 +235,7 @@ namespace QuameLix.ControlLibrary
             btnDefault.Click += (s, e) => InitFields(true);
             btnClose = Add<Button>(pnlDefault, "btnClose", 3, "Close");
             btnClose.Left = 125;
+            btnDefault.Height = btnClose.Height = 24;
             btnClose.Click += (s, e) => Close();
             AcceptButton = btnClose;
             ResumeLayout(false);
@@ -257,7 +262,8 @@ namespace QuameLix.ControlLibrary
             numBuffer.Value = Math.Min(numBuffer.Maximum, Parse(reset ? d_buffer : buffer));
             numKeyInt.Value = Math.Min(numKeyInt.Maximum, Parse(reset ? d_keyint : keyint));
             chkCBR.Checked = !reset && cbr;
-            txtExtra.Text = reset ? "" : param;
+            if (!reset || !txtExtra.ReadOnly)
+                txtExtra.Text = reset ? "" : param;
             if (AfterInitFields != null) AfterInitFields(reset);
         }
 
@@ -265,13 +271,26 @@ namespace QuameLix.ControlLibrary
         {
         }
 
-        /// <summary>A hardware codec ("1") has no quality or preset; strict CBR applies in CBR mode only.</summary>
+        /// <summary>
+        /// A hardware codec ("1") has no quality or preset, and its buffer comes first; strict CBR
+        /// applies in CBR mode only. The buttons go under the settings, and the dialog fits them.
+        /// </summary>
         void PositionElements()
         {
             lblQuality.Visible = cboQuality.Visible = lblPreset2.Visible = cboPreset.Visible = codec == "0";
+            if (codec != "0")
+            {
+                lblBufferSize.Top = 4;
+                numBuffer.Top = numBuffer2.Top = 2;
+                lblKeyInt.Top = 30;
+                numKeyInt.Top = 28;
+            }
             chkCBR.Visible = string.Equals(mode, "CBR", StringComparison.OrdinalIgnoreCase);
             OnAfterPositionElements();
             if (AfterPositionElements != null) AfterPositionElements();
+            pnlDefault.Top = panel2.Bottom + 2;
+            panel1.Height = pnlDefault.Bottom + 2;
+            ClientSize = new System.Drawing.Size(ClientSize.Width, panel1.Bottom + 3);
         }
 
         protected virtual void OnAfterPositionElements()

@@ -83,6 +83,7 @@ namespace AddIns.Tests
         {
             var boxes = new List<string>();
             var seen = new HashSet<Form>();
+            var shown = new HashSet<Form>();
             Exception error = null;
             var done = new ManualResetEvent(false);
             UiThread.BeginInvoke(new Action(() =>
@@ -96,7 +97,8 @@ namespace AddIns.Tests
                             boxes.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
                         box.DialogResult = DialogResult.OK;
                     }
-                    foreach (var dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && !(f is ChannelProps) && f.GetType().Name != "MessageBoxForm" && seen.Add(f)).ToList())
+                    // A dialog is handed on at the tick after it shows: Mono's windows of a dialog just shown may not be ready.
+                    foreach (var dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && !(f is ChannelProps) && f.GetType().Name != "MessageBoxForm" && !shown.Add(f) && seen.Add(f)).ToList())
                     {
                         try
                         {
