@@ -22,7 +22,6 @@ namespace BriviRa.Quamelix.AddIn
         public StreamPopup(string url, ChannelProps parent)
         {
             InitializeComponent();
-            lblPage.Text = url;
             if (parent != null)
                 Text = parent.Text;
         }

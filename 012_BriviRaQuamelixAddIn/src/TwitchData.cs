@@ -6,7 +6,7 @@ namespace Twitch
 
     public class OAuthTwitchChannel
     {
-        public string name, display_name, url, status, logo, stream_key;
+        public string name, display_name, url, status, game, logo, stream_key;
     }
 
     public class OAuthTwitchError

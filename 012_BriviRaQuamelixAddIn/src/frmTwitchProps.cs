@@ -80,8 +80,12 @@ namespace BriviRa.Quamelix.AddIn
             oauth.Password = Channel.Password;
             oauth.LoadIngestLocation();
             FillIngests();
-            if (!string.IsNullOrEmpty(Channel.Password) && oauth.GetChannel(Channel.Username) != null)
+            var current = string.IsNullOrEmpty(Channel.Password) ? null : oauth.GetChannel(Channel.Username);
+            if (current != null)
+            {
                 txtTitle.Text = oauth.ChannelStatus;
+                txtGame.Text = current.game;
+            }
         }
 
         /// <summary>The ingest list from the service, with the saved choice selected.</summary>
@@ -169,6 +173,7 @@ namespace BriviRa.Quamelix.AddIn
             txtGame = AddField<TextBox>("txtGame", 142);
             chkConfirmIngest = AddField<CheckBox>("chkConfirmIngest", 168);
             chkConfirmIngest.Text = "Confirm the ingest server on each broadcast";
+            chkConfirmIngest.AutoSize = true;
             btnOK = new Button { Name = "btnOK", Text = "OK", Location = new Point(219, 200), Size = new Size(75, 23) };
             btnOK.Click += btnOK_Click;
             btnCancel = new Button { Name = "btnCancel", Text = "Cancel", Location = new Point(300, 200), Size = new Size(75, 23), DialogResult = DialogResult.Cancel };
@@ -176,7 +181,7 @@ namespace BriviRa.Quamelix.AddIn
             Controls.Add(btnCancel);
             AcceptButton = btnOK;
             CancelButton = btnCancel;
-            ClientSize = new Size(390, 235);
+            ClientSize = new Size(400, 235);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             Name = "frmTwitchProps";
             Text = "Twitch Properties";

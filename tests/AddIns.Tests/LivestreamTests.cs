@@ -121,6 +121,7 @@ namespace AddIns.Tests
             {
                 var panel = ((SocialChannel1)form).CreateSocialConfigurationGUI(form.Channel);
                 Assert.True(Ui.Find<CheckBox>(panel, "chkRememberMe").Checked);
+                Assert.Equal("pnlUpdate", panel.Controls[0].Name);
                 Assert.True(((SocialChannel1)form).UpdateChannel());
             });
         }

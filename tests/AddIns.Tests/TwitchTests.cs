@@ -56,8 +56,11 @@ namespace AddIns.Tests
             Ui.WithForm("Twitch", host, channel, form =>
             {
                 Assert.Equal("Night run", Ui.Find<TextBox>(form, "txtTitle").Text);
+                Assert.Equal("Chess", Ui.Find<TextBox>(form, "txtGame").Text);
                 Assert.Equal("EU: Amsterdam, NL", Ui.Find<ComboBox>(form, "cboIngest").Text);
+                form.AcceptButton.PerformClick();
             });
+            Ui.WithForm("Twitch", host, channel, form => Assert.Equal("Chess", Ui.Find<TextBox>(form, "txtGame").Text));
         }
 
         [Fact]

@@ -29,6 +29,8 @@ namespace BriviRa.Quamelix.AddIn
             _parent = parent;
             InitializeComponent();
             pnlStatus.Location = pnlUpdate.Location = pnlIntro.Location;
+            // The update panel lies under the intro; the status panel comes up only after a post.
+            pnlUpdate.BringToFront();
             pnlIntro.BringToFront();
         }
 
