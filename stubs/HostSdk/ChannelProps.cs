@@ -812,11 +812,11 @@ namespace BriviRa.Quamelix.AddinFramework
         public SocialChannel1()
         {
             ShowLoginGroup(true);
-            foreach (var row in new[] { new Control[] { lblLiveUsername, txtUsername }, new Control[] { lblLivePassword, txtPassword }, new Control[] { lblStreamChannel, cboStreamChannel } })
+            var rows = new[] { new Control[] { lblLiveUsername, txtUsername }, new Control[] { lblLivePassword, txtPassword }, new Control[] { lblStreamChannel, cboStreamChannel } };
+            for (int i = 0; i < rows.Length; i++)
             {
-                var top = 14 + 26 * Array.IndexOf(new[] { lblLiveUsername, lblLivePassword, lblStreamChannel }, row[0]);
-                row[0].SetBounds(6, top + 2, 62, 20);
-                row[1].Location = new Point(70, top);
+                rows[i][0].SetBounds(6, 16 + 26 * i, 62, 20);
+                rows[i][1].Location = new Point(70, 14 + 26 * i);
             }
             lblIngest.Visible = cboIngest.Visible = false;
             pnlBwTest.Location = new Point(367, 66);
