@@ -177,9 +177,9 @@ namespace BriviRa.Quamelix.AddIn
                 vCodecs.Add(Host.LibH264QSMode, "QuickSync H.264");
             }
             cboCodec.BeginUpdate();
-            cboCodec.DataSource = new BindingSource { DataSource = vCodecs };
             cboCodec.ValueMember = "Key";
             cboCodec.DisplayMember = "Value";
+            cboCodec.DataSource = new BindingSource { DataSource = vCodecs };
             cboCodec.EndUpdate();
 
             cboCodec.SelectedValue = Channel.VCodec;
@@ -1364,7 +1364,7 @@ namespace BriviRa.Quamelix.AddIn
                 }
                 else
                 {
-                    _preset = Channel.Preset;
+                    _preset = CombinePresetsAndCommandsFiles(Channel);
                     var curChannel = ChannelDefaults.Clone();
                     // An empty or "Not set" preset takes the combined presets of the channel
                     // defaults.

@@ -122,7 +122,10 @@ namespace BriviRa.Quamelix.AddIn
                     oauth.SetChannelStatus(txtTitle.Text, txtGame.Text);
             }
             else
+            {
                 streamKey = txtStreamKey.Text.Trim();
+                oauth.Username = username;
+            }
 
             var ingest = cboIngest.SelectedItem is KeyValuePair<string, string> ? (KeyValuePair<string, string>)cboIngest.SelectedItem : new KeyValuePair<string, string>("", "");
             var automatic = string.IsNullOrEmpty(ingest.Value);

@@ -15,7 +15,7 @@ namespace BriviRa.Quamelix.AddinFramework
     public class ChannelProps : Form
     {
         Channel _channel;
-        Channel _defaults = new Channel { MaxBitrate = "1000k", AudioFormat = "5", ABitRate = "128000", ACodec = "libfaacext&profile:aac_low", VCodec = "libx264" };
+        Channel _defaults = new Channel { MaxBitrate = "1000k", AudioFormat = "5", ABitRate = "128000", ACodec = "libfaacext&profile:aac_low", VCodec = "libx264", Preset = "veryfast" };
 
         protected List<ResourceManager> ResMgrs = new List<ResourceManager>();
 

@@ -105,6 +105,20 @@ namespace AddIns.Tests
             Assert.Equal("2500k", channel.BufferSize);
             Assert.Equal("2", channel.KeyInt);
             Assert.Equal("23", channel.Quality);
+
+            string extra = null;
+            Ui.WithForm("CustomRTMP", new AddinHost(), channel, form =>
+            {
+                Assert.True(Ui.Find<ComboBox>(form, "cboMode").Enabled);
+                Ui.Raise(Ui.Find<PictureBox>(form, "pictureBox1"), "OnClick", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+                form.AcceptButton.PerformClick();
+            }, dialog =>
+            {
+                extra = ((VideoEncodingConfig)dialog).txtExtra.Text;
+                dialog.Close();
+            });
+            Assert.Equal("ref=2", extra);
+            Assert.Equal("ref=2", channel.CodecCommands);
         }
 
         [Fact]

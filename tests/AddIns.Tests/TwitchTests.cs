@@ -98,15 +98,20 @@ namespace AddIns.Tests
         {
             var server = Stand.Server;
             var host = new AddinHost();
-            var channel = Saved("");
+            Channel channel;
+            var output = Ui.RunHost("Twitch", host, form =>
+            {
+                Ui.Type(form, "txtUsername", "streamer");
+                Ui.Type(form, "txtStreamKey", "live_stored_key");
+                form.AcceptButton.PerformClick();
+            }, out channel);
+            Assert.Contains("Stream name: live_stored_key", output);
+            Assert.Matches(@"RTMP URL: rtmp://\S+/app/?\r?\n", output);
+            Assert.Contains("Viewers: 1234", output);
+            Assert.Equal("1", channel.GetRtmpConfig("rtmp_2ch"));
             Ui.WithForm("Twitch", host, channel, form =>
             {
                 var auth = Auth(form);
-                var output = new StringWriter();
-                Broadcaster.StartBroadcast(form, host, channel, output);
-                Assert.Contains("Stream name: live_stored_key", output.ToString());
-                Assert.Matches(@"RTMP URL: rtmp://\S+/app/?\r?\n", output.ToString());
-                Assert.Equal("1", channel.GetRtmpConfig("rtmp_2ch"));
                 var test = new StartStreamArgs { Channel = channel, StreamName = channel.StreamName, bwtest = true };
                 Assert.True(auth.GetRtmp(test));
                 Assert.Equal("live_stored_key?bandwidthtest=true", test.StreamName);

@@ -145,7 +145,7 @@ namespace AddIns.Tests
         }
 
         /// <summary>Opens a form as the host does and returns it shown, for a test to work on.</summary>
-        public static void WithForm(string service, AddinHost host, Channel channel, Action<ChannelProps> action)
+        public static void WithForm(string service, AddinHost host, Channel channel, Action<ChannelProps> action, Action<Form> onDialog = null)
         {
             Run(() =>
             {
@@ -155,7 +155,7 @@ namespace AddIns.Tests
                     Application.DoEvents();
                     action(form);
                 }
-            });
+            }, onDialog);
         }
 
         /// <summary>Calls a control's protected On... method, as the event it raises would.</summary>
