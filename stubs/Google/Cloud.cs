@@ -2,6 +2,7 @@
 // (accounts, tokens, broadcasts, streams, videos, moments). Not Google's code.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Google.StandIn
 {
@@ -21,20 +22,30 @@ namespace Google.StandIn
         static readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
         static readonly Dictionary<string, KeyValuePair<Account, DateTime>> AccessTokens = new Dictionary<string, KeyValuePair<Account, DateTime>>();
         static readonly Dictionary<string, Account> RefreshTokens = new Dictionary<string, Account>();
+        /// <summary>The refresh token each access token was issued with: the pair that a revoke ends.</summary>
+        static readonly Dictionary<string, string> Pairs = new Dictionary<string, string>();
         static readonly Random Random = new Random();
         public static readonly TimeSpan TokenLifetime = TimeSpan.FromHours(1);
 
-        /// <summary>Google's token revoke is answered here, where the tokens are kept.</summary>
-        static Cloud()
-        {
-            System.Net.WebRequest.RegisterPrefix(RevokeRequest.Url, new RevokeRequest());
-        }
-
-        /// <summary>Drops a known access or refresh token; false for an unknown one.</summary>
+        /// <summary>Drops a known access or refresh token with the rest of its pair; false for an unknown one.</summary>
         public static bool Revoke(string token)
         {
             lock (Lock)
-                return token != null && (AccessTokens.Remove(token) | RefreshTokens.Remove(token));
+            {
+                if (token == null || !AccessTokens.ContainsKey(token) && !RefreshTokens.ContainsKey(token))
+                    return false;
+                string refresh;
+                if (!Pairs.TryGetValue(token, out refresh))
+                    refresh = token;
+                RefreshTokens.Remove(refresh);
+                AccessTokens.Remove(token);
+                foreach (var access in Pairs.Where(p => p.Value == refresh).Select(p => p.Key).ToList())
+                {
+                    AccessTokens.Remove(access);
+                    Pairs.Remove(access);
+                }
+                return true;
+            }
         }
 
         public static string NewId(int length = 11)
@@ -62,11 +73,14 @@ namespace Google.StandIn
             }
         }
 
-        public static string IssueAccessToken(Account account)
+        public static string IssueAccessToken(Account account, string refreshToken)
         {
             var token = "ya29." + NewId(24);
             lock (Lock)
+            {
                 AccessTokens[token] = new KeyValuePair<Account, DateTime>(account, DateTime.UtcNow + TokenLifetime);
+                Pairs[token] = refreshToken;
+            }
             return token;
         }
 

@@ -52,6 +52,12 @@ namespace Google.Apis.Authentication.OAuth2
 
     public static class GoogleAuthenticationServer
     {
+        /// <summary>Google's token revoke is answered by the stand-in, as the token endpoint is, before any client is made.</summary>
+        static GoogleAuthenticationServer()
+        {
+            System.Net.WebRequest.RegisterPrefix(RevokeRequest.Url, new RevokeRequest());
+        }
+
         public static readonly AuthorizationServerDescription Description = new AuthorizationServerDescription
         {
             AuthorizationEndpoint = new Uri("https://accounts.google.com/o/oauth2/auth"),
@@ -100,7 +106,7 @@ namespace Google.Apis.Authentication.OAuth2.DotNetOpenAuth
 
         static void Grant(AuthorizationState state, Account account, string refreshToken)
         {
-            state.AccessToken = Cloud.IssueAccessToken(account);
+            state.AccessToken = Cloud.IssueAccessToken(account, refreshToken);
             state.RefreshToken = refreshToken;
             state.AccessTokenIssueDateUtc = DateTime.UtcNow;
             state.AccessTokenExpirationUtc = state.AccessTokenIssueDateUtc + Cloud.TokenLifetime;

@@ -433,7 +433,12 @@ namespace BriviRa.Quamelix.AddinFramework
             }
         }
 
-        /// <summary>Load: a new channel starts from the defaults and is shown.</summary>
+        /// <summary>
+        /// Load: a new channel starts from the defaults and is shown. Then, unless the add-in has
+        /// listed the channels itself, the user name is checked as leaving its field does, so an
+        /// add-in that lists its own channels (and servers) on it does so; where that lists none,
+        /// the channels are fetched for the channel as it is, before the add-in's own load reads them.
+        /// </summary>
         protected override void OnLoad(EventArgs e)
         {
             if (Channel == null)
@@ -443,24 +448,14 @@ namespace BriviRa.Quamelix.AddinFramework
             }
             base.OnLoad(e);
             SetChannelToUi();
-            ResetVesTable();
-            _changed = false;
-        }
-
-        /// <summary>
-        /// Shown: unless the add-in has listed the channels itself, the user name is checked as
-        /// leaving its field does, so an add-in that lists its own channels (and servers) on it
-        /// does so; where that lists none, the channels are fetched for the channel as it is.
-        /// </summary>
-        protected override void OnShown(EventArgs e)
-        {
             if (FetchChannelsOnUsernameInput && cboStreamChannel.Items.Count == 0)
             {
                 txtUsername.Validate();
                 if (fetchChannels && cboStreamChannel.Items.Count == 0)
                     FetchChannels2();
             }
-            base.OnShown(e);
+            ResetVesTable();
+            _changed = false;
         }
 
         protected virtual void SetChannelToUi()
@@ -732,7 +727,7 @@ namespace BriviRa.Quamelix.AddinFramework
             lblTestBW = Add<Label>(pnlBwTest, "lblTestBW", 0, 0, 92, 21, "Test bandwidth");
             lblTestBW.Click += (s, e) => TestBandwidth();
             lblChannel = Add<Label>(grpChannel, "lblChannel", 6, 68, 0, 0);
-            grpVideoEncoding = Add<GroupBox>(this, "grpVideoEncoding", 71, 86, 462, 80, "Video");
+            grpVideoEncoding = Add<GroupBox>(this, "grpVideoEncoding", 71, 86, 462, 70, "Video");
             lblVideoEncoding = Add<Label>(grpVideoEncoding, "lblVideoEncoding", 0, 0, 0, 0);
             lblNCodec = Add<Label>(grpVideoEncoding, "lblNCodec", 0, 0, 0, 0);
             cboCodec = Add<ComboBox>(grpVideoEncoding, "cboCodec", 0, 0, 0, 0);
@@ -742,25 +737,25 @@ namespace BriviRa.Quamelix.AddinFramework
             cboMode.Visible = false;
             txtnumBitrate = Add<TextBox>(grpVideoEncoding, "txtnumBitrate", 0, 0, 0, 0);
             txtnumBitrate.Visible = false;
-            lblNMaxBitrate = Add<Label>(grpVideoEncoding, "lblNMaxBitrate", 6, 20, 90, 20, "Max bitrate (k):");
-            numMaxBitrate = Add<NumericUpDown>(grpVideoEncoding, "numMaxBitrate", 100, 18, 80, 20);
+            lblNMaxBitrate = Add<Label>(grpVideoEncoding, "lblNMaxBitrate", 6, 17, 90, 20, "Max bitrate (k):");
+            numMaxBitrate = Add<NumericUpDown>(grpVideoEncoding, "numMaxBitrate", 100, 15, 80, 20);
             numMaxBitrate.Maximum = 100000;
-            numMaxBitrate2 = Add<NumericUpDownEx2>(grpVideoEncoding, "numMaxBitrate2", 100, 18, 80, 20);
+            numMaxBitrate2 = Add<NumericUpDownEx2>(grpVideoEncoding, "numMaxBitrate2", 100, 15, 80, 20);
             numMaxBitrate2.Visible = false;
-            pnlNQuality = Add<Panel>(grpVideoEncoding, "pnlNQuality", 6, 44, 60, 28);
-            pnlNMaxKeyint = Add<Panel>(grpVideoEncoding, "pnlNMaxKeyint", 66, 44, 60, 28);
-            pnlNPreset = Add<Panel>(grpVideoEncoding, "pnlNPreset", 126, 44, 60, 28);
-            pnlNBuffer = Add<Panel>(grpVideoEncoding, "pnlNBuffer", 186, 44, 60, 28);
-            pnlNResolution = Add<Panel>(grpVideoEncoding, "pnlNResolution", 246, 44, 60, 28);
-            pnlNExtra = Add<Panel>(grpVideoEncoding, "pnlNExtra", 306, 44, 60, 28);
-            pnlStrictCBR = Add<Panel>(grpVideoEncoding, "pnlStrictCBR", 366, 44, 60, 28);
+            pnlNQuality = Add<Panel>(grpVideoEncoding, "pnlNQuality", 6, 38, 60, 28);
+            pnlNMaxKeyint = Add<Panel>(grpVideoEncoding, "pnlNMaxKeyint", 66, 38, 60, 28);
+            pnlNPreset = Add<Panel>(grpVideoEncoding, "pnlNPreset", 126, 38, 60, 28);
+            pnlNBuffer = Add<Panel>(grpVideoEncoding, "pnlNBuffer", 186, 38, 60, 28);
+            pnlNResolution = Add<Panel>(grpVideoEncoding, "pnlNResolution", 246, 38, 60, 28);
+            pnlNExtra = Add<Panel>(grpVideoEncoding, "pnlNExtra", 306, 38, 60, 28);
+            pnlStrictCBR = Add<Panel>(grpVideoEncoding, "pnlStrictCBR", 366, 38, 60, 28);
             lblNBuffer2 = Add<Label>(pnlNBuffer, "lblNBuffer2", 0, 0, 60, 14, "Buffer");
             lblNVBuffer = Add<Label>(pnlNBuffer, "lblNVBuffer", 0, 14, 60, 14);
             lblNMaxKeyint2 = Add<Label>(pnlNMaxKeyint, "lblNMaxKeyint2", 0, 0, 60, 14, "Keyframes");
             lblNVKeyint = Add<Label>(pnlNMaxKeyint, "lblNVKeyint", 0, 14, 60, 14);
             lblStrictCBR = Add<Label>(pnlStrictCBR, "lblStrictCBR", 0, 0, 60, 14, "Strict CBR");
             lblVStrictCBR = Add<Label>(pnlStrictCBR, "lblVStrictCBR", 0, 14, 60, 14);
-            pnlNConfigure = Add<Panel>(grpVideoEncoding, "pnlNConfigure", 430, 44, 24, 28);
+            pnlNConfigure = Add<Panel>(grpVideoEncoding, "pnlNConfigure", 430, 38, 24, 28);
             pnlNConfigure.BorderStyle = BorderStyle.FixedSingle;
             pnlNConfigure.Click += (s, e) => ShowVideoEncodingConfig();
             grpAudioEncoding = Add<GroupBox>(this, "grpAudioEncoding", 71, 168, 462, 56, "Audio");

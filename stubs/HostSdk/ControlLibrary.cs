@@ -228,6 +228,8 @@ namespace QuameLix.ControlLibrary
             txtExtra = Add<TextBox>(panel2, "txtExtra", 226);
             txtExtra.Left = 4;
             txtExtra.Width = 228;
+            // Sized to their captions, the labels stay clear of the boxes under them.
+            lblResolution.AutoSize = lblExtra.AutoSize = true;
             pnlDefault = Add<Panel>(panel1, "pnlDefault", 270);
             pnlDefault.Location = new System.Drawing.Point(5, 270);
             pnlDefault.Size = new System.Drawing.Size(240, 30);

@@ -143,6 +143,13 @@ namespace AddIns.Tests
             Assert.Equal("http://www.dailymotion.com/video/" + video + "_My-live-show_news", channel.Link);
             Assert.Equal("DailyMotion - dmuser - News - My live show", channel.DisplayName);
             Assert.Contains("RTMP URL: rtmp://publish.dailymotion.com/publish-dm", output);
+
+            Ui.WithForm("DailyMotion", host, channel, form =>
+            {
+                Assert.Equal("news", Ui.Find<ComboBox>(form, "cboStreamChannel").SelectedValue);
+                form.AcceptButton.PerformClick();
+            });
+            Assert.Equal("news", channel.GetRtmpConfig("channel_category"));
         }
 
         [Fact]

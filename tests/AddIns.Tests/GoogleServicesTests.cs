@@ -36,6 +36,7 @@ namespace AddIns.Tests
             Assert.True(stored.RevokeToken());
             Assert.Null(stored.RefreshToken);
             Assert.False(stored.Authorized);
+            Assert.False(new YouTubeClient("Tests", "key", "client-id", "client-secret", null, client.RefreshToken, null, null).Authorized);
             var again = new YouTubeClient("Tests", "key", "client-id", "client-secret", revoked, null, DateTime.UtcNow, DateTime.UtcNow.AddHours(1));
             Assert.Null(again.GetDefaultProfile());
             Assert.False(again.RevokeToken());
