@@ -261,6 +261,7 @@ namespace AddIns.Tests
                 Assert.False(((QuameLix.ControlLibrary.BorderlessTextField)Ui.Find<Control>(form, "txtUsername")).ReadOnly);
                 Assert.Equal("", form.Channel.Username);
             });
+            WithForm(host, new Channel { Username = "uma" }, form => Assert.False(Client(form).Authorized));
         }
     }
 }
