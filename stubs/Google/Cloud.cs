@@ -38,7 +38,6 @@ namespace Google.StandIn
                 if (!Pairs.TryGetValue(token, out refresh))
                     refresh = token;
                 RefreshTokens.Remove(refresh);
-                AccessTokens.Remove(token);
                 foreach (var access in Pairs.Where(p => p.Value == refresh).Select(p => p.Key).ToList())
                 {
                     AccessTokens.Remove(access);
