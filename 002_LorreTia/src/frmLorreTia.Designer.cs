@@ -144,7 +144,7 @@ namespace LorreTia
            // categoryLabel
            // 
            this.categoryLabel.AutoSize = true;
-           this.categoryLabel.Location = new System.Drawing.Point(7, 145);
+           this.categoryLabel.Location = new System.Drawing.Point(7, 66);
            this.categoryLabel.Name = "categoryLabel";
            this.categoryLabel.Size = new System.Drawing.Size(52, 13);
            this.categoryLabel.TabIndex = 10;
@@ -159,9 +159,9 @@ namespace LorreTia
             "Sports",
             "Entertainment",
             "Others"});
-           this.categoryDropdown.Location = new System.Drawing.Point(89, 142);
+           this.categoryDropdown.Location = new System.Drawing.Point(89, 63);
            this.categoryDropdown.Name = "categoryDropdown";
-           this.categoryDropdown.Size = new System.Drawing.Size(510, 21);
+           this.categoryDropdown.Size = new System.Drawing.Size(367, 21);
            this.categoryDropdown.TabIndex = 11;
            // 
            // frmLorreTia

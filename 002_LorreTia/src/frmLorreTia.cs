@@ -264,8 +264,9 @@ namespace LorreTia
         public bool SaveTokenCredentials(AccessTokenJson json)
         {
             oauth.AccessTokenJson = json;
-            // The new account is added to the profile list and the whole list is stored under the
-            // current username.
+            // The new account replaces that user's profile in the list and the whole list is stored
+            // under the current username.
+            ServiceProfiles.RemoveAll(sp => string.Equals(sp.GetStringProperty("username"), oauth.Username));
             ServiceProfiles.Add(oauth.CreateNewAccount());
             Host.StoreShareServiceData(ServiceId + oauth.Username, ServiceProfiles.Serialize());
 

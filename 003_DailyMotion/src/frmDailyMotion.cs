@@ -150,11 +150,13 @@ namespace DailyMotion
         private void btnGetAuth2_Click(object sender, EventArgs e)
         {
             // A read-only username means the account is authorized. A click then deauthorizes by
-            // unlocking the box and clearing the endpoint.
+            // unlocking the box and dropping the token and the endpoint.
             if (txtUsername.ReadOnly)
             {
                 txtUsername.Text = "";
                 txtUsername.ReadOnly = false;
+                oauth.IsAuthorized = false;
+                oauth.AccessTokenJson = new AccessTokenJson();
                 lblAuthorize.Text = "Authorize";
                 this.Channel.RtmpUrl = "";
                 this.Channel.StreamName = "";
@@ -216,6 +218,7 @@ namespace DailyMotion
 
                     if (isValid)
                     {
+                        this.ServiceProfiles.RemoveAll(p => p.GetStringProperty("username") == jsonName);
                         this.ServiceProfiles.Add(oauth.CreateNewAccount(jsonName));
                         // Profiles are stored under the service id joined with the username.
                         // LoadTokenCredentials reads the same key.

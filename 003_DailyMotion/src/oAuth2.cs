@@ -38,7 +38,7 @@ namespace DailyMotion
         private void webBrowser2_Navigating(object sender, WebBrowserNavigatingEventArgs e)
         {
             // Navigating away from the cancel control ends the dialog with no token.
-            if (webBrowser2.Document.ActiveElement.OuterHtml.Contains("cancel"))
+            if (webBrowser2.Document != null && webBrowser2.Document.ActiveElement != null && webBrowser2.Document.ActiveElement.OuterHtml.Contains("cancel"))
             {
                 auJson = null;
                 CloseAsync();
@@ -48,7 +48,7 @@ namespace DailyMotion
 
             // Keeps the name typed by the user so it can be put back into the field when the page
             // reloads.
-            HtmlElementCollection usernameInputs = webBrowser2.Document.GetElementsByTagName("input").GetElementsByName("dm_username");
+            HtmlElementCollection usernameInputs = webBrowser2.Document == null ? null : webBrowser2.Document.GetElementsByTagName("input").GetElementsByName("dm_username");
             if (usernameInputs != null && usernameInputs.Count > 0)
             {
                 mTxtusername = usernameInputs[0].GetAttribute("value");
@@ -71,16 +71,17 @@ namespace DailyMotion
                 CloseAsync();
             }
 
-            if (!string.IsNullOrEmpty(mErrorCode))
+            NameValueCollection queryValues = HttpUtility.ParseQueryString(url.Query);
+            // A pending error is kept for the reloaded page to show, unless a code has come since.
+            if (!string.IsNullOrEmpty(mErrorCode) && queryValues["code"] == null)
                 return;
 
             bool canClose = false;
             string authToken = "";
             string parameters = "";
-            // Reaching this point means no error is set, so it is cleared before this pass.
+            // An error left from an earlier pass is cleared before this pass.
             mErrorCode = "";
 
-            NameValueCollection queryValues = HttpUtility.ParseQueryString(url.Query);
             if (queryValues["code"] != null)
                 canClose = true;
 
@@ -136,7 +137,7 @@ namespace DailyMotion
             {
                 CloseAsync();
             }
-            else if (!string.IsNullOrEmpty(mErrorCode))
+            else
             {
                 if (mErrorCode.Contains("You are not allowed to create live streams."))
                 {
@@ -190,22 +191,6 @@ namespace DailyMotion
             if (!body.InnerHtml.Contains("target='_blank'"))
                 body.InnerHtml = webBrowser2.Document.Body.InnerHtml.Replace("href", "target='_blank' href");
 
-            HtmlElementCollection inputs = document.GetElementsByTagName("input");
-            HtmlElementCollection elements = inputs.GetElementsByName("dm_username");
-            if (elements.Count > 0)
-            {
-                elements[0].SetAttribute("value", mTxtusername);
-                elements[0].Focus();
-            }
-
-            // With no remembered name, focus goes to the password field.
-            if (string.IsNullOrEmpty(mTxtusername))
-            {
-                elements = inputs.GetElementsByName("dm_password");
-                if (elements.Count > 0)
-                    elements[0].Focus();
-            }
-
             if (!string.IsNullOrEmpty(mErrorCode))
             {
                 // The error is shown inside the page's own markup before the button area and then
@@ -217,11 +202,28 @@ namespace DailyMotion
                 }
             }
 
+            HtmlElementCollection inputs = document.GetElementsByTagName("input");
+            HtmlElementCollection elements = inputs.GetElementsByName("dm_username");
+            if (elements.Count > 0)
+            {
+                elements[0].SetAttribute("value", mTxtusername);
+                elements[0].Focus();
+            }
+
+            // With a remembered name, focus goes to the password field.
+            if (!string.IsNullOrEmpty(mTxtusername))
+            {
+                elements = inputs.GetElementsByName("dm_password");
+                if (elements.Count > 0)
+                    elements[0].Focus();
+            }
+
             foreach (HtmlElement div in body.GetElementsByTagName("div"))
             {
-                // Sign-up blocks are hidden by adding an inline display:none to each div whose
-                // class ends in "signup_cont".
-                div.OuterHtml = Regex.Replace(div.OuterHtml, "class\\s?=\\s?\"?.+? signup_cont\"?", "$0 style=\"display: none\"");
+                // Sign-up blocks are hidden by an inline display:none on each div whose class ends
+                // in "signup_cont"; the div's markup is left as it is.
+                if (Regex.IsMatch(div.GetAttribute("className") ?? "", ".+? signup_cont$"))
+                    div.Style = "display: none";
             }
         }
     }

@@ -270,8 +270,9 @@ namespace DailyMotion
                     {
                         canClose = true;
                         IsAuthorized = true;                        
-                        // A refreshed token is appended as a new profile and the whole list is
+                        // A refreshed token replaces the user's profile and the whole list is
                         // stored again under the service id joined with the user name.
+                        mParent.ServiceProfiles.RemoveAll(p => p.GetStringProperty("username") == Username);
                         mParent.ServiceProfiles.Add(CreateNewAccount(Username));
                         mParent.Host.StoreShareServiceData(_serviceId + Username, mParent.ServiceProfiles.Serialize());
                     }

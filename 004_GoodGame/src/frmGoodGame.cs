@@ -62,9 +62,9 @@ namespace GoodGame
         private LiveStats monitor;
         private void LoadChannels()
         {
-            // Channels are fetched only once per list: when the drop-down already has items,
-            // nothing is requested again.
-            fetchChannels = oauth.IsAuthorized && cboStreamChannel.Items.Count == 0;
+            // Channels are fetched only once per list: when the drop-down already has items for
+            // the same user, nothing is requested again.
+            fetchChannels = oauth.IsAuthorized && (cboStreamChannel.Items.Count == 0 || Channel.Username != txtUsername.Text.Trim());
             if (fetchChannels)
             {
                 using (var waitCursor = new WaitCursor())
@@ -142,8 +142,9 @@ namespace GoodGame
         public bool SaveTokenCredentials(AccessTokenJson json)
         {
             oauth.AccessTokenJson = json;
-            // The new account is appended to ServiceProfiles and the whole list is stored under
-            // the current oauth.Username.
+            // The new account replaces that user's profile in ServiceProfiles and the whole list is
+            // stored under the current oauth.Username.
+            ServiceProfiles.RemoveAll(sp => string.Equals(sp.GetStringProperty(UrlParams.Username), oauth.Username));
             ServiceProfiles.Add(oauth.CreateNewAccount());
             Host.StoreShareServiceData(ServiceId + oauth.Username, ServiceProfiles.Serialize());
             return oauth.IsAuthorized;

@@ -33,7 +33,7 @@ namespace Services
                     var config = new XmlDocument();
                     config.LoadXml(args["configXml"]);
                     account.fields["description"] = config.SelectSingleNode("channel/description").InnerText;
-                    return Reply.Xml("<response status=\"200\">updated</response>");
+                    return Reply.Xml("<?xml version=\"1.0\" encoding=\"utf-8\"?><response status=\"200\">updated</response>");
             }
             return Reply.Xml("<response status=\"400\">unknown method</response>");
         }

@@ -20,6 +20,8 @@ namespace AddIns.Tests
         static void SignInOn(Form dialog, string user, string password)
         {
             var entry = (string)dialog.GetType().GetField("_entryUrl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+            dialog.GetType().GetMethod("webBrowser2_Navigating", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(dialog, new object[] { null, new WebBrowserNavigatingEventArgs(new Uri(entry), "") });
             var request = (HttpWebRequest)WebRequest.Create(entry);
             request.Method = "POST";
             request.AllowAutoRedirect = false;
@@ -54,9 +56,17 @@ namespace AddIns.Tests
                     InvokeClick(AuthorizeButton(form));
                     Assert.Equal("dmuser", Ui.Find<Control>(form, "txtUsername").Text);
                     Assert.Equal("Deauthorize", AuthorizeButton(form).Text);
+                    InvokeClick(AuthorizeButton(form));
+                    InvokeClick(AuthorizeButton(form));
+                    Assert.Equal("Deauthorize", AuthorizeButton(form).Text);
                 }
-            }, dialog => SignInOn(dialog, "dmuser", "dm-pass"));
-            Assert.Contains("\"access_token\"", host.LoadShareServiceData(ServiceId + "dmuser"));
+            }, dialog =>
+            {
+                // An account that may not stream live first, then the right one on the reloaded page.
+                SignInOn(dialog, "dmviewer", "viewer-pass");
+                SignInOn(dialog, "dmuser", "dm-pass");
+            });
+            Assert.Single(ServicePropertiesList.Deserialize(host.LoadShareServiceData(ServiceId + "dmuser")));
         }
 
         static void InvokeClick(Control control)
@@ -157,11 +167,25 @@ namespace AddIns.Tests
         {
             var server = Stand.Server;
             var host = AuthorizedHost();
-            Ui.WithForm("DailyMotion", host, new Channel { Username = "dmuser" }, form =>
+            var channel = new Channel { Username = "dmuser", StreamChannel = "Evening show" };
+            channel.SetRtmpConfig("channel_category", "news");
+            var boxes = Ui.Run(() =>
             {
-                Assert.True(((QuameLix.ControlLibrary.BorderlessTextField)Ui.Find<Control>(form, "txtUsername")).ReadOnly);
-                Assert.Equal("Deauthorize", AuthorizeButton(form).Text);
+                using (var form = Broadcaster.CreateForm(Broadcaster.FindAddIns()["DailyMotion"], host, channel))
+                {
+                    form.Show();
+                    Application.DoEvents();
+                    Assert.True(((QuameLix.ControlLibrary.BorderlessTextField)Ui.Find<Control>(form, "txtUsername")).ReadOnly);
+                    Assert.Equal("Deauthorize", AuthorizeButton(form).Text);
+                    // Signed out, another account without a stored token is not streamed with the old one.
+                    InvokeClick(AuthorizeButton(form));
+                    Ui.Type(form, "txtUsername", "dmviewer");
+                    Ui.Leave(form, "txtUsername");
+                    form.AcceptButton.PerformClick();
+                    Assert.Equal(DialogResult.None, form.DialogResult);
+                }
             });
+            Assert.Equal(new[] { "NoAuthenticationExists" }, boxes);
         }
 
         /// <summary>Replaces the stored profile's tokens, as time or a revoke would have.</summary>

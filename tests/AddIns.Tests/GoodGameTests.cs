@@ -24,8 +24,18 @@ namespace AddIns.Tests
                 Ui.Type(form, "txtPassword", "gamer-pass");
                 Ui.Leave(form, "txtUsername");
                 Assert.Equal("gamerchannel", Ui.Find<ComboBox>(form, "cboStreamChannel").Text);
+                // Another account lists its own channel; signing in again keeps one profile a user.
+                Ui.Type(form, "txtUsername", "gamer2");
+                Ui.Type(form, "txtPassword", "gamer2-pass");
+                Ui.Leave(form, "txtUsername");
+                Assert.Equal("gamer2channel", Ui.Find<ComboBox>(form, "cboStreamChannel").Text);
+                Ui.Type(form, "txtUsername", "gamer");
+                Ui.Type(form, "txtPassword", "gamer-pass");
+                Ui.Leave(form, "txtUsername");
+                Assert.Equal("gamerchannel", Ui.Find<ComboBox>(form, "cboStreamChannel").Text);
                 form.AcceptButton.PerformClick();
             }, out channel);
+            Assert.Single(ServicePropertiesList.Deserialize(host.LoadShareServiceData(ServiceId + "gamer")).Where(p => p.GetStringProperty("username") == "gamer"));
             Assert.Contains("\"access_token\"", host.LoadShareServiceData(ServiceId + "gamer"));
             Assert.Equal("gamerchannel", channel.StreamChannel);
             Assert.StartsWith("gamerchannel_", channel.StreamName);

@@ -107,7 +107,7 @@ namespace AddIns.Tests
                     Assert.False(social.UpdateChannel());
                     Ui.Find<CheckBox>(panel, "chkRememberMe").Checked = true;
                     Ui.Find<Button>(panel, "btnContinue").PerformClick();
-                    Ui.Find<TextBox>(panel, "txtDescription").Text = "Live now: the late show";
+                    Ui.Find<TextBox>(panel, "txtDescription").Text = "Live now: Q&A <the late show>";
                     Assert.True(social.UpdateChannel());
                     form.Channel.Password = "wrong";
                     Assert.False(social.UpdateChannel());
@@ -115,7 +115,7 @@ namespace AddIns.Tests
             });
             Assert.Equal(new[] { "Please click \"Continue\" button.", "Unable to post update. Your update might have invalid characters." }, boxes);
             using (var client = new WebClient())
-                Assert.Contains("description=\"Live now: the late show\"", client.DownloadString("http://channelguide.api.livestream.com/programguide?method=getChannels&user=liveuser&password=live-pass"));
+                Assert.Contains("description=\"Live now: Q&amp;A &lt;the late show&gt;\"", client.DownloadString("http://channelguide.api.livestream.com/programguide?method=getChannels&user=liveuser&password=live-pass"));
             Assert.Contains("\"rememberMe\":1", host.LoadShareServiceData(ServiceId + "liveuser"));
             Ui.WithForm("Livestream", host, Saved(), form =>
             {

@@ -36,6 +36,7 @@ namespace AddIns.Tests
                 var ingests = Ui.Find<ComboBox>(form, "cboIngest");
                 Assert.Equal(2, ingests.Items.Count);
                 ingests.SelectedIndex = 1;
+                Assert.True(Ui.Find<GroupBox>(form, "grpChannel").ClientRectangle.Contains(Ui.Find<ComboBox>(form, "categoryDropdown").Bounds));
                 form.AcceptButton.PerformClick();
             }, out channel);
             Assert.Contains("\"access_token\"", host.LoadShareServiceData(ServiceId + "lorre"));

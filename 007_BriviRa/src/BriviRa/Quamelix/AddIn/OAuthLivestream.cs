@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Security;
 using System.Text;
 using System.Web;
 using System.Xml;
@@ -42,7 +43,7 @@ namespace BriviRa.Quamelix.AddIn
             {
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.DtdProcessing = DtdProcessing.Ignore;
-                using (XmlReader reader = XmlReader.Create("http://channelguide.api.livestream.com/programguide?method=getChannels&user=" + HttpUtility.UrlEncode(username)
+                using (XmlReader reader = XmlReader.Create("https://channelguide.api.livestream.com/programguide?method=getChannels&user=" + HttpUtility.UrlEncode(username)
                           + "&password=" + HttpUtility.UrlEncode(password), settings))
                 {
                     xdoc.Load(reader);
@@ -114,14 +115,14 @@ namespace BriviRa.Quamelix.AddIn
         public bool UpdateChannel(string description)
         {
             string template = "method=updateChannelInfo&user={0}&password={1}&channel={2}&configXml=<channel><full_name>{2}</full_name><description>{3}</description></channel>";
-            string data = string.Format(template, HttpUtility.UrlEncode(username), HttpUtility.UrlEncode(password), HttpUtility.UrlEncode(StreamChannel), HttpUtility.UrlEncode(description));
+            string data = string.Format(template, HttpUtility.UrlEncode(username), HttpUtility.UrlEncode(password), HttpUtility.UrlEncode(StreamChannel), HttpUtility.UrlEncode(SecurityElement.Escape(description)));
             try
             {
-                string result = WebRequest(OAuthBase.Method.POST, "http://channelguide.api.livestream.com/programguide", data);
+                string result = WebRequest(OAuthBase.Method.POST, "https://channelguide.api.livestream.com/programguide", data);
                 XmlDocument xdoc = new XmlDocument();
                 xdoc.XmlResolver = null;
                 xdoc.LoadXml(result);
-                XmlNode node = xdoc.FirstChild;
+                XmlNode node = xdoc.DocumentElement;
                 return node.Attributes["status"].Value == "200" && !node.InnerText.Contains("not");
             }
             catch
