@@ -513,7 +513,7 @@ namespace BriviRa.Quamelix.AddIn
             Rectangle rc = pnlMainBorder.ClientRectangle;
             rc.Width -= 1;
             rc.Height -= 1;
-            e.Graphics.DrawRectangle(new Pen(Color.FromArgb(169, 169, 169)), rc);
+            using (var pen = new Pen(Color.FromArgb(169, 169, 169))) e.Graphics.DrawRectangle(pen, rc);
             e.Dispose();
         }
 
@@ -527,7 +527,7 @@ namespace BriviRa.Quamelix.AddIn
             base.OnPaint(e);
             var grp = (GroupBox)sender;
             e.Graphics.Clear(Color.FromArgb(33, 33, 33));
-            e.Graphics.DrawString(grp.Text, grp.Font, new SolidBrush(Color.FromArgb(33, 33, 33)), 0, 0);
+            using (var brush = new SolidBrush(Color.FromArgb(33, 33, 33))) e.Graphics.DrawString(grp.Text, grp.Font, brush, 0, 0);
             e.Dispose();
         }
 

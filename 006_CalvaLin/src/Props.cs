@@ -204,7 +204,7 @@ namespace CalvaLin
                 {
                     xmldoc.LoadXml(Channel.ExtraPropsXml);
                     xe = xmldoc.SelectSingleNode("extra/params");
-                    if (xe == null)
+                    if (xe == null && xmldoc.DocumentElement.Name != "extra")
                     {
                         xmldoc.LoadXml(string.Format("<extra>{0}</extra>", Channel.ExtraPropsXml));
                         xe = xmldoc.SelectSingleNode("extra/params");
@@ -212,7 +212,7 @@ namespace CalvaLin
                     if (xe == null)
                     {
                         xe = xmldoc.CreateNode(XmlNodeType.Element, "params", null);
-                        xmldoc.FirstChild.FirstChild.AppendChild(xe);
+                        xmldoc.DocumentElement.AppendChild(xe);
                     }
                 }
 

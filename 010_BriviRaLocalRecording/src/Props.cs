@@ -1005,7 +1005,7 @@ namespace BriviRa.LocalRecording {
             // fall inside the panel.
             rectangle.Width -= 1;
             rectangle.Height -= 1;
-            e.Graphics.DrawRectangle(new Pen(Color.FromArgb(169, 169, 169)), rectangle);
+            using (var pen = new Pen(Color.FromArgb(169, 169, 169))) e.Graphics.DrawRectangle(pen, rectangle);
             e.Dispose();
         }
 
@@ -1016,7 +1016,7 @@ namespace BriviRa.LocalRecording {
             // caption is drawn in that same colour, and the visible heading comes from the
             // separate label inside the box.
             e.Graphics.Clear(Color.FromArgb(33, 33, 33));
-            e.Graphics.DrawString(gb.Text, gb.Font, new SolidBrush(Color.FromArgb(33, 33, 33)), 0, 0);
+            using (var brush = new SolidBrush(Color.FromArgb(33, 33, 33))) e.Graphics.DrawString(gb.Text, gb.Font, brush, 0, 0);
             e.Dispose();
         }
         #endregion

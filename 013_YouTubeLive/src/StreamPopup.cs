@@ -397,13 +397,12 @@ namespace YouTubeLive
             if (cboEvents.SelectedIndex == 0)
             {
                 // A single try covers every default below, so if one conversion throws (say the
-                // stored privacy isn't a number), every later line is skipped, including the
-                // 3-hour duration and the checkbox defaults.
+                // stored privacy isn't a number), every later line is skipped; the conversions
+                // come after the 3-hour duration and the checkbox defaults.
                 try
                 {
                     txtTitle.Text = channel.StreamChannel;
                     txtDescription.Text = channel.GetRtmpConfig("description");
-                    cboPrivacy.SelectedIndex = Convert.ToInt32(channel.GetRtmpConfig("privacy"));
                     cboCategory.SelectedValue = channel.GetRtmpConfig("channel_category");
                     txtTags.Text = channel.GetRtmpConfig("tags");
                     // A new event defaults to 3 hours 0 minutes.
@@ -412,6 +411,7 @@ namespace YouTubeLive
                     cbAllowEmbed.Checked = true;
                     cbEnableDvr.Checked = true;
                     cbRecordFromStart.Checked = true;
+                    cboPrivacy.SelectedIndex = Convert.ToInt32(channel.GetRtmpConfig("privacy"));
                     cbBackupServer.Checked = Convert.ToBoolean(channel.GetRtmpConfig("useBackupServer"));
                 }
                 catch (Exception) { }

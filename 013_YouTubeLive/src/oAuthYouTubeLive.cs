@@ -322,6 +322,7 @@ namespace YouTubeLive
             bool useBackupServer = Convert.ToBoolean(Channel.GetRtmpConfig("useBackupServer"));
             bool createNewLiveStream = true; // every time we create a new live event, we also need to create a new live stream
             mStreamId = "";
+            _streamArgs = null;
             
             popup = null;
             
@@ -619,10 +620,11 @@ namespace YouTubeLive
                 if (bindBroadcast != null || !createNewLiveStream) // binding success OR using an existing lve stream
                 {
                     mBroadcastId = newBroadcast.Id;
-                    // mStreamId is set only on this path. OnAfterStreamStop deletes the stream
-                    // only when this is non-empty, so a reused stream stays empty here and is
-                    // never deleted.
-                    mStreamId = liveStream.Id;
+                    // mStreamId is set only on this path, for a new stream. OnAfterStreamStop
+                    // deletes the stream only when this is non-empty, so a reused stream stays
+                    // empty here and is never deleted.
+                    if (createNewLiveStream)
+                        mStreamId = liveStream.Id;
 
                     streamArgs.RtmpUrl = Channel.RtmpUrl = Channel.PreferredRtmpUrl = 
                         useBackupServer ? liveStream.Cdn.IngestionInfo.BackupIngestionAddress : liveStream.Cdn.IngestionInfo.IngestionAddress;
@@ -715,13 +717,17 @@ namespace YouTubeLive
 
         public override void OnAfterGetBestLocationAsync(ref StartStreamArgs streamArgs)
         {
-            if (streamArgs.bwtest)
+            if (streamArgs.bwtest || streamArgs.CopyToClipboard)
                 return;
             
             Debug.WriteLine("YouTubeLive OnAfterGetBestLocationAsync");
             // This puts back the arguments prepared before the location search. It must run after
-            // OnBeforeGetBestLocationAsync has stored them.
-            streamArgs = _streamArgs;
+            // OnBeforeGetBestLocationAsync has stored them; when that prepared none (the event
+            // dialog was cancelled or the bind failed), the start is cancelled.
+            if (_streamArgs != null)
+                streamArgs = _streamArgs;
+            else
+                streamArgs.Cancel = true;
 
             if (mParent != null)
                 ((ChannelProps)mParent).Host.CallFunction2("enable-mainmenu");

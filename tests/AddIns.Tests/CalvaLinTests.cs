@@ -75,6 +75,16 @@ namespace AddIns.Tests
                 form.AcceptButton.PerformClick();
             });
             Assert.Equal("<extra><params pushFmsUrl=\"rtmp://push.example.org/old\" /></extra>", channel.ExtraPropsXml);
+
+            // Stored extras without a params node get one beside them, each time in the same place.
+            channel = new Channel { Username = "caller", Password = "secret", StreamName = "show", ExtraPropsXml = "<extra><other /></extra>" };
+            for (int i = 0; i < 2; i++)
+                Ui.WithForm("CalvaLin", new AddinHost(), channel, form =>
+                {
+                    Ui.Type(form, "txtRtmpUrl", "rtmp://push.example.org/new");
+                    form.AcceptButton.PerformClick();
+                });
+            Assert.Equal("<extra><other /><params pushFmsUrl=\"rtmp://push.example.org/new\" /></extra>", channel.ExtraPropsXml);
         }
 
         /// <summary>Starts a broadcast while the movie's calls into the host arrive, as the sign-in movie would make them.</summary>

@@ -116,6 +116,13 @@ namespace AddIns.Tests
             File.WriteAllBytes(file, new byte[3 * 1024 * 1024]);
             try
             {
+                // An upload that no handler watches is still ended when it finishes.
+                var unwatched = SignedIn("henry");
+                Assert.True(unwatched.UploadVideo("Unwatched", "", "Howto", "", YouTubeClient.YouTubeVideoPrivacy.Public, file));
+                for (int i = 0; i < 300 && unwatched.Uploading; i++)
+                    Thread.Sleep(100);
+                Assert.False(unwatched.Uploading);
+
                 var cooking = Upload(client, "Cooking pasta", "Howto", "food, pasta", file);
                 var racing = Upload(client, "Racing day", "Sports", "cars", file);
                 Assert.Equal(new[] { "Cooking pasta" }, client.GetUploadedVideos("pasta", null, null, null).Select(v => v.Title));
@@ -124,6 +131,7 @@ namespace AddIns.Tests
                 Assert.Equal("Racing day", client.GetVideo("default", racing).Title);
 
                 Assert.True(client.UpdateVideoById(cooking, "Cooking rice", null, null, null, null));
+                Assert.False(client.UpdateVideoById("unknown", "Cooking rice", null, null, null, null));
                 Assert.Equal("Cooking rice", client.GetUploadedVideo(cooking).Title);
                 Assert.True(client.UpdateVideo(client.GetUploadedVideo(racing), null, "Laps and pit stops", null, null, null));
                 Assert.Equal("Laps and pit stops", client.GetUploadedVideo(racing).Description);

@@ -142,6 +142,7 @@ namespace AddIns.Tests
                 Assert.Equal("rtmp://a.rtmp.youtube.com/live2", tested.RtmpUrl);
                 Assert.StartsWith("walt.", tested.StreamName);
                 Assert.Empty(Client(form).ListLiveStreams(true).Items);
+                Assert.False(form.Channel.DontUseDefaultMixerResolution);
             });
         }
 
@@ -222,18 +223,31 @@ namespace AddIns.Tests
             Assert.True(elsewhere.Authorize("tina"));
             var start = DateTime.UtcNow.AddHours(1);
             var planned = elsewhere.InsertLiveBroadcast("Planned talk", "", start, start.AddHours(1), GoogleServicesAPI.YouTube.YouTubeClient.YouTubeVideoPrivacy.Public, "Tech", "talk").Id;
+            var output = new StringWriter();
+            int popups = 0, prompts = 0;
             ForStart(host, channel, form =>
             {
                 var args = Broadcaster.StartBroadcast(form, host, channel, TextWriter.Null);
                 Assert.Null(args.Exception);
                 Assert.Equal("https://www.youtube.com/watch?v=" + planned, args.ShareLink);
                 Assert.Equal("rtmp://a.rtmp.youtube.com/live2", args.RtmpUrl);
-                Assert.Equal(Client(form).ListLiveStreams(true).Items.Single().Id, Client(form).ListLiveBroadcasts(planned).Items[0].ContentDetails.BoundStreamId);
+                var stream = Client(form).ListLiveStreams(true).Items.Single().Id;
+                Assert.Equal(stream, Client(form).ListLiveBroadcasts(planned).Items[0].ContentDetails.BoundStreamId);
+                // The event's bound stream is reused on the next start and kept when the event is completed.
+                Assert.Null(Broadcaster.StartBroadcast(form, host, channel, TextWriter.Null).Exception);
+                Assert.Equal(stream, Client(form).ListLiveStreams(true).Items.Single().Id);
+                // A start cancelled in the popup does not go to the event before.
+                Broadcaster.StartBroadcast(form, host, channel, output);
             }, dialog =>
             {
                 if (dialog is EndBroadcastPrompt)
                 {
-                    dialog.DialogResult = DialogResult.No;
+                    dialog.DialogResult = ++prompts == 2 ? DialogResult.Yes : DialogResult.No;
+                    return;
+                }
+                if (++popups == 3)
+                {
+                    dialog.DialogResult = DialogResult.Cancel;
                     return;
                 }
                 var events = Ui.Find<ComboBox>(dialog, "cboEvents");
@@ -241,9 +255,6 @@ namespace AddIns.Tests
                 events.SelectedIndex = events.Items.Cast<object>().ToList().FindIndex(e => events.GetItemText(e).Contains("Planned talk"));
                 Ui.Find<Button>(dialog, "btnStartBroadcast").PerformClick();
             });
-
-            var output = new StringWriter();
-            ForStart(host, channel, form => Broadcaster.StartBroadcast(form, host, channel, output), Answer(DialogResult.Cancel));
             Assert.Contains("Broadcast start failed: The add-in cancelled the start.", output.ToString());
         }
 

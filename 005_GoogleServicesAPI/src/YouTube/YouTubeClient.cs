@@ -994,18 +994,17 @@ namespace GoogleServicesAPI.YouTube
 		public void OnUploadCompleted(object sender, AsyncOperationCompletedEventArgs e)
 		{
 			UploadInstance upload = e.UserState as UploadInstance;
-			// All the bookkeeping below, including removal from _currentUploads and recording
-			// Error, runs only while a handler is attached to OnVideoUploadCompleted. With no
-			// subscriber, uploads stay listed and Uploading stays true.
+			// The bookkeeping below, including removal from _currentUploads and recording Error,
+			// runs whether or not a handler is attached to OnVideoUploadCompleted.
+			this.LastException = e.Error;
+			// Recorded before the handler runs, so the handler can resume the upload.
+			if (e.Error != null && upload.Resumable)
+			{
+				upload.Error = e.Error;
+			}
+
 			if (this.OnVideoUploadCompleted != null)
 			{
-				this.LastException = e.Error;
-				// Recorded before the handler runs, so the handler can resume the upload.
-				if (e.Error != null && upload.Resumable)
-				{
-					upload.Error = e.Error;
-				}
-
 				if (e.Cancelled)
 				{
 					// A cancelled upload reports an empty video id.
@@ -1015,14 +1014,14 @@ namespace GoogleServicesAPI.YouTube
 				{
 					this.OnVideoUploadCompleted(upload.FileName, e.Entry != null ? ((YouTubeEntry)e.Entry).VideoId : "", e.Error);
 				}
+			}
 
-				// A resumable upload that failed without being cancelled stays in _currentUploads
-				// with its Error set, so ResumeUpload can pick it up. Every other finished upload
-				// is removed.
-				if (!upload.Resumable || e.Cancelled || e.Error == null)
-				{
-					_currentUploads.Remove(upload.FileName);
-				}
+			// A resumable upload that failed without being cancelled stays in _currentUploads
+			// with its Error set, so ResumeUpload can pick it up. Every other finished upload
+			// is removed.
+			if (!upload.Resumable || e.Cancelled || e.Error == null)
+			{
+				_currentUploads.Remove(upload.FileName);
 			}
 		}
 
@@ -1299,8 +1298,7 @@ namespace GoogleServicesAPI.YouTube
 
 		public bool UpdateVideoById(string videoId, string title, string description, string category, string tags, string developerTags, YouTubeVideoPrivacy? privacy)
 		{
-			// If the video cannot be fetched, null is passed on. Once authorized, the first field
-			// assignment then throws.
+			// If the video cannot be fetched, null is passed on and UpdateVideo returns false.
 			return UpdateVideo(this.GetUploadedVideo(videoId), title, description, category, tags, developerTags, privacy, null);
 		}
 
@@ -1321,7 +1319,7 @@ namespace GoogleServicesAPI.YouTube
 
 		public bool UpdateVideo(Google.YouTube.Video video, string title, string description, string category, string tags, string developerTags, YouTubeVideoPrivacy? privacy, bool? allowEmbed)
 		{
-			if (this.Authorized == false)
+			if (this.Authorized == false || video == null)
 			{
 				return false;
 			}

@@ -143,9 +143,11 @@ namespace BriviRa.Quamelix.AddIn
 							// outgoing interface, whose address becomes the LAN address in the
 							// RTMP link. The host must still resolve, otherwise the loopback
 							// fallback is used.
-							UdpClient socket = new UdpClient("streamapp.example", 1);
-							IPEndPoint endPoint = (IPEndPoint)socket.Client.LocalEndPoint;
-							if (endPoint!=null) localIP = endPoint.Address.ToString();
+							using (UdpClient socket = new UdpClient("streamapp.example", 1))
+							{
+								IPEndPoint endPoint = (IPEndPoint)socket.Client.LocalEndPoint;
+								if (endPoint!=null) localIP = endPoint.Address.ToString();
+							}
 					}
 					catch
 					{
