@@ -144,7 +144,7 @@ namespace BriviRa.Quamelix.AddIn
 
             _preset = CombinePresetsAndCommandsFiles(Channel);
             string origCodec = Channel.VCodec;
-            if (string.IsNullOrEmpty(cboCodec.Text))
+            if (string.IsNullOrEmpty(origCodec))
                 origCodec = this.DefaultCodec;
             // Any codec name containing "264" is shown as "X.264", the display text of the
             // software encoder entry.
@@ -730,11 +730,14 @@ namespace BriviRa.Quamelix.AddIn
             if (_changed)
             {
                 // Answering Yes goes through the OK path, including validation, before the close
-                // goes on.
+                // goes on; a field that fails validation keeps the form open with the edits.
                 DialogResult dr = MessageBox.Show(this, GetLocalizedText("msgSaveBeforeCloseConfirmation"), Text,
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (dr == DialogResult.Yes)
+                {
                     btnOK_Click(null, null);
+                    e.Cancel = DialogResult != DialogResult.OK;
+                }
             }
         }
 
@@ -1534,6 +1537,7 @@ namespace BriviRa.Quamelix.AddIn
             // Index 0 or -1 gives 0×0, the default resolution.
             GetResolutionValues(veconfig.cboResolution.SelectedIndex, out _videoWidth, out _videoHeight);
             lblNVResolution.Text = GetResolutionsText(_videoWidth, _videoHeight);
+            veconfig.Dispose();
         }
         void vec_AfterPositionElements()
         {

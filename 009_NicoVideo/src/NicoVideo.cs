@@ -99,7 +99,9 @@ namespace NicoVideo
                     // The link is made from the configured template, so each broadcast gets its own
                     // stream id.
                     Channel.Link = _linkUrl = _linkTemplate.Replace("%id%", streamName);
-                    Channel.VCodec += "&ex:profile:main&ex:level:3.1";
+                    // The profile and level are added once, however often the channel is started.
+                    if (!Channel.VCodec.EndsWith("&ex:profile:main&ex:level:3.1"))
+                        Channel.VCodec += "&ex:profile:main&ex:level:3.1";
                 }
                 else
                 {
@@ -124,9 +126,8 @@ namespace NicoVideo
         internal string GetTicket()
         {
             var apiUrl = AuthApiUrl;
-            // The credentials are substituted as they are, into a template taken from
-            // configuration.
-            var apiParams = AuthApiParams.Replace("%email%", Channel.Username).Replace("%password%", Channel.Password);
+            // The credentials are form-encoded into a template taken from configuration.
+            var apiParams = AuthApiParams.Replace("%email%", System.Web.HttpUtility.UrlEncode(Channel.Username)).Replace("%password%", System.Web.HttpUtility.UrlEncode(Channel.Password));
 
             var content = WebRequest(OAuthHelper.Method.POST, apiUrl, apiParams);
 

@@ -32,7 +32,8 @@ namespace NormeLio
                 lblChannelName.Text = channel.StreamChannel;
             }
 
-            pnlUpdateText.BringToFront();
+            // The intro with its log-in comes first; logging in brings the update panel up.
+            pnlIntro.BringToFront();
         }
 
         public bool Updated

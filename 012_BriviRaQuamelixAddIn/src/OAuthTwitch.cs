@@ -210,9 +210,10 @@ namespace BriviRa.Quamelix.AddIn
 
                 if (!string.IsNullOrEmpty(streamArgs.StreamName))
                 {
-                    // The bandwidth-test flag is appended to the stream key itself; it is appended
-                    // again on each call, so the key must come in without it.
-                    streamArgs.Channel.StreamName = streamArgs.StreamName = String.Concat(streamArgs.Channel.StreamName, streamArgs.bwtest ? "?bandwidthtest=true" : "");
+                    // The channel keeps the key handed in; the bandwidth-test flag goes only on the
+                    // key the broadcast is started with.
+                    streamArgs.Channel.StreamName = streamArgs.StreamName;
+                    streamArgs.StreamName = String.Concat(streamArgs.StreamName, streamArgs.bwtest ? "?bandwidthtest=true" : "");
                     streamArgs.Channel.Link = streamArgs.ShareLink = String.Concat(HomeUrl, streamArgs.Channel.Username);
                 }
 
@@ -271,8 +272,10 @@ namespace BriviRa.Quamelix.AddIn
                                         }
                                     }
                                 }
+                                else
+                                    autoselect = true; // no server list to check against: the saved location stays
                             }
-                            catch { }
+                            catch { autoselect = true; }
                         }
 
                         // A saved location that is neither automatic nor in the current server
@@ -321,12 +324,11 @@ namespace BriviRa.Quamelix.AddIn
         /// <summary>
         /// Forces AAC when the codec is empty or not AAC. Unlicensed hosts always get format 18, 96
         /// kbps and 44100/1; licensed hosts keep format 17 or 18 and a bitrate of 96000, 128000 or
-        /// 160000, otherwise the defaults apply. The casts to frmTwitchProps assume the parent is
-        /// that form; otherwise a NullReferenceException follows.
+        /// 160000, otherwise the defaults apply, whichever form is the parent.
         /// </summary>
         private void SetAacDefaults(StartStreamArgs streamArgs)
         {
-            var defaults = (_parent as frmTwitchProps).ChannelDefaultsInt;
+            var defaults = frmTwitchProps.ChannelDefaultsInt;
 
             if (string.IsNullOrEmpty(streamArgs.Channel.ACodec) || !Regex.IsMatch(streamArgs.Channel.ACodec, "aac", RegexOptions.IgnoreCase))
             {
@@ -1016,8 +1018,8 @@ namespace BriviRa.Quamelix.AddIn
                     catch { }
                 }
 
-                // channel.name may be null in an error body, which would throw here.
-                if (channel != null && channel.name.Equals(Username, StringComparison.InvariantCultureIgnoreCase))
+                // channel.name is null in an error body, which does not match.
+                if (channel != null && string.Equals(channel.name, Username, StringComparison.InvariantCultureIgnoreCase))
                 {
                     this.status = channel.status;
                     return true;

@@ -45,7 +45,7 @@ namespace BriviRa.Quamelix.AddIn
         }
 
         /// <summary>The encoding a Twitch channel starts with: AAC audio, CBR and a 2-second keyframe interval.</summary>
-        internal Channel ChannelDefaultsInt
+        internal static Channel ChannelDefaultsInt
         {
             get
             {

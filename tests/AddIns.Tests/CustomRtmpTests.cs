@@ -73,10 +73,12 @@ namespace AddIns.Tests
                     form.AcceptButton.PerformClick();
                     Assert.Equal(DialogResult.None, form.DialogResult);
                     Assert.True(form.Visible);
+                    // Saving on close meets the same check and keeps the form open.
                     form.Close();
+                    Assert.True(form.Visible);
                 }
-            });
-            Assert.Equal(new[] { message, "msgSaveBeforeCloseConfirmation" }, boxes);
+            }, null, DialogResult.Yes);
+            Assert.Equal(new[] { message, "msgSaveBeforeCloseConfirmation", message }, boxes.Take(3));
         }
 
         [Fact]

@@ -9,9 +9,9 @@ namespace AddIns.Tests
 {
     public class NicoVideoTests
     {
-        static Channel Account(string password = "nico-pass")
+        static Channel Account(string password = "nico-pass", string user = "nico@example.com")
         {
-            return new Channel { Username = "nico@example.com", Password = password, ACodec = "libfaacext&profile:aac_low", ABitRate = "128000", VCodec = "libx264" };
+            return new Channel { Username = user, Password = password, ACodec = "libfaacext&profile:aac_low", ABitRate = "128000", VCodec = "libx264" };
         }
 
         [Fact]
@@ -42,6 +42,7 @@ namespace AddIns.Tests
                 var second = Broadcaster.StartBroadcast(form, host, form.Channel, TextWriter.Null);
                 Assert.NotEqual(first.StreamName, second.StreamName);
                 Assert.Equal("http://live.nicovideo.jp/watch/" + second.StreamName, second.ShareLink);
+                Assert.Equal("libx264&ex:profile:main&ex:level:3.1", form.Channel.VCodec);
             });
         }
 
@@ -56,6 +57,9 @@ namespace AddIns.Tests
                 Assert.Null(args.RtmpUrl);
                 Assert.Equal("Publish request to NicoVideo returned an error: The e-mail address or password is wrong.", args.Exception.Message);
             });
+            // A password with form-encoding characters signs in as it is.
+            Ui.WithForm("NicoVideo", host, Account("p&ss+w%rd", "nico2@example.com"), form =>
+                Assert.Null(Broadcaster.StartBroadcast(form, host, form.Channel, TextWriter.Null).Exception));
         }
 
         [Fact]

@@ -78,6 +78,10 @@ namespace AddIns.Tests
                 var names = games.Items.Cast<object>().Select(games.GetItemText).ToList();
                 Assert.Equal(names.OrderBy(n => n), names);
                 games.SelectedItem = "Tetris";
+                var intro = Ui.Find<Panel>(window, "pnlIntro");
+                Assert.Same(intro, intro.Parent.Controls[0]);
+                Ui.Find<TextBox>(window, "txtPassword").Text = "norme-pass";
+                Ui.Find<Button>(window, "btnLogIn").PerformClick();
                 Ui.Find<Button>(window, "btnUpdateChannel").PerformClick();
                 window.Close();
             });

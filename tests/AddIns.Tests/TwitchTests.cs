@@ -114,6 +114,14 @@ namespace AddIns.Tests
                 var test = new StartStreamArgs { Channel = channel, StreamName = channel.StreamName, bwtest = true };
                 Assert.True(auth.GetRtmp(test));
                 Assert.Equal("live_stored_key?bandwidthtest=true", test.StreamName);
+                // The channel keeps its key, and the next start takes the key it is handed.
+                Assert.Equal("live_stored_key", channel.StreamName);
+                var next = new StartStreamArgs { Channel = channel, StreamName = "live_new_key" };
+                Assert.True(auth.GetRtmp(next));
+                Assert.Equal("live_new_key", next.StreamName);
+                // The channel that the automatic setup makes starts the same way.
+                var auto = new OAuthTwitch(new AutoSetup { Host = host });
+                Assert.True(auto.GetRtmp(new StartStreamArgs { Channel = channel, StreamName = channel.StreamName }));
             });
         }
 

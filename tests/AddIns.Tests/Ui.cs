@@ -79,7 +79,7 @@ namespace AddIns.Tests
         /// Runs the action on the UI thread and returns the texts of the message boxes it showed;
         /// each other modal dialog it opens is handed once to onDialog.
         /// </summary>
-        public static List<string> Run(Action action, Action<Form> onDialog = null)
+        public static List<string> Run(Action action, Action<Form> onDialog = null, DialogResult answer = DialogResult.OK)
         {
             var boxes = new List<string>();
             var seen = new HashSet<Form>();
@@ -95,7 +95,7 @@ namespace AddIns.Tests
                     {
                         if (seen.Add(box))
                             boxes.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
-                        box.DialogResult = DialogResult.OK;
+                        box.DialogResult = answer;
                     }
                     // A dialog is handed on at the tick after it shows: Mono's windows of a dialog just shown may not be ready.
                     foreach (var dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && !(f is ChannelProps) && f.GetType().Name != "MessageBoxForm" && !shown.Add(f) && seen.Add(f)).ToList())
