@@ -212,7 +212,7 @@ namespace GoogleServicesAPI
                     // Revokes using the access token, which is current because Authorized
                     // refreshed it if it had expired.
                     var request = WebRequest.Create("https://accounts.google.com/o/oauth2/revoke?token=" + AccessToken);
-                    request.GetResponse();
+                    request.GetResponse().Close();
                     AccessToken = null;
                     AccessTokenIssued = null;
                     AccessTokenExpiry = null;

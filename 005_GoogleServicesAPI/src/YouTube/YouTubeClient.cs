@@ -950,6 +950,8 @@ namespace GoogleServicesAPI.YouTube
 				}
 			}
 
+			// No resume started, so the file stream opened for it is released.
+			mediaStream.Dispose();
 			return false;
 		}
 
