@@ -37,8 +37,10 @@ namespace DailyMotion
 
         private void webBrowser2_Navigating(object sender, WebBrowserNavigatingEventArgs e)
         {
-            // Navigating away from the cancel control ends the dialog with no token.
-            if (webBrowser2.Document != null && webBrowser2.Document.ActiveElement != null && webBrowser2.Document.ActiveElement.OuterHtml.Contains("cancel"))
+            // Navigating away from the cancel control ends the dialog with no token. The first
+            // navigation comes before any document exists.
+            HtmlDocument document = webBrowser2.Document;
+            if (document != null && document.ActiveElement != null && document.ActiveElement.OuterHtml.Contains("cancel"))
             {
                 auJson = null;
                 CloseAsync();
@@ -48,7 +50,7 @@ namespace DailyMotion
 
             // Keeps the name typed by the user so it can be put back into the field when the page
             // reloads.
-            HtmlElementCollection usernameInputs = webBrowser2.Document == null ? null : webBrowser2.Document.GetElementsByTagName("input").GetElementsByName("dm_username");
+            HtmlElementCollection usernameInputs = document == null ? null : document.GetElementsByTagName("input").GetElementsByName("dm_username");
             if (usernameInputs != null && usernameInputs.Count > 0)
             {
                 mTxtusername = usernameInputs[0].GetAttribute("value");

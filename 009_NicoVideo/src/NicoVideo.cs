@@ -100,8 +100,9 @@ namespace NicoVideo
                     // stream id.
                     Channel.Link = _linkUrl = _linkTemplate.Replace("%id%", streamName);
                     // The profile and level are added once, however often the channel is started.
-                    if (!Channel.VCodec.EndsWith("&ex:profile:main&ex:level:3.1"))
-                        Channel.VCodec += "&ex:profile:main&ex:level:3.1";
+                    const string profileAndLevel = "&ex:profile:main&ex:level:3.1";
+                    if (!Channel.VCodec.EndsWith(profileAndLevel))
+                        Channel.VCodec += profileAndLevel;
                 }
                 else
                 {
