@@ -322,7 +322,7 @@ namespace BriviRa.Quamelix.AddIn
                 if (isHw)
                 {
                     if (!Utils.IsGopSupported)
-                        numMaxBitrate.Value = (decimal)300;
+                        numMaxBitrate.Value = 300;
                 }
                 else
                     numMaxBitrate.Value = DefaultMinBitrate;
@@ -425,8 +425,7 @@ namespace BriviRa.Quamelix.AddIn
             if (!UseDefaultStageResolution)
             {
                 var resolutions = GetSupportedResolutions(cboCodecText);
-                var index = -1;
-                index = resolutions.FindIndex(res => res.Width == Channel.VideoWidth && res.Height == Channel.VideoHeight);
+                var index = resolutions.FindIndex(res => res.Width == Channel.VideoWidth && res.Height == Channel.VideoHeight);
                 _videoWidth = Channel.VideoWidth;
                 _videoHeight = Channel.VideoHeight;
             }
@@ -557,11 +556,8 @@ namespace BriviRa.Quamelix.AddIn
             var old = Channel != null ? Channel.ABitRate : cboAudioBitrate.Text;
 
             cboAudioBitrate.Items.Clear();
-            int bitrate;
-            var selected = AudioBitrates[audioFormat];
-            foreach (int i in selected)
+            foreach (int bitrate in AudioBitrates[audioFormat])
             {
-                bitrate = i;
                 cboAudioBitrate.Items.Add(bitrate);
             }
 
@@ -752,10 +748,7 @@ namespace BriviRa.Quamelix.AddIn
             if (item != null)
             {
                 string codec = Convert.ToString(cboAudioCodec.SelectedValue);
-                Type ruType = GetType();
-                const string mName = "RebindAudioBitrateList";
-                const BindingFlags mBindingAttr = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
-                MethodInfo mi = ruType.GetMethod(mName, mBindingAttr, null, new[] { typeof(ComboBox), typeof(string), typeof(int) }, null);
+                MethodInfo mi = GetType().GetMethod("RebindAudioBitrateList", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance, null, new[] { typeof(ComboBox), typeof(string), typeof(int) }, null);
                 if (mi != null)
                 {
                     try
@@ -832,7 +825,7 @@ namespace BriviRa.Quamelix.AddIn
                 // hardware, 200 otherwise.
                 if (_numMaxBitrateValueChangedByWheel)
                 {
-                    var minBitrate = (decimal)( isHw ? 300 : DefaultMinBitrate);
+                    decimal minBitrate = isHw ? 300 : DefaultMinBitrate;
                     if (numUpDown.Value < minBitrate)
                     {
                         numUpDown.Value = minBitrate;
@@ -1160,7 +1153,8 @@ namespace BriviRa.Quamelix.AddIn
             {
                 // gopsec is kept only for the hardware encoder with GOP support. The default
                 // interval is saved as empty.
-                Channel.SetRtmpConfig("gopsec", !string.IsNullOrEmpty(_keyint) && !IsDefaultKeyInt ? _keyint.ToString() : "");
+                Channel.SetRtmpConfig("gopsec", !string.IsNullOrEmpty(_keyint) && !IsDefaultKeyInt ? _keyint : "");
+
             }
 
             Channel.CBR = _cbrmode;
@@ -1185,8 +1179,7 @@ namespace BriviRa.Quamelix.AddIn
             bool numMaxBitrateValueChangedByWheel = _numMaxBitrateValueChangedByWheel;
             _numMaxBitrateValueChangedByWheel = false;
             if (e.Alt || e.Control || e.Shift) return;
-            // The original comment is kept as is.
-            var evOrg = e.KeyValue; // Did not use e.KeyData, because the KeyValue is for the combination of the (modifier)+key'
+            var keyValue = e.KeyValue; // Did not use e.KeyData, because the KeyValue is for the combination of the (modifier)+key'
             if (numMaxBitrateValueChangedByWheel)
                 if (e.KeyCode == Keys.Up)
                 {
@@ -1204,7 +1197,7 @@ namespace BriviRa.Quamelix.AddIn
 
             // Only digit keys recompute the buffer: 48–57 are the top-row digits and 96–105 the
             // numpad digits.
-            if ((evOrg < 96 || evOrg > 105) && (evOrg < 48 || evOrg > 57)) return;
+            if ((keyValue < 96 || keyValue > 105) && (keyValue < 48 || keyValue > 57)) return;
             if (isHw && Utils.IsGopSupported) return;
             _bufferVal = !isHw && numMaxBitrate.Value > 0
                 ? MaxBitrateToBufferSizeMultiplier > 0
@@ -1399,10 +1392,9 @@ namespace BriviRa.Quamelix.AddIn
             lblNVKeyint.Text = !string.IsNullOrEmpty(_keyint) && !IsDefaultKeyInt ? _keyint : "default";
             lblNVQuality.Text = _quality;
             pnlNExtra.Visible = !isHw;
-            Panel[] pnl = new Panel[]{pnlNBuffer,pnlStrictCBR,pnlNQuality};
             // Quality, strict CBR, buffer and preset cells are hidden for the hardware encoder.
             // PositionVESTable then closes the gaps.
-            pnl[0].Visible = pnl[1].Visible = pnl[2].Visible = pnlNPreset.Visible = !isHw;
+            pnlNBuffer.Visible = pnlStrictCBR.Visible = pnlNQuality.Visible = pnlNPreset.Visible = !isHw;
             PositionVESTable();
 
             if (isHw)
@@ -1483,7 +1475,6 @@ namespace BriviRa.Quamelix.AddIn
             // Default quality uses the same 35 − stored mapping. A non-numeric default shows as
             // 10.
             veconfig.d_quality = int.TryParse(curChannel.Quality, out val) ? (35 - val).ToString() : "10"; 
-            this.veconfig = veconfig;
             if (isQS)
                 veconfig.AfterPositionElements = vec_AfterPositionElements;
             veconfig.ShowDialog(this);
@@ -1496,7 +1487,7 @@ namespace BriviRa.Quamelix.AddIn
             var xpreset = string.Format("{0}{1}", isHw || isQS ? "" : veconfig.preset + "&", veconfig.param);
             if (!xpreset.Equals(_preset))
             {
-                _preset = string.Format("{0}{1}", isHw || isQS ? "" : veconfig.preset + "&", veconfig.param);
+                _preset = xpreset;
                 lblNVPreset.Text = isHw || isQS ? "" : veconfig.preset;
                 lblNVExtra.Text = string.IsNullOrEmpty(veconfig.param) ? "no data" : "with data";
             }
@@ -1512,7 +1503,7 @@ namespace BriviRa.Quamelix.AddIn
                     if (numMaxBitrate.Value < DefaultMinBitrate)
                     {
                         v = 0;
-                        lblNVBuffer.Text =NotSet;
+                        lblNVBuffer.Text = NotSet;
                     }
                     else
                         lblNVBuffer.Text = v.ToString();
@@ -1689,25 +1680,21 @@ namespace BriviRa.Quamelix.AddIn
         {
             // A click on 50 jumps to 200. Any other value below 200 goes to 0, meaning "not set".
             if (numMaxBitrate.Value == 50)
-                numMaxBitrate.Value = 200;
-            else if (numMaxBitrate.Value < 200)
+                numMaxBitrate.Value = DefaultMinBitrate;
+            else if (numMaxBitrate.Value < DefaultMinBitrate)
                 numMaxBitrate.Value = 0;
         }
 
         string GetResolutionsText(int width, int height)
         {
             var resolutions = GetSupportedResolutions(cboCodecText);
-            var index = -1;
-            index = resolutions.FindIndex(res => res.Width == width && res.Height == height);
+            var index = resolutions.FindIndex(res => res.Width == width && res.Height == height);
             // Index 0 is the default entry, so it and a missing size both read "default".
             return index > 0 ? string.Format("{0} x {1}", resolutions[index].Width, resolutions[index].Height) : "default";
         }
         int GetResolutionsIndex(int width, int height)
         {
-            var resolutions = GetSupportedResolutions(cboCodecText);
-            var index = -1;
-            index = resolutions.FindIndex(res => res.Width == width && res.Height == height);
-            return index;
+            return GetSupportedResolutions(cboCodecText).FindIndex(res => res.Width == width && res.Height == height);
         }
 
         void GetResolutionValues(int index, out int width, out int height)
