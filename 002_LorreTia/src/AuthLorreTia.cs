@@ -71,7 +71,7 @@ namespace LorreTia
             return json;
         }
 
-        public AppSettingsJson getAppSettings()
+        public AppSettingsJson GetAppSettings()
         {
             return Utils.FromJson<AppSettingsJson>(Utils.GenerateHttpWebRequestResponse(Urls.AppSettingsUrl, "", "GET"));
         }

@@ -78,7 +78,7 @@ namespace LorreTia
            {
               try
               {
-                 var appSettings = oauth.getAppSettings();
+                 var appSettings = oauth.GetAppSettings();
                  if (!appSettings.success)
                     return;
 
@@ -283,7 +283,7 @@ namespace LorreTia
            txtPassword.Text = txtPassword.Text.Trim();
            // A new token is requested only when the credentials changed and both fields are
            // non-empty; this handler also runs when the password box loses focus.
-           bool get_new_token = (oauth.Username != txtUsername.Text
+           bool getNewToken = (oauth.Username != txtUsername.Text
                                  || oauth.Password != txtPassword.Text)
                                  && txtUsername.Text.Length > 0
                                  && txtPassword.Text.Length > 0;
@@ -291,7 +291,7 @@ namespace LorreTia
            oauth.Username = Channel.Username = txtUsername.Text;
            oauth.Password = Channel.Password = txtPassword.Text;
 
-           if (get_new_token && !oauth.IsAuthorized)
+           if (getNewToken && !oauth.IsAuthorized)
            {
               try
               {
