@@ -62,7 +62,7 @@ namespace DailyMotion
             // Store both the category value and its shown text. SetChannelDisplayName prefers the
             // text and falls back to the value.
             this.Channel.SetRtmpConfig("channel_category", Convert.ToString(cboStreamChannel.SelectedValue));
-            this.Channel.SetRtmpConfig("channel_category_name", Convert.ToString(cboStreamChannel.Text));
+            this.Channel.SetRtmpConfig("channel_category_name", cboStreamChannel.Text);
             this.Channel.SetRtmpConfig("videoId", oauth.VideoId);
             // Name joins service, user, category text and title. For example: "DailyMotion - bob -
             // Music - My show".
@@ -167,10 +167,8 @@ namespace DailyMotion
                 bool isValid = false;
                 //built request to authenticate our app and get the token
 
-                string paramToUse = "";
-                string urlToUse = "";
-                paramToUse = "scope=manage_videos userinfo&response_type=code&client_id=" + mClientId + "&redirect_uri=" + "http://www.broadcaster.example" + "&display=popup";
-                urlToUse = "https://api.dailymotion.com/oauth/authorize?" + paramToUse;
+                string paramToUse = "scope=manage_videos userinfo&response_type=code&client_id=" + mClientId + "&redirect_uri=" + "http://www.broadcaster.example" + "&display=popup";
+                string urlToUse = "https://api.dailymotion.com/oauth/authorize?" + paramToUse;
 
                 using (var dlg = new oAuth2(urlToUse, mClientId, mClientSecret, txtUsername.Text))
                 {
@@ -205,7 +203,8 @@ namespace DailyMotion
                         isValid = false;
                         // The username comes from the token, not from the typed text. An empty
                         // result leaves the form unauthorized.
-                        jsonName = oauth.getUserNameByToken();
+                        jsonName = oauth.GetUserNameByToken();
+
                         if (!string.IsNullOrEmpty(jsonName))
                         {
                             isValid = true;

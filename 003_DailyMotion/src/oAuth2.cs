@@ -17,15 +17,15 @@ namespace DailyMotion
         private string _entryUrl = "";
         private string mClientId = "";
         private string mClientSecret = "";
-        private string mTxtusername = "";
+        private string mUsername = "";
         private string mErrorCode = "";
 
-        public oAuth2(string uri, string clientId, string clientSecret, string txtusername)
+        public oAuth2(string uri, string clientId, string clientSecret, string username)
         {
             _entryUrl = uri;
             mClientId = clientId;
             mClientSecret = clientSecret;
-            mTxtusername = txtusername;
+            mUsername = username;
             InitializeComponent();
             CenterToParent();
         }
@@ -53,7 +53,7 @@ namespace DailyMotion
             HtmlElementCollection usernameInputs = document == null ? null : document.GetElementsByTagName("input").GetElementsByName("dm_username");
             if (usernameInputs != null && usernameInputs.Count > 0)
             {
-                mTxtusername = usernameInputs[0].GetAttribute("value");
+                mUsername = usernameInputs[0].GetAttribute("value");
             }
         }
 
@@ -79,7 +79,7 @@ namespace DailyMotion
                 return;
 
             bool canClose = false;
-            string authToken = "";
+            string response = "";
             string parameters = "";
             // An error left from an earlier pass is cleared before this pass.
             mErrorCode = "";
@@ -93,13 +93,13 @@ namespace DailyMotion
                 // The code returned by the redirect is exchanged for tokens. redirect_uri must
                 // match the one used to start the flow.
                 parameters = "scope=manage_videos userinfo&grant_type=authorization_code&client_id=" + mClientId + "&client_secret=" + mClientSecret + "&redirect_uri=http://www.broadcaster.example&code=" + queryValues["code"];
-                authToken = Utils.GenerateHttpWebRequestResponse("https://api.dailymotion.com/oauth/token", parameters, "POST");
-                if (!string.IsNullOrEmpty(authToken))
+                response = Utils.GenerateHttpWebRequestResponse("https://api.dailymotion.com/oauth/token", parameters, "POST");
+                if (!string.IsNullOrEmpty(response))
                 {
-                    if (authToken.Contains("access_token"))
+                    if (response.Contains("access_token"))
                     {
                         canClose = true;
-                        auJson = Utils.FromJson<AccessTokenJson>(authToken);
+                        auJson = Utils.FromJson<AccessTokenJson>(response);
                     }
                 }
                 else
@@ -115,10 +115,10 @@ namespace DailyMotion
                 // created to find out, and a 403 or access_forbidden reply sends the user back to
                 // the sign-in page with the site's message.
                 parameters = "title=CheckIdentity&channel=people&mode=live&tags=CheckIdentity&access_token=" + auJson.access_token;
-                authToken = Utils.GenerateHttpWebRequestResponse("https://api.dailymotion.com/videos?" + parameters, "", "POST");
-                if (!string.IsNullOrEmpty(authToken))
+                response = Utils.GenerateHttpWebRequestResponse("https://api.dailymotion.com/videos?" + parameters, "", "POST");
+                if (!string.IsNullOrEmpty(response))
                 {
-                    CheckIdentity identity = Utils.FromJson<CheckIdentity>(authToken);
+                    CheckIdentity identity = Utils.FromJson<CheckIdentity>(response);
                     if (!string.IsNullOrEmpty(identity.id))
                         canClose = true;
 
@@ -208,12 +208,12 @@ namespace DailyMotion
             HtmlElementCollection elements = inputs.GetElementsByName("dm_username");
             if (elements.Count > 0)
             {
-                elements[0].SetAttribute("value", mTxtusername);
+                elements[0].SetAttribute("value", mUsername);
                 elements[0].Focus();
             }
 
             // With a remembered name, focus goes to the password field.
-            if (!string.IsNullOrEmpty(mTxtusername))
+            if (!string.IsNullOrEmpty(mUsername))
             {
                 elements = inputs.GetElementsByName("dm_password");
                 if (elements.Count > 0)

@@ -21,7 +21,7 @@ namespace DailyMotion
     /// </summary>
     class oAuthDailyMotion : StreamAuth
     {
-        private ChannelPropsForm1 mParent, mParent2;
+        private ChannelPropsForm1 mParent;
 
         private Guid _serviceId = new Guid("f339db49-5268-4333-8a7e-060b3b13928a");
 
@@ -72,27 +72,21 @@ namespace DailyMotion
         {
             Debug.WriteLine("GetChannels() called");
             Dictionary<string, string> myCategories = new Dictionary<string, string>();
-            bool canClose = false;
-            string authToken = "";
-            string parameters = "";
-            
-            XmlDocument doc = new XmlDocument();
+            bool parsed = false;
 
-            canClose = false;
             CategoryChannel jsonData = null;
-            parameters = "https://api.dailymotion.com/channels?limit=100";
-            authToken = Utils.GenerateHttpWebRequestResponse(parameters, "", "GET");
-            if (!string.IsNullOrEmpty(authToken))
+            string response = Utils.GenerateHttpWebRequestResponse("https://api.dailymotion.com/channels?limit=100", "", "GET");
+            if (!string.IsNullOrEmpty(response))
             {
                 // Only a body containing "list" is parsed; anything else counts as a failure.
-                if (authToken.Contains("list"))
+                if (response.Contains("list"))
                 {
-                    canClose = true;
-                    jsonData = Utils.FromJson<CategoryChannel>(authToken);
+                    parsed = true;
+                    jsonData = Utils.FromJson<CategoryChannel>(response);
                 }
             }
 
-            if (canClose)
+            if (parsed)
             {
 
                 foreach(Dictionary<string, object> item in jsonData.list)
@@ -148,39 +142,39 @@ namespace DailyMotion
         /// Swaps the refresh token for a new token set, replacing mAuJson entirely, and returns
         /// false if the response lacks an access token.
         /// </summary>
-        internal bool getNewAuth2Token()
+        internal bool GetNewOAuth2Token()
         {
-            bool canClose = false;
+            bool refreshed = false;
             string parameters = "scope=manage_videos userinfo&grant_type=refresh_token&client_id=YOUR_CLIENT_ID&client_secret=YOUR_CLIENT_SECRET&refresh_token=" + mAuJson.refresh_token;
-            string authToken = Utils.GenerateHttpWebRequestResponse("https://api.dailymotion.com/oauth/token", parameters, "POST");
-            if (!string.IsNullOrEmpty(authToken))
+            string response = Utils.GenerateHttpWebRequestResponse("https://api.dailymotion.com/oauth/token", parameters, "POST");
+            if (!string.IsNullOrEmpty(response))
             {
-                if (authToken.Contains("access_token"))
+                if (response.Contains("access_token"))
                 {
-                    canClose = true;
-                    mAuJson = Utils.FromJson<AccessTokenJson>(authToken);
+                    refreshed = true;
+                    mAuJson = Utils.FromJson<AccessTokenJson>(response);
                 }
             }
 
-            return canClose;
+            return refreshed;
         }
 
         /// <summary>
         /// Returns "" if there is no token or the lookup fails; callers read "" as an invalid or
         /// expired token.
         /// </summary>
-        internal string getUserNameByToken()
+        internal string GetUserNameByToken()
         {
             if (string.IsNullOrEmpty(mAuJson.access_token))
                 return "";
 
-            string parameters = "https://api.dailymotion.com/user/me?access_token=" + mAuJson.access_token + "&fields=username";
-            string authToken = Utils.GenerateHttpWebRequestResponse(parameters, "", "GET");
-            if (!string.IsNullOrEmpty(authToken))
+            string url = "https://api.dailymotion.com/user/me?access_token=" + mAuJson.access_token + "&fields=username";
+            string response = Utils.GenerateHttpWebRequestResponse(url, "", "GET");
+            if (!string.IsNullOrEmpty(response))
             {
-                if (authToken.Contains("username"))
+                if (response.Contains("username"))
                 {
-                    UserInfo jsonData = Utils.FromJson<UserInfo>(authToken);
+                    UserInfo jsonData = Utils.FromJson<UserInfo>(response);
                     return jsonData.username;
                 }
             }
@@ -206,7 +200,7 @@ namespace DailyMotion
             base.GetRtmp(streamArgs);
 
             bool bSuccess = true;
-            bool canClose = false;
+            bool proceed = false;
 
             // Tokens are reloaded from stored service data only when none are in memory. The
             // profile whose username matches the channel is used, and only the first match.
@@ -253,22 +247,22 @@ namespace DailyMotion
                 // below.
                 if (string.IsNullOrEmpty(Channel.RtmpUrl) || string.IsNullOrEmpty(Channel.StreamName) || string.IsNullOrEmpty(VideoId))
                 {                    
-                    canClose = true;
+                    proceed = true;
                 }
             }
 
 
             if (bSuccess)
             {
-                if (string.IsNullOrEmpty(getUserNameByToken()))
+                if (string.IsNullOrEmpty(GetUserNameByToken()))
                 {
                     // An empty user name means the token was rejected. The cached address and key
                     // are cleared first, so a failed refresh can't leave an old stream key in use.
                     streamArgs.RtmpUrl = Channel.RtmpUrl = string.Empty;
                     streamArgs.StreamName = Channel.StreamName = string.Empty;
-                    if (getNewAuth2Token())
+                    if (GetNewOAuth2Token())
                     {
-                        canClose = true;
+                        proceed = true;
                         IsAuthorized = true;                        
                         // A refreshed token replaces the user's profile and the whole list is
                         // stored again under the service id joined with the user name.
@@ -279,60 +273,61 @@ namespace DailyMotion
                 }
             }
             
-            if (canClose)
+            if (proceed)
             {
-                string postWebDataParam = "";
-                string url = "";
-                string authToken = "";
+                string postWebDataParam;
+                string url;
+                string response;
                 
-                canClose = false;
+                proceed = false;
 
-                if (string.IsNullOrEmpty(Channel.RtmpUrl)) canClose = true;
-                if (string.IsNullOrEmpty(Channel.StreamName)) canClose = true;
+                if (string.IsNullOrEmpty(Channel.RtmpUrl)) proceed = true;
+                if (string.IsNullOrEmpty(Channel.StreamName)) proceed = true;
                 // A changed title or category also forces a new live video, so the stream never
                 // reuses a video created for other settings.
-                if (!string.Equals(Channel.StreamChannel, mTitle)) canClose = true;
-                if (!string.Equals(Channel.GetRtmpConfig("channel_category"), Convert.ToString(mChannelCategory))) canClose = true;
+                if (!string.Equals(Channel.StreamChannel, mTitle)) proceed = true;
+                if (!string.Equals(Channel.GetRtmpConfig("channel_category"), mChannelCategory)) proceed = true;
 
-                if (canClose)
+                if (proceed)
                 {
                     // From here success depends only on the outcome of the requests below; if
                     // either fails, the check at the end fails too, because the channel's address
                     // or key is empty.
                     bSuccess = false; //okay lets revert
-                    canClose = false;
+                    proceed = false;
 
                     postWebDataParam = "title=" + HttpUtility.UrlEncode(mTitle) + "&channel=" + mChannelCategory + "&mode=live&tags=" + HttpUtility.UrlEncode(mTitle) + "&access_token=" + mAuJson.access_token;                      
                     url = "https://api.dailymotion.com/videos?" + postWebDataParam;
 
-                    authToken = Utils.GenerateHttpWebRequestResponse(url, "", "POST");
-                    if (!string.IsNullOrEmpty(authToken))
+                    response = Utils.GenerateHttpWebRequestResponse(url, "", "POST");
+                    if (!string.IsNullOrEmpty(response))
                     {
-                        if (authToken.Contains("id"))
+                        if (response.Contains("id"))
                         {                                
-                            canClose = true;
+                            proceed = true;
                             
-                            VideoIdJson jsonData = Utils.FromJson<VideoIdJson>(authToken);
+                            VideoIdJson jsonData = Utils.FromJson<VideoIdJson>(response);
                             mVideoId = jsonData.id;
                         }
                     }
                    
                 }
 
-                if (canClose)
+                if (proceed)
                 {
-                    canClose = false;
+                    proceed = false;
                     postWebDataParam = "fields=live_publish_url,url&access_token=" + mAuJson.access_token;
                     url = "https://api.dailymotion.com/video/" + mVideoId + "?" + postWebDataParam;
 
-                    authToken = Utils.GenerateHttpWebRequestResponse(url, "", "GET");
-                    if (!string.IsNullOrEmpty(authToken))
+                    response = Utils.GenerateHttpWebRequestResponse(url, "", "GET");
+                    if (!string.IsNullOrEmpty(response))
                     {
-                        if (authToken.Contains("live_publish_url"))
+                        if (response.Contains("live_publish_url"))
                         {                            
                             bSuccess = true;
 
-                            RtmpJson jsonData = Utils.FromJson<RtmpJson>(authToken);
+                            RtmpJson jsonData = Utils.FromJson<RtmpJson>(response);
+
 
                             //lets check server and stream name from server
                             if (!string.IsNullOrEmpty(jsonData.live_publish_url) && !string.IsNullOrEmpty(mVideoId))
