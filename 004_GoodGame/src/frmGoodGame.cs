@@ -8,7 +8,7 @@ using BriviRa.StreamingSdk;
 namespace GoodGame
 {
     /// <summary>
-    /// Properties window of GoddGame.
+    /// Properties window of GoodGame.
     /// </summary>
     public class frmGoodGame : ChannelPropsForm1
     {
@@ -67,7 +67,7 @@ namespace GoodGame
             fetchChannels = oauth.IsAuthorized && (cboStreamChannel.Items.Count == 0 || Channel.Username != txtUsername.Text.Trim());
             if (fetchChannels)
             {
-                using (var waitCursor = new WaitCursor())
+                using (new WaitCursor())
                 {
                     Dictionary<string, string> channels = new Dictionary<string, string>();
                     Exception ex = null;
@@ -91,7 +91,7 @@ namespace GoodGame
                         // as is.
                         if (channels.Count == 0 || string.IsNullOrEmpty(Channel.StreamName))
                         {
-                            if (ex != null && ex is ShowMessageException)
+                            if (ex is ShowMessageException)
                             {
                                 MessageBox.Show(ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                             }
@@ -176,8 +176,9 @@ namespace GoodGame
 
             // Re-runs sign-in and the channel fetch unless a token is held and a channel is
             // already chosen.
-            isEmpty = (oauth.IsAuthorized && cboStreamChannel.Text.Length != 0);
-            if (!isEmpty)
+            bool signedInWithChannel = oauth.IsAuthorized && cboStreamChannel.Text.Length != 0;
+            if (!signedInWithChannel)
+
             {
                 txtUsername_Validated_1(null, null);
             }
