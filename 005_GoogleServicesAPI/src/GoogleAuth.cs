@@ -72,14 +72,14 @@ namespace GoogleServicesAPI
                     if (DateTime.UtcNow >= AccessTokenExpiry)
                     {
                         // refresh access token
-                        return refreshToken();
+                        return RefreshAccessToken();
                     }
                     return true;
                 }
                 else
                 {
                     // refresh access token
-                    return refreshToken();
+                    return RefreshAccessToken();
                 }
             }
         }
@@ -173,7 +173,7 @@ namespace GoogleServicesAPI
         /// On any failure every token field is cleared, so Authorized stays false until Authorize
         /// succeeds again.
         /// </summary>
-        protected bool refreshToken()
+        protected bool RefreshAccessToken()
         {
             // make sure the refresh token is set on the state
             _state.RefreshToken = RefreshToken;

@@ -77,7 +77,7 @@ namespace GoogleServicesAPI.Plus
                 {
                     // One retry after a forced refresh; an exception on the retry reaches the
                     // caller, and a failed refresh returns null after clearing the tokens.
-                    if (refreshToken())
+                    if (RefreshAccessToken())
                     {
                         var request = _service.People.Get(userName);
                         return request.Fetch();
@@ -122,7 +122,7 @@ namespace GoogleServicesAPI.Plus
                 catch (Exception)
                 {
                     // refresh the token and try again
-                    if (refreshToken())
+                    if (RefreshAccessToken())
                     {
                         try
                         {

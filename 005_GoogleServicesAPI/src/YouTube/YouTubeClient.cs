@@ -85,7 +85,7 @@ namespace GoogleServicesAPI.YouTube
 
 			if (maxResults.HasValue)
 			{
-				requestList.MaxResults = maxResults.HasValue ? (long?)maxResults.Value : null;
+				requestList.MaxResults = maxResults.Value;
 			}
 
 			if(Utilities.IsNotNullOrEmpty(pageToken))
@@ -106,7 +106,7 @@ namespace GoogleServicesAPI.YouTube
 					// token refresh.
 					if (listResponse == null)
 					{
-						throw new Exception("FUCK");
+						throw new Exception("The broadcast list came back empty.");
 					}
 
 					return listResponse;
@@ -114,7 +114,7 @@ namespace GoogleServicesAPI.YouTube
 				catch (Exception ex)
 				{
 					this.LastException = ex;
-					refreshToken();
+					RefreshAccessToken();
 				}
 			}
 
@@ -229,7 +229,7 @@ namespace GoogleServicesAPI.YouTube
 				catch (Exception ex)
 				{
 					this.LastException = ex;
-					refreshToken();
+					RefreshAccessToken();
 				}
 			}
 
@@ -304,7 +304,7 @@ namespace GoogleServicesAPI.YouTube
 				catch (Exception ex)
 				{
 					this.LastException = ex;
-					refreshToken();
+					RefreshAccessToken();
 				}
 			}
 
@@ -319,8 +319,6 @@ namespace GoogleServicesAPI.YouTube
 			}
 
 			_service = new YoutubeService(Initializer);
-			LiveBroadcast body = new LiveBroadcast();
-
 			string parts = "id,status";
 
 			LiveBroadcastsResource.BindRequest request = new LiveBroadcastsResource.BindRequest(_service, id, parts);
@@ -331,18 +329,16 @@ namespace GoogleServicesAPI.YouTube
 				request.StreamId = streamId;
 			}
 
-			LiveBroadcast response = null;
 			for (int i = 0; i <= this.MaxRetries; i++)
 			{
 				try
 				{
-					response = request.Fetch();
-					return response;
+					return request.Fetch();
 				}
 				catch (Exception ex)
 				{
 					this.LastException = ex;
-					refreshToken();
+					RefreshAccessToken();
 				}
 			}
 
@@ -362,24 +358,20 @@ namespace GoogleServicesAPI.YouTube
 			}
 
 			_service = new YoutubeService(Initializer);
-			LiveBroadcast body = new LiveBroadcast();
-
 			string parts = "id,status";
 
 			LiveBroadcastsResource.TransitionRequest request = new LiveBroadcastsResource.TransitionRequest(_service, broadcastStatus, id, parts);
 
-			LiveBroadcast response = null;
 			for (int i = 0; i <= this.MaxRetries; i++)
 			{
 				try
 				{
-					response = request.Fetch();
-					return response;
+					return request.Fetch();
 				}
 				catch (Exception ex)
 				{
 					this.LastException = ex;
-					refreshToken();
+					RefreshAccessToken();
 				}
 			}
 
@@ -394,23 +386,19 @@ namespace GoogleServicesAPI.YouTube
 			}
 
 			_service = new YoutubeService(Initializer);
-			LiveBroadcast body = new LiveBroadcast();
-
 			LiveBroadcastsResource.DeleteRequest request = new LiveBroadcastsResource.DeleteRequest(_service, id);
 
-			string response = null;
 			for (int i = 0; i <= this.MaxRetries; i++)
 			{
 				try
 				{
-					response = request.Fetch();
 					// Success is reported only when the delete call returns a non-null string.
-					return (response != null);
+					return request.Fetch() != null;
 				}
 				catch (Exception ex)
 				{
 					this.LastException = ex;
-					refreshToken();
+					RefreshAccessToken();
 				}
 			}
 
@@ -471,7 +459,7 @@ namespace GoogleServicesAPI.YouTube
 
 			if (maxResults.HasValue)
 			{
-				requestList.MaxResults = maxResults.HasValue ? (long?)maxResults.Value : null;
+				requestList.MaxResults = maxResults.Value;
 			}
 
 			if (Utilities.IsNotNullOrEmpty(pageToken))
@@ -479,18 +467,16 @@ namespace GoogleServicesAPI.YouTube
 				requestList.PageToken = pageToken;
 			}
 
-			LiveStreamList listResponse = null;
 			for (int i = 0; i <= this.MaxRetries; i++)
 			{
 				try
 				{
-					listResponse = requestList.Fetch();
-					return listResponse;
+					return requestList.Fetch();
 				}
 				catch (Exception ex)
 				{
 					this.LastException = ex;
-					refreshToken();
+					RefreshAccessToken();
 				}
 			}
 
@@ -537,18 +523,16 @@ namespace GoogleServicesAPI.YouTube
 			body.Cdn.IngestionType = ingestionType;
 
 			LiveStreamsResource.InsertRequest request = new LiveStreamsResource.InsertRequest(_service, body, parts);
-			LiveStream response = null;
 			for (int i = 0; i <= this.MaxRetries; i++)
 			{
 				try
 				{
-					response = request.Fetch();
-					return response;
+					return request.Fetch();
 				}
 				catch (Exception ex)
 				{
 					this.LastException = ex;
-					refreshToken();
+					RefreshAccessToken();
 				}
 			}
 
@@ -585,18 +569,16 @@ namespace GoogleServicesAPI.YouTube
 			body.Cdn.IngestionType = ingestionType;
 
 			LiveStreamsResource.UpdateRequest request = new LiveStreamsResource.UpdateRequest(_service, body, parts);
-			LiveStream response = null;
 			for (int i = 0; i <= this.MaxRetries; i++)
 			{
 				try
 				{
-					response = request.Fetch();
-					return response;
+					return request.Fetch();
 				}
 				catch (Exception ex)
 				{
 					this.LastException = ex;
-					refreshToken();
+					RefreshAccessToken();
 				}
 			}
 
@@ -611,22 +593,18 @@ namespace GoogleServicesAPI.YouTube
 			}
 
 			_service = new YoutubeService(Initializer);
-			LiveStream body = new LiveStream();
-
 			LiveStreamsResource.DeleteRequest request = new LiveStreamsResource.DeleteRequest(_service, id);
 
-			string response = null;
 			for (int i = 0; i <= this.MaxRetries; i++)
 			{
 				try
 				{
-					response = request.Fetch();
-					return (response != null);
+					return request.Fetch() != null;
 				}
 				catch (Exception ex)
 				{
 					this.LastException = ex;
-					refreshToken();
+					RefreshAccessToken();
 				}
 			}
 
@@ -715,7 +693,7 @@ namespace GoogleServicesAPI.YouTube
 				catch (Google.GData.Client.AuthenticationException ex)
 				{
 					this.LastException = ex;
-					refreshToken();
+					RefreshAccessToken();
 				}
 				catch (Exception ex)
 				{
@@ -763,7 +741,7 @@ namespace GoogleServicesAPI.YouTube
 				catch (Google.GData.Client.AuthenticationException ex)
 				{
 					this.LastException = ex;
-					refreshToken();
+					RefreshAccessToken();
 				}
 				catch (Exception ex)
 				{
@@ -870,9 +848,9 @@ namespace GoogleServicesAPI.YouTube
 
 						upload = new UploadInstance(filePath, video, true);
 
-						AuthSubAuthenticator Authentication = new AuthSubAuthenticator(this.AppName, this.AccessToken);
-						Authentication.DeveloperKey = this.DeveloperKey;
-						_resumableUploader.InsertAsync(Authentication, video.YouTubeEntry, upload);
+						AuthSubAuthenticator authenticator = new AuthSubAuthenticator(this.AppName, this.AccessToken);
+						authenticator.DeveloperKey = this.DeveloperKey;
+						_resumableUploader.InsertAsync(authenticator, video.YouTubeEntry, upload);
 					}
 					else
 					{
@@ -895,7 +873,7 @@ namespace GoogleServicesAPI.YouTube
 				catch (Google.GData.Client.AuthenticationException ex)
 				{
 					this.LastException = ex;
-					refreshToken();
+					RefreshAccessToken();
 				}
 				catch (Exception ex)
 				{
@@ -928,20 +906,20 @@ namespace GoogleServicesAPI.YouTube
 			// Restarts the file stream at the last position reported by OnUploadProgress, so
 			// already-sent bytes are not sent again.
 			mediaStream.Seek(upload.CurrentPosition, SeekOrigin.Begin);
-			AuthSubAuthenticator Authentication = new AuthSubAuthenticator(this.AppName, this.AccessToken);
-			Authentication.DeveloperKey = this.DeveloperKey;
+			AuthSubAuthenticator authenticator = new AuthSubAuthenticator(this.AppName, this.AccessToken);
+			authenticator.DeveloperKey = this.DeveloperKey;
 
 			for (int i = 0; i <= this.MaxRetries; i++)
 			{
 				try
 				{
-					_resumableUploader.ResumeAsync(Authentication, upload.ResumeUri, upload.HttpVerb, mediaStream, fileSource.ContentType, upload);
+					_resumableUploader.ResumeAsync(authenticator, upload.ResumeUri, upload.HttpVerb, mediaStream, fileSource.ContentType, upload);
 					return true;
 				}
 				catch (Google.GData.Client.AuthenticationException ex)
 				{
 					this.LastException = ex;
-					refreshToken();
+					RefreshAccessToken();
 				}
 				catch (Exception ex)
 				{
@@ -1243,7 +1221,7 @@ namespace GoogleServicesAPI.YouTube
 				catch (Google.GData.Client.AuthenticationException ex)
 				{
 					this.LastException = ex;
-					refreshToken();
+					RefreshAccessToken();
 				}
 				catch (Exception ex)
 				{
@@ -1281,7 +1259,7 @@ namespace GoogleServicesAPI.YouTube
 				catch (Google.GData.Client.AuthenticationException ex)
 				{
 					this.LastException = ex;
-					refreshToken();
+					RefreshAccessToken();
 				}
 				catch (Exception ex)
 				{
@@ -1422,7 +1400,7 @@ namespace GoogleServicesAPI.YouTube
 				catch (Google.GData.Client.AuthenticationException ex)
 				{
 					this.LastException = ex;
-					refreshToken();
+					RefreshAccessToken();
 				}
 				catch (Exception ex)
 				{
@@ -1454,7 +1432,7 @@ namespace GoogleServicesAPI.YouTube
 				catch (Google.GData.Client.AuthenticationException ex)
 				{
 					this.LastException = ex;
-					refreshToken();
+					RefreshAccessToken();
 				}
 				catch (Exception ex)
 				{
