@@ -47,7 +47,7 @@ namespace CalvaLin
                 PositionVESTable();
         }
 
-        #region Flash Authentificaton
+        #region Flash Authentication
         private void InitFlashAuth()
         {
             try
@@ -123,7 +123,7 @@ namespace CalvaLin
             try
             {
                 // Falls back to 1 if the config entry is missing or not an integer.
-                defaultRtmpParams = int.Parse(((OAuth)StreamAuth).GetConfig("config/rtmpParams", "rtmp_2ch", 1.ToString()));
+                defaultRtmpParams = int.Parse(((OAuth)StreamAuth).GetConfig("config/rtmpParams", "rtmp_2ch", "1"));
             }
             catch
             {
@@ -291,21 +291,21 @@ namespace CalvaLin
             object[] args = functionCall.Arguments;
 
             Trace.Write(functionName);
-            string tmpstr;
+            string report;
             switch (functionName)
             {
                 case "setrtmp":
                     if (args != null && args.Length > 0)
                     {
-                        tmpstr = (string)args[0];
-                        Trace.WriteLine(":" + tmpstr);
+                        report = (string)args[0];
+                        Trace.WriteLine(":" + report);
 
                         // A "retrying" report leaves waiting set, so the loop keeps waiting for a
                         // later final report, still bounded by the 15-second limit.
-                        if (tmpstr.Contains("retrying")){
+                        if (report.Contains("retrying")){
 						   // RTMP all reset try reauth, ignore
 						}
-						else if (tmpstr.Contains("error"))
+						else if (report.Contains("error"))
 						{
 							// An error report ends the wait without touching _rtmpUrl, which was
 							// reset to null before the call, so the caller gets false.
@@ -316,7 +316,7 @@ namespace CalvaLin
 
 							// The movie may send the literal text "null" (any case) for no
 							// address; it is stored as null so the result check fails.
-							_rtmpUrl = !string.IsNullOrEmpty(tmpstr) && !tmpstr.Equals("null", StringComparison.OrdinalIgnoreCase) ? tmpstr : null;
+							_rtmpUrl = !string.IsNullOrEmpty(report) && !report.Equals("null", StringComparison.OrdinalIgnoreCase) ? report : null;
 
 							waiting = false;
 						}
@@ -387,14 +387,15 @@ namespace CalvaLin
             Channel.StreamChannel = txtStreamName.Text;
             _oAuth.StreamChannel = txtStreamName.Text;
 
-            BindingSource key = new BindingSource();
-            key.DataSource = _oAuth.GetChannels();
+            BindingSource channels = new BindingSource();
+            channels.DataSource = _oAuth.GetChannels();
 
             cboStreamChannel.DataSource = null;
             cboStreamChannel.BeginUpdate();
             cboStreamChannel.DisplayMember = "Key";
             cboStreamChannel.ValueMember = "Value";
-            cboStreamChannel.DataSource = key;
+            cboStreamChannel.DataSource = channels;
+
             cboStreamChannel.EndUpdate();
             // The channel list is rebound and the typed stream name is selected, since that combo
             // box is hidden and only follows the text box.
