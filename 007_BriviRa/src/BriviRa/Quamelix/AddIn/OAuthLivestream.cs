@@ -24,8 +24,8 @@ namespace BriviRa.Quamelix.AddIn
         {
             try
             {
-                string rtmp_url, stream_name;
-                return GetRtmp(out rtmp_url, out stream_name);
+                string rtmpUrl, streamName;
+                return GetRtmp(out rtmpUrl, out streamName);
             }
             catch
             {
@@ -49,18 +49,19 @@ namespace BriviRa.Quamelix.AddIn
                     xdoc.Load(reader);
                 }
                 XmlNodeList channels = xdoc.SelectNodes("response/channels/channel");
-                Dictionary<string, string> cc = new Dictionary<string, string>();
+                Dictionary<string, string> channelLinks = new Dictionary<string, string>();
                 foreach (XmlNode node in channels)
                 {
                     try
                     {
                         string channel = node.Attributes["shortName"].Value;
-                        cc.Add(channel, "http://www.livestream.com/" + channel);
+                        channelLinks.Add(channel, "http://www.livestream.com/" + channel);
                     }
                     catch { }
                 }
 
-                return cc;
+                return channelLinks;
+
             }
             catch
             {

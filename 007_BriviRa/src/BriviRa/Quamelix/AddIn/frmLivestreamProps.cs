@@ -59,11 +59,11 @@ namespace BriviRa.Quamelix.AddIn
             };
             if (this.DesignMode) return;
 
-            // A missing or non-numeric autoVOD value leaves im at 0, so the box starts unchecked;
-            // any nonzero integer, such as "2", checks it.
-            int im = 0;
-            int.TryParse(Channel.GetRtmpConfig("autoVOD"), System.Globalization.NumberStyles.Integer, System.Globalization.NumberFormatInfo.InvariantInfo, out im);
-            chkAutoVod.Checked = im != 0;
+            // A missing or non-numeric autoVOD value leaves autoVod at 0, so the box starts
+            // unchecked; any nonzero integer, such as "2", checks it.
+            int autoVod = 0;
+            int.TryParse(Channel.GetRtmpConfig("autoVOD"), System.Globalization.NumberStyles.Integer, System.Globalization.NumberFormatInfo.InvariantInfo, out autoVod);
+            chkAutoVod.Checked = autoVod != 0;
             // An empty buffer time is displayed as "0" rather than a blank label.
             lblNVBufferTime.Text  = String.IsNullOrEmpty(Channel.BufferTime)  ? "0": Channel.BufferTime;
 
@@ -99,18 +99,18 @@ namespace BriviRa.Quamelix.AddIn
             // The OAuth object is absent in design mode and after Dispose, so nothing is pushed
             // then.
             if ( _oAuth == null) return;
-            OAuthLivestream o = (OAuthLivestream)_oAuth;
+            OAuthLivestream oauth = (OAuthLivestream)_oAuth;
             // With no channel, width and height are reset to 0 instead of keeping the previous
             // channel's size.
             if (Channel == null)
             {
-                o.VideoHeight =  0;
-                o.VideoWidth = 0;
+                oauth.VideoHeight =  0;
+                oauth.VideoWidth = 0;
             }
             else
             {
-                o.VideoWidth =  Channel.VideoWidth;
-                o.VideoHeight = Channel.VideoHeight;
+                oauth.VideoWidth =  Channel.VideoWidth;
+                oauth.VideoHeight = Channel.VideoHeight;
             }
         }
 
@@ -283,22 +283,22 @@ namespace BriviRa.Quamelix.AddIn
         protected override void OnVideoEncodingConfigBeforeShowDialog(QuameLix.ControlLibrary.VideoEncodingConfig vec)
         {
             base.OnVideoEncodingConfigBeforeShowDialog(vec);
-            LivestreamAddin.VideoEncodingConfig c = vec as LivestreamAddin.VideoEncodingConfig;
-            if (c != null )
+            LivestreamAddin.VideoEncodingConfig config = vec as LivestreamAddin.VideoEncodingConfig;
+            if (config != null )
             {
-                c.bufferTime = Channel.BufferTime;
+                config.bufferTime = Channel.BufferTime;
             }
         }
 
         protected override void OnVideoEncodingConfigAfterShowDialog(QuameLix.ControlLibrary.VideoEncodingConfig vec)
         {
             base.OnVideoEncodingConfigAfterShowDialog(vec);
-            LivestreamAddin.VideoEncodingConfig c = vec as LivestreamAddin.VideoEncodingConfig;
-            if (c != null)
+            LivestreamAddin.VideoEncodingConfig config = vec as LivestreamAddin.VideoEncodingConfig;
+            if (config != null)
             {
                  // The dialog's buffer time goes to both the channel and the label, so a later OK
                  // writes the same value back.
-                 lblNVBufferTime.Text = Channel.BufferTime  = c.bufferTime;
+                 lblNVBufferTime.Text = Channel.BufferTime  = config.bufferTime;
             }
         }
 
@@ -310,8 +310,9 @@ namespace BriviRa.Quamelix.AddIn
             {
                 // The intro counts as showing only when its panel handle is the topmost child
                 // window of the announce control.
-                IntPtr ptr = Utils.GetTopWindow(this._announceConfigUI.Handle);
-                return ptr != IntPtr.Zero && ptr == this._announceConfigUI.pnlIntro.Handle;
+                IntPtr topWindow = Utils.GetTopWindow(this._announceConfigUI.Handle);
+                return topWindow != IntPtr.Zero && topWindow == this._announceConfigUI.pnlIntro.Handle;
+
             }
 		}
 
