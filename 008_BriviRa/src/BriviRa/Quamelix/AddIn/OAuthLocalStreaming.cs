@@ -66,8 +66,7 @@ namespace BriviRa.Quamelix.AddIn
 
 			startStreamResult = false;
             
-            ThreadStart threadStart = new ThreadStart(StartDelayServer);
-            startStreamThread = new Thread(threadStart);
+            startStreamThread = new Thread(StartDelayServer);
             startStreamThread.Start();
 			
             // Spins with no sleep until the server thread reports its first stdout line and that
@@ -100,17 +99,16 @@ namespace BriviRa.Quamelix.AddIn
                 }
                 else if (startStreamErrorString != null && !startStreamResult)
                 {
-                    string lcErrorStr = startStreamErrorString.ToLower();
+                    string lowerError = startStreamErrorString.ToLower();
                     // Matched on lowercase prefixes of the first stderr text, so wording from
                     // java.exe or Windows must start with these phrases exactly.
-                    if (lcErrorStr.StartsWith("unable to access jarfile")) //Java process couldn't find jar file
+                    if (lowerError.StartsWith("unable to access jarfile")) //Java process couldn't find jar file
                         startStreamErrorString = "Unable to access Local Streaming plugin server";//Server jar not found
-                    else if (lcErrorStr.StartsWith("the system cannot find the file specified")) //Java process couldn't find Java
+                    else if (lowerError.StartsWith("the system cannot find the file specified")) //Java process couldn't find Java
                     {
                         startStreamErrorString = "Please ensure that Java Runtime Environment (minimum version 1.5) is installed. Get Java installer now?";
                         //Windows process couldn't find executable java.exe
-                        ThreadStart threadStartJava = new ThreadStart(TryInstallJava);
-                        Thread threadJava = new Thread(threadStartJava);
+                        Thread threadJava = new Thread(TryInstallJava);
                         // The installer window runs its own message loop through Application.Run,
                         // so it gets a dedicated STA thread and the plug-in call can throw
                         // straight away.
@@ -254,14 +252,14 @@ namespace BriviRa.Quamelix.AddIn
             StartJavaVersionCheck();
 			
             startStreamErrorString = null;
-            string startLocation = Application.StartupPath;
 
             ProcessStartInfo startInfo = new ProcessStartInfo();
             startInfo.FileName = "java";
             // The server gets the host process id after "server", then any extra args from the
             // config.
             startInfo.Arguments = "-jar \"" + startStreamFileName + "\" server " + Process.GetCurrentProcess().Id + " " + startStreamArgs;
-            startInfo.WorkingDirectory = startLocation;
+            startInfo.WorkingDirectory = Application.StartupPath;
+
             
             startInfo.RedirectStandardOutput = true;
             startInfo.RedirectStandardError = true;
@@ -335,7 +333,7 @@ namespace BriviRa.Quamelix.AddIn
 		
 		private void TryInstallJava()
 		{
-			LocalStreaming.Form1 form = new LocalStreaming.Form1();
+			LocalStreaming.JavaInstallForm form = new LocalStreaming.JavaInstallForm();
 			form.Activate();
 			form.Show();
 			Application.Run(form);

@@ -8,7 +8,7 @@ namespace LocalStreaming
     /// Shown when the Java runtime that runs the local server is missing: offers the Java download
     /// page, or closes.
     /// </summary>
-    public class Form1 : Form
+    public class JavaInstallForm : Form
     {
         const string JavaDownloadUrl = "https://www.java.com/download/";
 
@@ -16,7 +16,7 @@ namespace LocalStreaming
         private Button btnDownload;
         private Button btnClose;
 
-        public Form1()
+        public JavaInstallForm()
         {
             InitializeComponent();
         }
@@ -62,7 +62,7 @@ namespace LocalStreaming
             this.btnClose.Text = "Close";
             this.btnClose.Click += (s, e) => Close();
             // 
-            // Form1
+            // JavaInstallForm
             // 
             this.CancelButton = this.btnClose;
             this.ClientSize = new System.Drawing.Size(384, 99);
@@ -70,7 +70,7 @@ namespace LocalStreaming
             this.Controls.Add(this.btnDownload);
             this.Controls.Add(this.btnClose);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
-            this.Name = "Form1";
+            this.Name = "JavaInstallForm";
             this.Text = "Java Runtime Environment";
             this.ResumeLayout(false);
         }
