@@ -126,11 +126,10 @@ namespace NicoVideo
 
         internal string GetTicket()
         {
-            var apiUrl = AuthApiUrl;
             // The credentials are form-encoded into a template taken from configuration.
             var apiParams = AuthApiParams.Replace("%email%", System.Web.HttpUtility.UrlEncode(Channel.Username)).Replace("%password%", System.Web.HttpUtility.UrlEncode(Channel.Password));
 
-            var content = WebRequest(OAuthHelper.Method.POST, apiUrl, apiParams);
+            var content = WebRequest(OAuthHelper.Method.POST, AuthApiUrl, apiParams);
 
             var xmldoc = new XmlDocument();
 
@@ -223,10 +222,10 @@ namespace NicoVideo
             {
                 // A missing or unparsable "EnableMp3" entry counts as false. The two properties
                 // below follow the same rule.
-                var e = System.AppDomain.CurrentDomain.GetData("EnableMp3");
-                bool b = false;
-                if (e != null) Boolean.TryParse(e.ToString(), out b);
-                return b;
+                var setting = System.AppDomain.CurrentDomain.GetData("EnableMp3");
+                bool enabled = false;
+                if (setting != null) Boolean.TryParse(setting.ToString(), out enabled);
+                return enabled;
             }
 
         }
@@ -235,10 +234,10 @@ namespace NicoVideo
         {
             get
             {
-                var e = System.AppDomain.CurrentDomain.GetData("EnableSpeex");
-                bool b = false;
-                if (e != null) Boolean.TryParse(e.ToString(), out b);
-                return b;
+                var setting = System.AppDomain.CurrentDomain.GetData("EnableSpeex");
+                bool enabled = false;
+                if (setting != null) Boolean.TryParse(setting.ToString(), out enabled);
+                return enabled;
             }
 
         }
@@ -247,10 +246,10 @@ namespace NicoVideo
         {
             get
             {
-                var e = System.AppDomain.CurrentDomain.GetData("EnableAac");
-                bool b = false;
-                if (e != null) Boolean.TryParse(e.ToString(), out b);
-                return b;
+                var setting = System.AppDomain.CurrentDomain.GetData("EnableAac");
+                bool enabled = false;
+                if (setting != null) Boolean.TryParse(setting.ToString(), out enabled);
+                return enabled;
             }
 
         }
@@ -304,8 +303,8 @@ namespace NicoVideo
         {
             // The MP3 check runs only after base validation succeeds, so a login failure is
             // reported first.
-            bool authApiSucceeded = base.OnAfterValidate();
-            if (authApiSucceeded)
+            bool isValid = base.OnAfterValidate();
+            if (isValid)
             {
                 int aBitrate;
                 int.TryParse(cboAudioBitrate.Text, out aBitrate);
@@ -316,11 +315,11 @@ namespace NicoVideo
                 {
                     System.Windows.Forms.MessageBox.Show(GetLocalizedText("msgMp3BitrateTooLow"), Text, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                     cboAudioBitrate.Focus();
-                    authApiSucceeded = false;
+                    isValid = false;
                 }
             }
 
-            return authApiSucceeded;
+            return isValid;
         }
 
         protected override void OnAfterSave()
@@ -347,7 +346,7 @@ namespace NicoVideo
 
         protected override void Dispose(bool disposing)
         {
-            txtUsername.Validating -= new CancelEventHandler(txtUsername_Validated);
+            txtUsername.Validating -= new CancelEventHandler(txtUsername_Validating);
             pictureBox1.Image = null;
             StreamAuth = null;
 
