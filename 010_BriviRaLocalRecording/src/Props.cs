@@ -128,11 +128,9 @@ namespace BriviRa.LocalRecording {
             if (AudioBitrates == null) return;
             string savedBr = Channel != null ? Channel.ABitRate : cboAudioBitrate.Text;
             cboAudioBitrate.Items.Clear();
-            int br;
             int[] vals = AudioBitrates[audioFormat];
             for (int i=0; i<vals.Length; i++) {
-                br = vals[i];
-                cboAudioBitrate.Items.Add(br);              
+                cboAudioBitrate.Items.Add(vals[i]);              
             }
 
             // If the saved bitrate is not found, the first entry is selected so the box never
@@ -244,11 +242,11 @@ namespace BriviRa.LocalRecording {
 
             // This looks for a three-argument RebindAudioBitrateList on this type or its base. If
             // none exists, the local one-argument version is used with format 5.
-            var BindAudioBitrateList = GetType().GetMethod("RebindAudioBitrateList",
+            var rebindAudioBitrateList = GetType().GetMethod("RebindAudioBitrateList",
                 BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public,
                 null, new Type[] { typeof(ComboBox), typeof(string), typeof(int) }, null);
-            if (BindAudioBitrateList != null) {
-                BindAudioBitrateList.Invoke(this, new object[] { cboAudioBitrate, ChannelDefaults.ACodec, 5 });
+            if (rebindAudioBitrateList != null) {
+                rebindAudioBitrateList.Invoke(this, new object[] { cboAudioBitrate, ChannelDefaults.ACodec, 5 });
             }
             else {
                 RebindAudioBitrateList(5);
@@ -343,10 +341,10 @@ namespace BriviRa.LocalRecording {
             // The host size is in bytes and the control works in MB. For example, 2147483648 /
             // 1048576 = 2048.00. The value is clamped to the control's range so that setting Value
             // cannot throw.
-            var rt = (decimal) Math.Round(Host.GetMaxFileSize() / 1048576.0, 2);
-            if (rt > numSplitFilesAtValue.Maximum) rt = numSplitFilesAtValue.Maximum;
-            else if (rt < numSplitFilesAtValue.Minimum) rt = numSplitFilesAtValue.Minimum;
-            numSplitFilesAtValue.Value = rt;
+            var maxFileSizeMB = (decimal) Math.Round(Host.GetMaxFileSize() / 1048576.0, 2);
+            if (maxFileSizeMB > numSplitFilesAtValue.Maximum) maxFileSizeMB = numSplitFilesAtValue.Maximum;
+            else if (maxFileSizeMB < numSplitFilesAtValue.Minimum) maxFileSizeMB = numSplitFilesAtValue.Minimum;
+            numSplitFilesAtValue.Value = maxFileSizeMB;
             // An FrametimeMode of "0" means constant framerate is forced. An empty or other value
             // leaves the box unchecked.
             chkForceCfr.Checked = !string.IsNullOrEmpty(Channel.FrametimeMode)? Channel.FrametimeMode == "0" : false;
@@ -456,12 +454,12 @@ namespace BriviRa.LocalRecording {
 
                 Channel.MaxBitrate = Channel.BufferSize = "";
 
-                float abitr;
+                float audioBitrate;
                 if (UseKbitAudioRate) {
-                    float.TryParse(cboAudioBitrate.Text, NumberStyles.Float, NumberFormatInfo.CurrentInfo, out abitr);
+                    float.TryParse(cboAudioBitrate.Text, NumberStyles.Float, NumberFormatInfo.CurrentInfo, out audioBitrate);
                     // The list holds kbit/s and the channel stores bit/s. For example, "128"
                     // becomes "128000". Text that cannot be parsed gives "0".
-                    Channel.ABitRate = (abitr * 1000).ToString();
+                    Channel.ABitRate = (audioBitrate * 1000).ToString();
                 }
                 else {
                     Channel.ABitRate = cboAudioBitrate.Text;
@@ -493,18 +491,18 @@ namespace BriviRa.LocalRecording {
                 // Splitting on "&" and dropping empty entries removes the leading "&" and any
                 // doubled separators. For example, "&ex:preset:veryfast&ex:crf:25" becomes
                 // "ex:preset:veryfast&ex:crf:25".
-                var cc = string.Join("&", codecPreset.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries));
-                Channel.CodecCommands = cc;
+                var codecCommands = string.Join("&", codecPreset.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries));
+                Channel.CodecCommands = codecCommands;
 
                 // This extracts the x264 preset name. For "ex:preset:veryfast&ex:crf:23", the
                 // first split gives ["", "&ex:crf:23"]. That remainder starts at index 18, so the
                 // prefix is "ex:preset:veryfast", and the second split yields "veryfast". If the
                 // commands do not start with a preset, X264Presets stays empty.
-                string[] x264presets = Regex.Split(cc, "^&?ex:preset:[^&]+");
+                string[] x264presets = Regex.Split(codecCommands, "^&?ex:preset:[^&]+");
                 if (x264presets.Length > 1) {
-                    int jm = cc.IndexOf(x264presets[1]);
-                    if (jm >= 0) {
-                        x264presets = Regex.Split(cc.Substring(0, jm), "^&?ex:preset:");
+                    int presetEnd = codecCommands.IndexOf(x264presets[1]);
+                    if (presetEnd >= 0) {
+                        x264presets = Regex.Split(codecCommands.Substring(0, presetEnd), "^&?ex:preset:");
                         if (x264presets.Length > 1) {
                             Channel.X264Presets = new[] { x264presets[1] };
                         }
@@ -525,7 +523,7 @@ namespace BriviRa.LocalRecording {
                         BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public,
                         null, new Type[] { typeof(decimal), typeof(bool), typeof(string), typeof(int), typeof(bool), typeof(bool), typeof(bool) }, null);
                     if (inf != null) {
-                        inf.Invoke(Channel, new object[] { (decimal) cboAudioBitrate.SelectedIndex, false, Channel.ABitRate, (int)4, false, false, false });
+                        inf.Invoke(Channel, new object[] { (decimal) cboAudioBitrate.SelectedIndex, false, Channel.ABitRate, 4, false, false, false });
                     }
                 }
 
@@ -535,7 +533,7 @@ namespace BriviRa.LocalRecording {
                 decimal size = numSplitFilesAtValue.Value > numSplitFilesAtValue.Minimum ? (numSplitFilesAtValue.Value*1048576) : (0);
                 Host.SetMaxFileSize((double) size);
                 if (isHw && BriviRa.Quamelix.AddinFramework.Utils.IsGopSupported) {
-                    Channel.SetRtmpConfig("gopsec", !string.IsNullOrEmpty(_keyint) && !IsDefaultKeyInt ? _keyint.ToString() : "");
+                    Channel.SetRtmpConfig("gopsec", !string.IsNullOrEmpty(_keyint) && !IsDefaultKeyInt ? _keyint : "");
                 }
 
                 Channel.CBR = _cbrmode;
@@ -579,21 +577,21 @@ namespace BriviRa.LocalRecording {
             var selectedAudioFormat = cboAudioFormat.SelectedItem;
             if (selectedAudioFormat != null) {
                 var ac = Convert.ToString(cboAudioCodec.SelectedValue);
-                var BindAudioBitrateList = GetType().GetMethod("RebindAudioBitrateList",
+                var rebindAudioBitrateList = GetType().GetMethod("RebindAudioBitrateList",
                     BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public,
                     null, new Type[] { typeof(ComboBox), typeof(string), typeof(int) }, null);
 
-                if(BindAudioBitrateList != null)
+                if(rebindAudioBitrateList != null)
                 {
                     try {
                         var afk = ((KeyValuePair<string,string>)selectedAudioFormat).Key.Split(new[] { '|' });
-                        BindAudioBitrateList.Invoke(this, new object[] { cboAudioBitrate, ac, Convert.ToInt32(afk[0]) });
+                        rebindAudioBitrateList.Invoke(this, new object[] { cboAudioBitrate, ac, Convert.ToInt32(afk[0]) });
 
                     }
                     catch (InvalidCastException) {
                         try
                         {
-                            BindAudioBitrateList.Invoke(this, new object[] { cboAudioBitrate, ac, ((KeyValuePair<int, string>)selectedAudioFormat).Key });
+                            rebindAudioBitrateList.Invoke(this, new object[] { cboAudioBitrate, ac, ((KeyValuePair<int, string>)selectedAudioFormat).Key });
                         }
                         catch { }
                     }
@@ -779,42 +777,42 @@ namespace BriviRa.LocalRecording {
 
         private bool ValidateFileType()
         {
-            var file_type = cboFileType.Text.ToUpper();
-            if (Regex.IsMatch(file_type, "FLV")) return true;
-            var flag = AppDomain.CurrentDomain.GetData("Enable" + file_type);
+            var fileType = cboFileType.Text.ToUpper();
+            if (Regex.IsMatch(fileType, "FLV")) return true;
+            var flag = AppDomain.CurrentDomain.GetData("Enable" + fileType);
             // Licensed file types are enabled by an AppDomain flag named "Enable" plus the
             // upper-case type, for example "EnableMP4". FLV never needs the flag.
             var ret = flag != null && Convert.ToBoolean(flag);
             // Prompts appear only after the form has become visible. While loading, an unlicensed
             // type just fails silently.
             if(isInteractive && !ret) {
-                var ShowPrompt = Host.GetType().GetMethod("ShowPrompt",
+                var showPrompt = Host.GetType().GetMethod("ShowPrompt",
                     BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public,
                     null, new Type[] { typeof(string), typeof(string), typeof(string) }, null);
                 var ans = DialogResult.Retry;
-                if (ShowPrompt != null) {
-                    ans = (DialogResult) ShowPrompt.Invoke(Host, new object[] { BriviRa.Quamelix.AddinFramework.PurchasePoint.Url, Text, file_type });
+                if (showPrompt != null) {
+                    ans = (DialogResult) showPrompt.Invoke(Host, new object[] { BriviRa.Quamelix.AddinFramework.PurchasePoint.Url, Text, fileType });
                 }
                 // Retry means the host prompt was not available or deferred, so the plain message
                 // box offer is shown instead.
                 if(ans == DialogResult.Retry) {
-                    ans = MessageBox.Show(string.Format(GetLocalizedText("msgRecordingFileTypeLicenseOffer", "{0} recording file type is only available for licensed users.\r\rWould you like to purchase a license now?"), file_type), Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                    ans = MessageBox.Show(string.Format(GetLocalizedText("msgRecordingFileTypeLicenseOffer", "{0} recording file type is only available for licensed users.\r\rWould you like to purchase a license now?"), fileType), Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 }
 
                 if(ans == DialogResult.Yes) {
-                    var AddRequiredQueryStrings = typeof(Utils).GetMethod("AddRequiredQueryStrings",
+                    var addRequiredQueryStrings = typeof(Utils).GetMethod("AddRequiredQueryStrings",
                                     BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public,
                                     null, new Type[] { typeof(string), typeof(string[]) }, null);
 
-                    string burl;
+                    string buyUrl;
 
-                    if(AddRequiredQueryStrings != null) {
-                        burl = AddRequiredQueryStrings.Invoke(null, new object[] { ChannelProps.BuyPageUrl, new[] { string.Format("pp={0}", file_type) } }) as string;
+                    if(addRequiredQueryStrings != null) {
+                        buyUrl = addRequiredQueryStrings.Invoke(null, new object[] { ChannelProps.BuyPageUrl, new[] { string.Format("pp={0}", fileType) } }) as string;
                     }
                     else {
-                        burl = ChannelProps.BuyPageUrl;
+                        buyUrl = ChannelProps.BuyPageUrl;
                     }
-                    Utils.OpenLinkInBrowser (burl);
+                    Utils.OpenLinkInBrowser (buyUrl);
                 }
 
                 return false;
@@ -839,14 +837,14 @@ namespace BriviRa.LocalRecording {
         private decimal MaxBitrateToBufferSizeMultiplier {
             get {
                 if (OAuth == null) return 1;
-                var r = OAuth.GetConfig("config/channel/configuration/video", "maxBitrateToBufferSizeRatio", "1:1");
-                if (string.IsNullOrEmpty(r)) return 1;
+                var ratio = OAuth.GetConfig("config/channel/configuration/video", "maxBitrateToBufferSizeRatio", "1:1");
+                if (string.IsNullOrEmpty(ratio)) return 1;
                 // The ratio "a:b" yields b/a. For example, "2:3" gives 1.5. Missing, malformed or
                 // non-numeric text gives 1, and a zero first term lands in the catch.
-                var m = r.Split(new[] { ':' }, 2, StringSplitOptions.RemoveEmptyEntries);
-                if (m.Length < 2) return 1;
+                var terms = ratio.Split(new[] { ':' }, 2, StringSplitOptions.RemoveEmptyEntries);
+                if (terms.Length < 2) return 1;
                 try {
-                    return Convert.ToDecimal(m[1]) / Convert.ToDecimal(m[0]);
+                    return Convert.ToDecimal(terms[1]) / Convert.ToDecimal(terms[0]);
                 } catch {
                     return 1;
                 }
@@ -1072,16 +1070,14 @@ namespace BriviRa.LocalRecording {
 
         private string GetResolutionsText(int width, int height) {
             var resolutions = GetSupportedResolutions(cboCodecText);
-            int toFind = -1;
-            toFind = resolutions.FindIndex(res => (res.Width == width && res.Height == height));
+            int toFind = resolutions.FindIndex(res => (res.Width == width && res.Height == height));
             // Index 0 is treated like "not found" and reported as "default".
             return toFind > 0 ? string.Format("{0} x {1}", resolutions[toFind].Width, resolutions[toFind].Height) : "default";
         }
 
         private int GetResolutionsIndex(int width, int height) {
             var resolutions = GetSupportedResolutions(cboCodecText);
-            int toFind = -1;
-            toFind = resolutions.FindIndex(res => (res.Width == width && res.Height == height));
+            int toFind = resolutions.FindIndex(res => (res.Width == width && res.Height == height));
             return toFind;
         }
 
@@ -1119,40 +1115,40 @@ namespace BriviRa.LocalRecording {
 
             var me = e as MouseEventArgs;
 
-            var cc = new CustomConfig();
-            cc.Location = pictureBox.PointToScreen(me.Location);
-            cc.mode = "cbr";
+            var config = new CustomConfig();
+            config.Location = pictureBox.PointToScreen(me.Location);
+            config.mode = "cbr";
             var useUserPreset = cboQuality.SelectedIndex == 4;
             // Custom edits the codec's own slot. A preset quality shows the table string
             // read-only, through the ReadOnly flag below.
-            cc.param = useUserPreset ? (_customPreset[cboCodec.SelectedIndex]) : GetPresetByQuality(cboQuality.SelectedIndex);
-            veconfig = cc;
-            cc.keyint = _keyint;
-            cc.txtExtra.ReadOnly = !useUserPreset;
-            cc.ShowDialog(this);
-            _preset = cc.param;
+            config.param = useUserPreset ? (_customPreset[cboCodec.SelectedIndex]) : GetPresetByQuality(cboQuality.SelectedIndex);
+            veconfig = config;
+            config.keyint = _keyint;
+            config.txtExtra.ReadOnly = !useUserPreset;
+            config.ShowDialog(this);
+            _preset = config.param;
             if (useUserPreset) _customPreset[cboCodec.SelectedIndex] = _preset;
         }
 
         private int GetQualityIndex() {
-            int ct = 0;
+            int quality = 0;
             if(_preset.Length == 0) {
                 if(!string.IsNullOrEmpty(Channel.CodecCommands))
                     _preset = "&" + Channel.CodecCommands;
             }
             try {
                 // A missing or unparsable quality value is treated as Custom (4).
-                ct = Convert.ToInt32(Channel.GetRtmpConfig("quality"));
+                quality = Convert.ToInt32(Channel.GetRtmpConfig("quality"));
             }
             catch(Exception) {
-                ct = 4;
+                quality = 4;
             }
             // For x264, the quality comes from matching the preset text against X264Config. Any
             // string that is not an exact table entry counts as Custom.
-            if (!isQS && !isVCE && !isHw && ct != 4) {
-                if (_preset.Equals(X264Config[0])) ct = 0; else if (_preset.Equals(X264Config[1])) ct = 1; else if (_preset.Equals(X264Config[2])) ct = 2; else if (_preset.Equals(X264Config[3])) ct = 3; else ct = 4;
+            if (!isQS && !isVCE && !isHw && quality != 4) {
+                if (_preset.Equals(X264Config[0])) quality = 0; else if (_preset.Equals(X264Config[1])) quality = 1; else if (_preset.Equals(X264Config[2])) quality = 2; else if (_preset.Equals(X264Config[3])) quality = 3; else quality = 4;
             }
-            return ct;
+            return quality;
         }
 
         private void cboQuality_SelectedIndexChanged(object sender, EventArgs e) {
@@ -1186,35 +1182,35 @@ namespace BriviRa.LocalRecording {
         protected override void OnBeforeFixChannelSettings(bool isEditing) {
             base.OnBeforeFixChannelSettings(isEditing);
             if (Channel == null) return;
-            int ct;
-            string ac;
+            int quality;
+            string codecCommands;
             if (string.IsNullOrEmpty(Channel.VCodec) || Channel.VCodec.Contains("x264")) {
                 Channel.Preset = _preset = "";
                 Channel.X264Presets = new string[] { };
                 try {
-                    ct = Convert.ToInt32(Channel.GetRtmpConfig("quality"));
+                    quality = Convert.ToInt32(Channel.GetRtmpConfig("quality"));
                 }
                 catch {
-                    ct = 4;
+                    quality = 4;
                 }
 
                 // The assignment inside the condition loads the saved commands into _preset. A
                 // Custom quality with nothing saved becomes Standard.
-                if (ct == 4 && (_preset = (Channel.CodecCommands ?? "")).Length == 0) ct = 0;
+                if (quality == 4 && (_preset = (Channel.CodecCommands ?? "")).Length == 0) quality = 0;
                 // Math.Max keeps a negative stored quality from indexing below 0.
-                if(ct != 4) _preset = X264Config[Math.Max(ct, 0)];
-                Channel.SetRtmpConfig("quality", Convert.ToString(ct));
+                if(quality != 4) _preset = X264Config[Math.Max(quality, 0)];
+                Channel.SetRtmpConfig("quality", Convert.ToString(quality));
 
-                ac = string.Join("&", _preset.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries));
-                Channel.CodecCommands = ac;
+                codecCommands = string.Join("&", _preset.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries));
+                Channel.CodecCommands = codecCommands;
 
                 // This is the same preset-name extraction as on OK. A Custom string that does not
                 // begin with "ex:preset:" leaves X264Presets empty.
-                string[] x264presets = Regex.Split(ac, "^&?ex:preset:[^&]+");
+                string[] x264presets = Regex.Split(codecCommands, "^&?ex:preset:[^&]+");
                 if (x264presets.Length > 1) {
-                    int jm = ac.IndexOf(x264presets[1]);
-                    if (jm >= 0) {
-                        x264presets = Regex.Split(ac.Substring(0, jm), "^&?ex:preset:");
+                    int presetEnd = codecCommands.IndexOf(x264presets[1]);
+                    if (presetEnd >= 0) {
+                        x264presets = Regex.Split(codecCommands.Substring(0, presetEnd), "^&?ex:preset:");
                         if (x264presets.Length > 1) {
                             Channel.X264Presets = new[] { x264presets[1] };
                         }
@@ -1232,33 +1228,32 @@ namespace BriviRa.LocalRecording {
                 Channel.X264Presets = new string[] { };
 
                 try {
-                    ct = Convert.ToInt32(Channel.GetRtmpConfig("quality"));
+                    quality = Convert.ToInt32(Channel.GetRtmpConfig("quality"));
                 }
                 catch {
-                    ct = 4;
+                    quality = 4;
                 }
-                if (ct == 4 && (_preset = (Channel.CodecCommands ?? "")).Length == 0) ct = 0;
+                if (quality == 4 && (_preset = (Channel.CodecCommands ?? "")).Length == 0) quality = 0;
 
-                if (ct != 4) _preset = isQS ? QuickSyncConfig[Math.Max(ct, 0)] : 
-                        (isVCE ? VideoCodecEngineConfig[Math.Max(ct, 0)] : AVermediaConfig[Math.Max(ct,0)]);
+                if (quality != 4) _preset = isQS ? QuickSyncConfig[Math.Max(quality, 0)] : 
+                        (isVCE ? VideoCodecEngineConfig[Math.Max(quality, 0)] : AVermediaConfig[Math.Max(quality,0)]);
 
-                var l = isQS ? Host.IsHwEncoderAvailable("QuickSync H.264") : isVCE
+                var encoderAvailable = isQS ? Host.IsHwEncoderAvailable("QuickSync H.264") : isVCE
                     ? Host.IsHwEncoderAvailable("VideoCodecEngine H.264")
                     : Host.IsHwEncoderAvailable("AVerMedia H.264 Encoder");
 
                 // If the saved hardware encoder is no longer available, the channel drops to the
                 // x264 Standard preset so a recording can still start.
-                if (!l) {
-                    ct = 0;
-                    _preset = X264Config[ct];
+                if (!encoderAvailable) {
+                    quality = 0;
+                    _preset = X264Config[quality];
                 }
-                Channel.SetRtmpConfig("quality", Convert.ToString(ct));
+                Channel.SetRtmpConfig("quality", Convert.ToString(quality));
 
-                if (l) {
-                    int mt = 0;
+                if (encoderAvailable) {
                     // The MaxBitrate of "0k" is written for AVerMedia and VideoCodecEngine only.
                     // QuickSync keeps the empty value set above.
-                    if (!isQS) Channel.MaxBitrate = mt + "k";
+                    if (!isQS) Channel.MaxBitrate = "0k";
                 }
 
 
