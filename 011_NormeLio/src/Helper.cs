@@ -79,34 +79,31 @@ namespace NormeLio
 
         public static RChannelInfo GetChannelInfo(string username, string password)
         {
-            string request = GET_CHANNEL_INFO;
             var queries = new NameValueCollection();
             queries.Add("u", username);
             queries.Add("p", Helper.GetMD5HexString(password));
-            return SendPostRequest<RChannelInfo>(request, queries);
+            return SendPostRequest<RChannelInfo>(GET_CHANNEL_INFO, queries);
         }
 
         public static RChannelMetrics GetChannelMetrics(string channelName)
         {
-            string request = GET_LIVE_CHANNEL_INFO;
             Dictionary<string, string> queries = new Dictionary<string, string>();
             queries.Add("channel", channelName);
-            return SendGetRequest<RChannelMetrics>(request, queries);
+            return SendGetRequest<RChannelMetrics>(GET_LIVE_CHANNEL_INFO, queries);
         }
 
         public static Response UpdateChannel(string username, string password, string gameName)
         {
-            string MD5Password = string.Empty;
+            string md5Password = string.Empty;
 
-            try { MD5Password = Helper.GetMD5HexString(password); }
+            try { md5Password = Helper.GetMD5HexString(password); }
             catch { }
 
-            string request = UPDATE_CHANNEL;
             var queries = new NameValueCollection();
             queries.Add("u", username);
-            queries.Add("p", MD5Password);
+            queries.Add("p", md5Password);
             queries.Add("game", gameName);
-            return SendPostRequest<Response>(request, queries);
+            return SendPostRequest<Response>(UPDATE_CHANNEL, queries);
         }
 
         public static RGameList GetGameList()
@@ -152,12 +149,13 @@ namespace NormeLio
             return TryParseResponse<T>(jsonResponse);
         }
 
-        private static T TryParseResponse<T>(string s) where T : Response
+        private static T TryParseResponse<T>(string json) where T : Response
         {
-            T r = Helper.DeserializeJson<T>(s);
-            if (r == null) throw new System.Web.HttpParseException(s);
-            return r;
+            T response = Helper.DeserializeJson<T>(json);
+            if (response == null) throw new System.Web.HttpParseException(json);
+            return response;
         }
+
         #endregion
 
         public static WebClient GetPresetWebClient()

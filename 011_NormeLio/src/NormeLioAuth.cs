@@ -11,11 +11,11 @@ namespace NormeLio
 {
     class NormeLioAuth : StreamAuth
     {
-        NormeLioProps Parent;
+        NormeLioProps _parent;
 
         public NormeLioAuth(NormeLioProps parent)
         {
-            Parent = parent;
+            _parent = parent;
         }
 
         #region StreamAuth, MemberMethods
@@ -50,12 +50,12 @@ namespace NormeLio
                     }
                     else
                     {
-                        System.Windows.Forms.MessageBox.Show(result.msg, Parent.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        System.Windows.Forms.MessageBox.Show(result.msg, _parent.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     }
                 }
                 catch (WebException)
                 {
-                    System.Windows.Forms.MessageBox.Show(Parent.GetLocalizedText("msgAPIError"), Parent.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    System.Windows.Forms.MessageBox.Show(_parent.GetLocalizedText("msgAPIError"), _parent.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
             }
 
@@ -76,7 +76,7 @@ namespace NormeLio
 
             if (String.IsNullOrEmpty(streamArgs.Channel.Password))
             {
-                streamArgs.Exception = new ShowMessageException(Parent.GetLocalizedText("msgPasswordEmpty"));
+                streamArgs.Exception = new ShowMessageException(_parent.GetLocalizedText("msgPasswordEmpty"));
                 return returnValue;
             }
 

@@ -6,16 +6,16 @@ namespace NormeLio
 {
     class NormeLioMonitor : StreamMonitor
     {
-        NormeLioProps Parent;
-        string Username;
-        string ChannelName;
+        NormeLioProps _parent;
+        string _username;
+        string _channelName;
 
         public NormeLioMonitor(NormeLioProps parent, string username, string channelName)
         {
-            Parent = parent;
-            Username = username;
+            _parent = parent;
+            _username = username;
 
-            ChannelName = channelName;
+            _channelName = channelName;
 
             //register callback
             SetFetchChannelMetricsHandler(OnFetchChannelMetrics);
@@ -25,7 +25,7 @@ namespace NormeLio
         {
             try
             {
-                var channelMetrics = Api.GetChannelMetrics(ChannelName);
+                var channelMetrics = Api.GetChannelMetrics(_channelName);
 
                 _viewers = channelMetrics.success ? channelMetrics.channel.viewers : 0;
             }

@@ -24,7 +24,7 @@ namespace NormeLio
     public static readonly string RES_MSG_API_ERROR = "msgAPIError";
     public static readonly string RES_MSG_UPDATE_CHANNEL_INVALID_CREDENTIALS = "msgUpdateChannelInvalidCredentials";
 
-    private AnnounceUI m_Config;
+    private AnnounceUI _announceUI;
 
     private Guid _serviceId = new Guid("f339db49-5268-4333-8a7e-060b3b13928a");
 
@@ -56,10 +56,10 @@ namespace NormeLio
     {
       get
       {
-        var hWndTop = Utils.GetTopWindow(m_Config.Handle);
+        var hWndTop = Utils.GetTopWindow(_announceUI.Handle);
         // Both handles must be non-zero to match, so a missing top window never counts as showing
         // the intro.
-        return hWndTop != IntPtr.Zero && hWndTop == m_Config.pnlIntro.Handle;
+        return hWndTop != IntPtr.Zero && hWndTop == _announceUI.pnlIntro.Handle;
       }
     }
 
@@ -97,10 +97,10 @@ namespace NormeLio
           SignUpLinkUrl = settings.settings.register_url;
         }
       }
-      catch (HttpParseException h)
+      catch (HttpParseException)
       {
       }
-      catch (WebException w)
+      catch (WebException)
       {
       }
       finally
@@ -159,7 +159,7 @@ namespace NormeLio
 
       using (new WaitCursor())
       {
-        var game = m_Config.cmbGame.Text;
+        var game = _announceUI.cmbGame.Text;
 
         // Sends an empty game rather than null when nothing is selected.
         if (game == null)
@@ -173,7 +173,7 @@ namespace NormeLio
           var response = Api.UpdateChannel(StreamAuth.Channel.Username, StreamAuth.Channel.Password, game);
           result = response.success;
           // Marks the config as updated only when the API reported success.
-          m_Config.Updated = result;
+          _announceUI.Updated = result;
 
           if (!result)
           {
@@ -181,12 +181,12 @@ namespace NormeLio
                 MessageBoxButtons.OK, MessageBoxIcon.Warning);
           }
         }
-        catch (HttpParseException h)
+        catch (HttpParseException)
         {
           MessageBox.Show(GetLocalizedText(RES_MSG_API_ERROR), Text, MessageBoxButtons.OK,
               MessageBoxIcon.Warning);
         }
-        catch (WebException w)
+        catch (WebException)
         {
           MessageBox.Show(GetLocalizedText(RES_MSG_API_ERROR), Text, MessageBoxButtons.OK,
               MessageBoxIcon.Warning);
@@ -198,16 +198,16 @@ namespace NormeLio
 
     public override Control CreateSocialConfigurationGUI(Channel channel, bool skipIntro, string userName)
     {
-      if (m_Config == null)
-        m_Config = new AnnounceUI(this);
+      if (_announceUI == null)
+        _announceUI = new AnnounceUI(this);
 
       using (new WaitCursor())
       {
         try
         {
           // Unbinding first keeps the old list from showing if the fetch fails.
-          m_Config.cmbGame.DataSource = null;
-          m_Config.cmbGame.BeginUpdate();
+          _announceUI.cmbGame.DataSource = null;
+          _announceUI.cmbGame.BeginUpdate();
 
           RGameList response = Api.GetGameList();
           if (response.success)
@@ -215,7 +215,7 @@ namespace NormeLio
             var list = response.games;
             // Sorts the games in place before binding.
             list.Sort();
-            m_Config.cmbGame.DataSource = new BindingSource { DataSource = list };
+            _announceUI.cmbGame.DataSource = new BindingSource { DataSource = list };
           }
           else
           {
@@ -224,12 +224,12 @@ namespace NormeLio
                 MessageBoxIcon.Warning);
           }
         }
-        catch (HttpParseException h)
+        catch (HttpParseException)
         {
           MessageBox.Show(GetLocalizedText(RES_MSG_API_ERROR), Text, MessageBoxButtons.OK,
               MessageBoxIcon.Warning);
         }
-        catch (WebException w)
+        catch (WebException)
         {
           MessageBox.Show(GetLocalizedText(RES_MSG_API_ERROR), Text, MessageBoxButtons.OK,
               MessageBoxIcon.Warning);
@@ -237,10 +237,10 @@ namespace NormeLio
         finally
         {
           // Runs after every outcome, so BeginUpdate is always paired with EndUpdate.
-          m_Config.cmbGame.EndUpdate();
+          _announceUI.cmbGame.EndUpdate();
         }
       }
-      return m_Config;
+      return _announceUI;
     }
 
     protected override void Dispose(bool disposing)
