@@ -427,37 +427,32 @@ namespace BriviRa.Quamelix.AddIn
                     if (rs != null)
                         using (var s = rs.GetResponseStream())
                         {
-                            string objText;
-
+                            string body;
                             using (var reader = new StreamReader(s))
                             {
-                                objText = reader.ReadToEnd();
+                                body = reader.ReadToEnd();
                             }
 
                             // A rate-limit body gets its own message; every other HTTP error is
                             // reported as bad credentials or server down.
-                            if (!string.IsNullOrEmpty(objText) && Regex.IsMatch(objText, @"rate\slimit\sexceeded"))
+                            if (!string.IsNullOrEmpty(body) && Regex.IsMatch(body, @"rate\slimit\sexceeded"))
                             {
-                                string text;
-
+                                string limitMessage;
                                 if (_parent == null)
-                                    text = "API request limit exceeded. Please try again later.";
+                                    limitMessage = "API request limit exceeded. Please try again later.";
                                 else
-                                    text = _parent.GetLocalizedText("msgApiLimitExceeded");
-
-                                throw new ShowMessageException(text, we);
+                                    limitMessage = _parent.GetLocalizedText("msgApiLimitExceeded");
+                                throw new ShowMessageException(limitMessage, we);
                             }
                         }
                 }
 
-                string text2;
-
+                string message;
                 if (_parent == null)
-                    text2 = "Password or stream key is not valid or server may be down. Please try to re-enter your credentials.";
+                    message = "Password or stream key is not valid or server may be down. Please try to re-enter your credentials.";
                 else
-                    text2 = _parent.GetLocalizedText("msgIncorrectCredentialsOrServerDown");
-
-                throw new ShowMessageException(text2, we);
+                    message = _parent.GetLocalizedText("msgIncorrectCredentialsOrServerDown");
+                throw new ShowMessageException(message, we);
             }
             
             return !String.IsNullOrEmpty(streamName);
@@ -751,9 +746,8 @@ namespace BriviRa.Quamelix.AddIn
 
             popup.OnConfirm = OnPopupConfirm;
 
-            var iw = (Form)_parent.Host.CallFunction2("getmainform");
-
-            Context.Post(c => popup.ShowDialog(iw), null);
+            var mainForm = (Form)_parent.Host.CallFunction2("getmainform");
+            Context.Post(c => popup.ShowDialog(mainForm), null);
         }
 
         void OnPopupConfirm(DialogResult dialogResult, StartStreamArgs args)
@@ -826,8 +820,8 @@ namespace BriviRa.Quamelix.AddIn
         /// </summary>
         internal static string GetPingItem(string item)
         {
-            var angles = item.Split(new[] { '$', 'm', 's' }, StringSplitOptions.RemoveEmptyEntries);
-            return angles.Length >= 1 ? angles[0] : "";
+            var parts = item.Split(new[] { '$', 'm', 's' }, StringSplitOptions.RemoveEmptyEntries);
+            return parts.Length >= 1 ? parts[0] : "";
         }
 
 #endregion
@@ -958,13 +952,13 @@ namespace BriviRa.Quamelix.AddIn
 
             else if (channelResult == null || !username.Equals(channelResult.name, StringComparison.InvariantCultureIgnoreCase))
             {
-                var xml = Utils.GenerateHttpWebRequestResponse(request_url + string.Format(url_channel_noauth, HttpUtility.UrlEncode(username)), "", "GET", null, APIv2, customHeader);
+                var json = Utils.GenerateHttpWebRequestResponse(request_url + string.Format(url_channel_noauth, HttpUtility.UrlEncode(username)), "", "GET", null, APIv2, customHeader);
 
-                if (string.IsNullOrEmpty(xml))
+                if (string.IsNullOrEmpty(json))
                     channelResult = null;
                 else
                 {
-                    try { channelResult = Utils.FromJson<OAuthTwitchChannel>(xml); }
+                    try { channelResult = Utils.FromJson<OAuthTwitchChannel>(json); }
                     catch { channelResult = null; }
                 }
 
@@ -980,7 +974,7 @@ namespace BriviRa.Quamelix.AddIn
                     {
                         try
                         {
-                            var error = Utils.FromJson<OAuthTwitchError>(xml);
+                            var error = Utils.FromJson<OAuthTwitchError>(json);
                             if (error != null)
                             {
                                 channelResult = new OAuthTwitchChannel
@@ -1004,7 +998,7 @@ namespace BriviRa.Quamelix.AddIn
         {
             if (isUserAuthorized(Username))
             {
-                var xml = Utils.GenerateHttpWebRequestResponse(request_url + string.Format(url_channel_noauth, HttpUtility.UrlEncode(Username)),
+                var json = Utils.GenerateHttpWebRequestResponse(request_url + string.Format(url_channel_noauth, HttpUtility.UrlEncode(Username)),
                     string.Format("{0}{1}",
                         string.Format("&channel[status]={0}", string.IsNullOrEmpty(status) ? "" : base.UrlEncode(status)),
                         string.Format("&channel[game]={0}", string.IsNullOrEmpty(game) ? "" : base.UrlEncode(game))),
@@ -1012,9 +1006,9 @@ namespace BriviRa.Quamelix.AddIn
 
                 OAuthTwitchChannel channel = null;
 
-                if (!string.IsNullOrEmpty(xml))
+                if (!string.IsNullOrEmpty(json))
                 {
-                    try { channel = Utils.FromJson<OAuthTwitchChannel>(xml); }
+                    try { channel = Utils.FromJson<OAuthTwitchChannel>(json); }
                     catch { }
                 }
 
@@ -1037,11 +1031,11 @@ namespace BriviRa.Quamelix.AddIn
             {
                 if (channelResult == null || !username.Equals(channelResult.name, StringComparison.InvariantCultureIgnoreCase))
                 {
-                    var xml = Utils.GenerateHttpWebRequestResponse(request_url + url_channel, "", "GET", null, APIv2, customHeader);
+                    var json = Utils.GenerateHttpWebRequestResponse(request_url + url_channel, "", "GET", null, APIv2, customHeader);
 
                     try
                     {
-                        channelResult = string.IsNullOrEmpty(xml) ? null : Utils.FromJson<OAuthTwitchChannel>(xml);
+                        channelResult = string.IsNullOrEmpty(json) ? null : Utils.FromJson<OAuthTwitchChannel>(json);
                     }
                     catch { channelResult = null; }
 
@@ -1058,7 +1052,7 @@ namespace BriviRa.Quamelix.AddIn
                         {
                             try
                             {
-                                var error = Utils.FromJson<OAuthTwitchError>(xml);
+                                var error = Utils.FromJson<OAuthTwitchError>(json);
                                 if (error != null)
                                 {
                                     channelResult = new OAuthTwitchChannel
@@ -1107,16 +1101,16 @@ namespace BriviRa.Quamelix.AddIn
 
         private OAuthResultNewToken RequestToken(string username, string password)
         {
-            var xml = Utils.GenerateHttpWebRequestResponse(request_url + url_token,
+            var json = Utils.GenerateHttpWebRequestResponse(request_url + url_token,
                 string.Format("{0}&client_secret={1}&username={2}&password={3}&scope={4}&grant_type=password",
                     client_id_param, client_secret, HttpUtility.UrlEncode(username), HttpUtility.UrlEncode(password), scope),
                 "POST", null, APIv2, customHeader);
 
-            if (!string.IsNullOrEmpty(xml))
+            if (!string.IsNullOrEmpty(json))
             {
                 try
                 {
-                    tokenResult = Utils.FromJson<OAuthResultNewToken>(xml);
+                    tokenResult = Utils.FromJson<OAuthResultNewToken>(json);
                 }
                 catch { tokenResult = null; }
             }
@@ -1130,14 +1124,14 @@ namespace BriviRa.Quamelix.AddIn
         /// </summary>
         private bool CheckIfTokenValid(string username)
         {
-                var xml = Utils.GenerateHttpWebRequestResponse(string.Format("{0}", request_url), "", "GET", null, APIv2, customHeader);
+                var json = Utils.GenerateHttpWebRequestResponse(request_url, "", "GET", null, APIv2, customHeader);
 
                 OAuthTokenResult authtoken = null;
-                if (!string.IsNullOrEmpty(xml))
+                if (!string.IsNullOrEmpty(json))
                 {
                     try
                     {
-                        authtoken = Utils.FromJson<OAuthTokenResult>(xml);
+                        authtoken = Utils.FromJson<OAuthTokenResult>(json);
                     }
                     catch { }
                 }
@@ -1163,13 +1157,13 @@ namespace BriviRa.Quamelix.AddIn
         {
             if (getFromServer || ingests == null || ingests.Count == 0)
             {
-                var xml = Utils.GenerateHttpWebRequestResponse(request_url + url_ingest, "", "GET", null, APIv2, customHeader);
+                var json = Utils.GenerateHttpWebRequestResponse(request_url + url_ingest, "", "GET", null, APIv2, customHeader);
 
-                if (!string.IsNullOrEmpty(xml))
+                if (!string.IsNullOrEmpty(json))
                 {
                     try
                     {
-                        var res = Utils.FromJson<OAuthResultIngest>(xml);
+                        var res = Utils.FromJson<OAuthResultIngest>(json);
                         ingests = res.ingests;
                     }
                     catch { }
@@ -1185,14 +1179,14 @@ namespace BriviRa.Quamelix.AddIn
 
             if (!String.IsNullOrEmpty(username))
             {
-                var xml = Utils.GenerateHttpWebRequestResponse(request_url + string.Format(url_stream, HttpUtility.UrlEncode(username)), "", "GET", null, APIv2, customHeader);
+                var json = Utils.GenerateHttpWebRequestResponse(request_url + string.Format(url_stream, HttpUtility.UrlEncode(username)), "", "GET", null, APIv2, customHeader);
 
-                if (!string.IsNullOrEmpty(xml))
+                if (!string.IsNullOrEmpty(json))
                 {
                     OAuthResultStream stream = null;
                     try
                     {
-                        stream = Utils.FromJson<OAuthResultStream>(xml);
+                        stream = Utils.FromJson<OAuthResultStream>(json);
                     }
                     catch { }
 
@@ -1224,12 +1218,12 @@ namespace BriviRa.Quamelix.AddIn
         /// </summary>
         public override bool ShowAds(Channel channel, ushort length, IStreamStat streamStat)
         {
-            var mon = streamStat as StreamMonitor;
+            var monitor = streamStat as StreamMonitor;
 
             if (_parent != null && _parent.Host != null && !_parent.Host.HasLicense())
             {
                 Debug.Print("Twitch ShowCommercial result: {0}", "not a licensed user");
-                if (mon != null) mon.SetProperty("PropAdsStatus", "Ad failed: not a licensed user");
+                if (monitor != null) monitor.SetProperty("PropAdsStatus", "Ad failed: not a licensed user");
                 return false;
             }
 
@@ -1244,28 +1238,28 @@ namespace BriviRa.Quamelix.AddIn
                 else if (!userInfo.partnered)
                 {
                     Debug.Print("Twitch ShowCommercial result: {0}", "not a partner");
-                    if (mon != null) mon.SetProperty("PropAdsStatus", "Ad failed: not a partner");
+                    if (monitor != null) monitor.SetProperty("PropAdsStatus", "Ad failed: not a partner");
                     return false;
                 }
 
-                var xml = Utils.GenerateHttpWebRequestResponse(request_url +
+                var json = Utils.GenerateHttpWebRequestResponse(request_url +
                         string.Format(url_channel_commercial, HttpUtility.UrlEncode(Username)),
                         length < 30 ? "" : ("length=" + length),
                         "POST", null, APIv2, customHeader);
 
-                Debug.Print("Twitch ShowCommercial result: {0}", xml);
+                Debug.Print("Twitch ShowCommercial result: {0}", json);
 
-                if (string.IsNullOrEmpty(xml))
+                if (string.IsNullOrEmpty(json))
                     return true;
 
-                if (mon != null)
+                if (monitor != null)
                 {
                     try
                     {
-                        var error = Utils.FromJson<OAuthTwitchError>(xml);
+                        var error = Utils.FromJson<OAuthTwitchError>(json);
                         if (!string.IsNullOrEmpty(error.message))
                         {
-                            mon.SetProperty("PropAdsStatus", "Ad failed: " + error.message);
+                            monitor.SetProperty("PropAdsStatus", "Ad failed: " + error.message);
                         }
                     }
                     catch { }
@@ -1274,7 +1268,7 @@ namespace BriviRa.Quamelix.AddIn
             else
             {
                 Debug.Print("Twitch ShowCommercial result: {0}", "failed to authenticate");
-                if (mon != null) mon.SetProperty("PropAdsStatus", "Ad failed: failed to authenticate");
+                if (monitor != null) monitor.SetProperty("PropAdsStatus", "Ad failed: failed to authenticate");
             }
 
             return false;
@@ -1287,11 +1281,7 @@ namespace BriviRa.Quamelix.AddIn
         {
             length = 30;
 
-            var result = false;
-
-            result = ShowAds(channel, length);
-
-            return result;
+            return ShowAds(channel, length);
         }
         #endregion
 
@@ -1300,13 +1290,13 @@ namespace BriviRa.Quamelix.AddIn
         {
             if (string.IsNullOrEmpty(username)) return null;
 
-            var xml = Utils.GenerateHttpWebRequestResponse(request_url + url_user, "", "GET", null, APIv2, customHeader);
+            var json = Utils.GenerateHttpWebRequestResponse(request_url + url_user, "", "GET", null, APIv2, customHeader);
 
-            if (string.IsNullOrEmpty(xml)) return null;
+            if (string.IsNullOrEmpty(json)) return null;
 
             try
             {
-                userInfo = Utils.FromJson<OAuthTwitchUser>(xml);
+                userInfo = Utils.FromJson<OAuthTwitchUser>(json);
                 return userInfo;
             }
             catch
