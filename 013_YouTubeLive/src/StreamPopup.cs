@@ -148,7 +148,7 @@ namespace YouTubeLive
         {
             // Reading this with no category selected throws, because SelectedValue is then null.
             // The value is the Value side of a ytClient.Categories entry.
-            get { return Convert.ToString(cboCategory.SelectedValue.ToString()); }
+            get { return cboCategory.SelectedValue.ToString(); }
         }
 
         public double DurationHour
@@ -156,12 +156,12 @@ namespace YouTubeLive
             // The index stands in for the number of hours because items run 0..23 from index 0,
             // for example index 3 for "03" gives 3.0. The list must stay contiguous and
             // zero-based.
-            get { return Convert.ToDouble(cboDurationHr.SelectedIndex.ToString()); }
+            get { return cboDurationHr.SelectedIndex; }
         }
 
         public double DurationMin
         {
-            get { return Convert.ToDouble(cboDurationMin.SelectedIndex.ToString()); }
+            get { return cboDurationMin.SelectedIndex; }
         }
 
         public bool AllowEmbed
@@ -197,12 +197,12 @@ namespace YouTubeLive
             cboPrivacy.DataSource = Enum.GetValues(typeof(YouTubeClient.YouTubeVideoPrivacy));
             cboPrivacy.SelectedIndex = 0;
 
-            resetDurationValues();
+            ResetDurationValues();
             cboDurationHr.SelectedIndex = 0;
             cboDurationMin.SelectedIndex = 0;
         }
 
-        private void resetDurationValues()
+        private void ResetDurationValues()
         {
             cboDurationHr.Items.Clear();
             cboDurationMin.Items.Clear();
@@ -230,15 +230,15 @@ namespace YouTubeLive
             cboEvents.Items.Add(new KeyValuePair<string, BroadcastObject>("New Live Event...", null));
 
             // Get Upcoming and Active Broadcasts currently in YouTube
-            LiveBroadcastList lblUpcoming = ytClient.ListLiveBroadcasts(null, LiveBroadcastsResource.BroadcastStatusEnum.Upcoming, 50, null);
+            LiveBroadcastList upcoming = ytClient.ListLiveBroadcasts(null, LiveBroadcastsResource.BroadcastStatusEnum.Upcoming, 50, null);
             // Both lists are fetched synchronously during construction, with 50 passed as the page
             // size. Upcoming events are listed before active ones.
-            LiveBroadcastList lblActive = ytClient.ListLiveBroadcasts(null, LiveBroadcastsResource.BroadcastStatusEnum.Active, 50, null);
+            LiveBroadcastList active = ytClient.ListLiveBroadcasts(null, LiveBroadcastsResource.BroadcastStatusEnum.Active, 50, null);
 
-            foreach (LiveBroadcast lb in lblUpcoming.Items)
+            foreach (LiveBroadcast lb in upcoming.Items)
                 cboEvents.Items.Add(new KeyValuePair<string, BroadcastObject>(String.Format("{0:d}", DateTime.Parse(lb.Snippet.ScheduledStartTime)) + " - " + lb.Snippet.Title, new BroadcastObject(lb, ytClient)));
 
-            foreach (LiveBroadcast lb in lblActive.Items)
+            foreach (LiveBroadcast lb in active.Items)
                 cboEvents.Items.Add(new KeyValuePair<string, BroadcastObject>(String.Format("{0:d}", DateTime.Parse(lb.Snippet.ScheduledStartTime)) + " - " + lb.Snippet.Title, new BroadcastObject(lb, ytClient)));
         }
 
@@ -279,7 +279,7 @@ namespace YouTubeLive
             // whose fields are read-only, so no checks run.
             if (cboEvents.SelectedIndex > 0) return true;
 
-            bool returnFlag = true;
+            bool valid = true;
 
             // The checks are an else-if chain, so only the first failing field is reported and
             // focused.
@@ -287,63 +287,63 @@ namespace YouTubeLive
             {
                 MessageBox.Show(this, "Title cannot be empty.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 txtTitle.Focus();
-                returnFlag = false;
+                valid = false;
             }
             else if (txtTitle.Text.Length > 100)
             {
                 MessageBox.Show(this, "The title cannot be more than 100 characters (currently at " + txtTitle.Text.Length + ").", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 txtTitle.Focus();
-                returnFlag = false;
+                valid = false;
             }
             else if (txtTitle.Text.Contains("<") || txtTitle.Text.Contains(">"))
             {
                 MessageBox.Show(this, "The title cannot not contain the characters '<' and '>'.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 txtTitle.Focus();
-                returnFlag = false;
+                valid = false;
             }
             else if (txtDescription.Text.Length > 5000)
             {
                 MessageBox.Show(this, "The description cannot be more than 5000 characters (currently at " + txtDescription.Text.Length + ").", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 txtDescription.Focus();
-                returnFlag = false;
+                valid = false;
             }
             else if (txtDescription.Text.Contains("<") || txtDescription.Text.Contains(">"))
             {
                 MessageBox.Show(this, "The description cannot contain the characters '<' and '>'.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 txtDescription.Focus();
-                returnFlag = false;
+                valid = false;
             }
             else if (txtTags.Text.Length > 500)
             {
                 MessageBox.Show(this, "The total of all tags may not be more than 500 characters (currently at " + txtTags.Text.Length + ").", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 txtTags.Focus();
-                returnFlag = false;
+                valid = false;
             }
             else if (txtTags.Text.Contains("<") || txtTags.Text.Contains(">"))
             {
                 MessageBox.Show(this, "Tags may not contain the characters '<' and '>'.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 txtTags.Focus();
-                returnFlag = false;
+                valid = false;
             }
             else
             {
                 // Each tag is trimmed before its 30-character check, and the trimmed list is
                 // written back even when a tag fails. For example, "a, b ,c" becomes "a,b,c".
-                string[] test = txtTags.Text.Split(',');
-                for (int i = 0; i < test.Length; i++)
+                string[] tags = txtTags.Text.Split(',');
+                for (int i = 0; i < tags.Length; i++)
                 {
-                    test[i] = test[i].Trim();
-                    if (test[i].Length > 30)
+                    tags[i] = tags[i].Trim();
+                    if (tags[i].Length > 30)
                     {
-                        MessageBox.Show(this, "The tag '" + test[i] + "' is over the limit of 30 characters required by YouTube.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        MessageBox.Show(this, "The tag '" + tags[i] + "' is over the limit of 30 characters required by YouTube.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         txtTags.Focus();
-                        returnFlag = false; break;
+                        valid = false; break;
                     }
                 }
-                txtTags.Text = String.Join(",", test);
+                txtTags.Text = String.Join(",", tags);
             }
 
-            return returnFlag;
+            return valid;
         }
 
         /// <summary>
@@ -392,7 +392,7 @@ namespace YouTubeLive
             // Clearing the lists leaves both duration combos with no selection. The new-event
             // branch selects again, but the existing-event branch does not, so DurationHour and
             // DurationMin then read -1.
-            resetDurationValues();
+            ResetDurationValues();
 
             if (cboEvents.SelectedIndex == 0)
             {
@@ -534,12 +534,12 @@ namespace YouTubeLive
                 // Unlike Valid, tags here are measured untrimmed and the box is not rewritten.
                 // This only warns and refocuses, and Valid still checks again before the dialog
                 // closes.
-                string[] test = txtTags.Text.Split(',');
-                foreach (string t in test)
+                string[] tags = txtTags.Text.Split(',');
+                foreach (string tag in tags)
                 {
-                    if (t.Length > 30)
+                    if (tag.Length > 30)
                     {
-                        MessageBox.Show(this, "The tag '" + t + "' is over the limit of 30 characters required by YouTube.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        MessageBox.Show(this, "The tag '" + tag + "' is over the limit of 30 characters required by YouTube.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         txtTags.Focus();
                         break;
                     }

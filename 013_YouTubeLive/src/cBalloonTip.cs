@@ -71,7 +71,7 @@ namespace YouTubeLive
             _is720plusCapable = is720plusCapable;
         }
 
-        protected override object OnExecuteExternal2(string Func, object[] args)
+        protected override object OnExecuteExternal2(string functionName, object[] args)
         {
             StringBuilder sb = new StringBuilder();
             if (args != null && args.Length > 0)
@@ -81,11 +81,10 @@ namespace YouTubeLive
 
             // Drops the first comma; if there are no args this is an empty string.
             var argstr = sb.Length > 0 ? sb.ToString().Substring(1) : "";
-            object ret = null;
 
             string methodName, callback, param;
             methodName = callback = param = null;
-            if (Func == "js_to_c")
+            if (functionName == "js_to_c")
             {
                 // At most three parts, so any commas inside the parameter stay in it.
                 var parts = argstr.Split(new[] { ',' }, 3);
@@ -99,7 +98,7 @@ namespace YouTubeLive
             else
             {
                 //registered or unknown function, assume it's a call from the page
-                methodName = Func;
+                methodName = functionName;
                 callback = "";
                 param = argstr;
             }
@@ -110,7 +109,7 @@ namespace YouTubeLive
                 if (OnProcessJSCall != null) OnProcessJSCall(methodName, callback, param);
             }
 
-            return ret;
+            return null;
         }
 
         protected override void ProcessJSCall(string methodName, string callback, string param)

@@ -77,14 +77,14 @@ namespace YouTubeLive
 			{
 				if (!Host.HasLicense())
 				{
-					string tmpMenuName = "nm=" + MenuName;
+					string menuNameQuery = "nm=" + MenuName;
 
-					String buyUrl = BriviRa.Quamelix.AddinFramework.Utils.AddRequiredQueryStrings("https://api.xsplit.com/broadcaster/dialog/purchase_point/index.php", "a_w=0", tmpMenuName);
+					String buyUrl = BriviRa.Quamelix.AddinFramework.Utils.AddRequiredQueryStrings("https://api.xsplit.com/broadcaster/dialog/purchase_point/index.php", "a_w=0", menuNameQuery);
 					DialogResult userAction = Host.ShowPrompt(buyUrl, GetLocalizedText("lblLoginTitle"), "StartStream");
 					if (userAction == DialogResult.Retry)
 						userAction = MessageBox.Show(String.Format(GetLocalizedText(String.Format("msgLicenseOffer_{0}", "StartStream")), MenuName), GetLocalizedText("lblLoginTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 					if (userAction == DialogResult.Yes)
-						QuameLix.ControlLibrary.Utils.OpenLinkInBrowser(BriviRa.Quamelix.AddinFramework.Utils.AddRequiredQueryStrings(ChannelProps.BuyPageUrl, "pp=StartStream", tmpMenuName));
+						QuameLix.ControlLibrary.Utils.OpenLinkInBrowser(BriviRa.Quamelix.AddinFramework.Utils.AddRequiredQueryStrings(ChannelProps.BuyPageUrl, "pp=StartStream", menuNameQuery));
 					// Without a license the form is disposed and construction is aborted by an
 					// exception, which the caller treats as a cancel.
 					Dispose();
@@ -156,10 +156,10 @@ namespace YouTubeLive
 			{
 				// Only for a new entry: the max bitrate is replaced with the value suggested for
 				// the mixer size and the rounded audio rate.
-				decimal newMaxArate = oAuthYouTubeLive.GetNewMaxBitrate(mixerWidth, mixerHeight, numMaxBitrate3.Value, (decimal)kbitAudioRateRounded, true);
-				if (newMaxArate != numMaxBitrate3.Value)
+				decimal newMaxBitrate = oAuthYouTubeLive.GetNewMaxBitrate(mixerWidth, mixerHeight, numMaxBitrate3.Value, (decimal)kbitAudioRateRounded, true);
+				if (newMaxBitrate != numMaxBitrate3.Value)
 				{
-					numMaxBitrate3.Value = newMaxArate;
+					numMaxBitrate3.Value = newMaxBitrate;
 				}
 			}
 
@@ -183,8 +183,8 @@ namespace YouTubeLive
 			base.OnAfterSave();
 
 			//Get and set category and description
-			this.Channel.SetRtmpConfig("channel_category", Convert.ToString(cboCategory.SelectedValue.ToString()));
-			this.Channel.SetRtmpConfig("channel_category_name", Convert.ToString(cboCategory.Text));
+			this.Channel.SetRtmpConfig("channel_category", cboCategory.SelectedValue.ToString());
+			this.Channel.SetRtmpConfig("channel_category_name", cboCategory.Text);
 			this.Channel.SetRtmpConfig("videoId", oauth.VideoId);
 			this.Channel.SetRtmpConfig("description", txtDescription_1.Text);
 			this.Channel.SetRtmpConfig("tags", txtTags.Text);
@@ -226,7 +226,7 @@ namespace YouTubeLive
 
 			// The base validation and the shared library expect a password, so the same filler
 			// goes into the text box, the Channel and the oauth object.
-			var temp = this.txtPassword.Text = this.Channel.Password = oauth.Password = "password";
+			this.txtPassword.Text = this.Channel.Password = oauth.Password = "password";
 
 			var result = base.OnBeforeValidate();
 
@@ -306,9 +306,8 @@ namespace YouTubeLive
 
 				oauth.ChannelCategory = Convert.ToString(cboCategory.SelectedValue);
 
-				ChannelPropsArgs pargs = new StartStreamArgs();
-				pargs.Channel = Channel;
-				StartStreamArgs args = pargs as StartStreamArgs;
+				StartStreamArgs args = new StartStreamArgs();
+				args.Channel = Channel;
 				result = oauth.GetRtmp(args);
 			}
 			return result;
@@ -327,13 +326,13 @@ namespace YouTubeLive
 
 				// remove previous entry. Should only have 1, but I wouldn't want the whole thing to break when
 				// there are 2 entries. I'm not that confident in the code yet.
-				foreach (var q in ServiceProfiles)
+				foreach (var profile in ServiceProfiles)
 				{
 					// Only the first profile that matches both the username and the current
 					// refresh token is removed.
-					if (q.GetStringProperty("username").Equals(txtUsername.Text) && q.GetStringProperty("refresh_token").Equals(oauth.RefreshToken))
+					if (profile.GetStringProperty("username").Equals(txtUsername.Text) && profile.GetStringProperty("refresh_token").Equals(oauth.RefreshToken))
 					{
-						ServiceProfiles.Remove(q);
+						ServiceProfiles.Remove(profile);
 						break;
 					}
 				}
@@ -401,7 +400,7 @@ namespace YouTubeLive
 				if (bGetAuth)
 				{
 					bGetAuth = false;
-					using (WaitCursor nowait = new WaitCursor())
+					using (new WaitCursor())
 					{
 
 						// A null result from listing live streams is treated as no YouTube Live
@@ -410,7 +409,7 @@ namespace YouTubeLive
 						if (oauth.YTClient.ListLiveStreams(true) != null)
 						{
 							bGetAuth = true;
-							txtUsername.Text = lsEmail = oauth.getUsername();
+							txtUsername.Text = lsEmail = oauth.GetUsername();
 							txtUsername.ReadOnly = true;
 							txtPassword.Text = "password";
 							lblLiveUsername.Text = "Username:";
@@ -508,8 +507,7 @@ namespace YouTubeLive
 			{
 				lblLiveUsername.Text = "Username:";
 				lblAuthorize.Text = "Deauthorize";
-				string username;
-				this.Channel.Username = this.txtUsername.Text = username = oauth.YTClient.UserProfile.UserName;
+				this.Channel.Username = this.txtUsername.Text = oauth.YTClient.UserProfile.UserName;
 				this.txtUsername.ReadOnly = true;
 			}
 
@@ -519,10 +517,9 @@ namespace YouTubeLive
 
 				this.txtDescription_1.Text = Channel.GetRtmpConfig("description");
 				this.txtTags.Text = Channel.GetRtmpConfig("tags");
-				string category;
 				// The saved category is also copied into oauth, so GetRtmp uses it even if the
 				// combo box cannot select it.
-				this.cboCategory.SelectedValue = oauth.ChannelCategory = category = this.Channel.GetRtmpConfig("channel_category");
+				this.cboCategory.SelectedValue = oauth.ChannelCategory = this.Channel.GetRtmpConfig("channel_category");
 
 				this.cboPrivacy.SelectedIndex = Convert.ToInt32(oauth.Privacy = Channel.GetRtmpConfig("privacy"));
 				this.cbDetails.Checked = !Convert.ToBoolean(Channel.GetRtmpConfig("isAdhoc"));
@@ -549,12 +546,12 @@ namespace YouTubeLive
 
 			if (serviceList.Count > 0)
 			{
-				foreach (var s in serviceList)
+				foreach (var profile in serviceList)
 				{
 					// Only entries whose username matches the channel's load their tokens. If
 					// several match, the last one loaded wins.
-					if (string.Equals(s.GetStringProperty("username"), Channel.Username))
-						oauth.LoadToken(s);
+					if (string.Equals(profile.GetStringProperty("username"), Channel.Username))
+						oauth.LoadToken(profile);
 				}
 			}
 		}
@@ -591,11 +588,11 @@ namespace YouTubeLive
 			// The bandwidth test uses a temporary 360p live stream, and the output is forced to
 			// 640x360 to match it. The original size is saved so OnAfterTestBandwidth can restore
 			// it, and the mixer-resolution flag, and delete the stream by bwTestId.
-			var s = oauth.YTClient.InsertLiveStream("XSplit Bandwidth Test", "Autogenerated stream for bandwidth testing.", YouTubeClient.LiveStreamCdnFormat._360p);
-			bwTestId = s.Id;
-			Channel.RtmpUrl = cbBackupServer.Checked ? s.Cdn.IngestionInfo.BackupIngestionAddress : s.Cdn.IngestionInfo.IngestionAddress;
-			Channel.PreferredRtmpUrl = cbBackupServer.Checked ? s.Cdn.IngestionInfo.BackupIngestionAddress : s.Cdn.IngestionInfo.IngestionAddress;
-			Channel.StreamName = s.Cdn.IngestionInfo.StreamName;
+			var stream = oauth.YTClient.InsertLiveStream("XSplit Bandwidth Test", "Autogenerated stream for bandwidth testing.", YouTubeClient.LiveStreamCdnFormat._360p);
+			bwTestId = stream.Id;
+			Channel.RtmpUrl = cbBackupServer.Checked ? stream.Cdn.IngestionInfo.BackupIngestionAddress : stream.Cdn.IngestionInfo.IngestionAddress;
+			Channel.PreferredRtmpUrl = cbBackupServer.Checked ? stream.Cdn.IngestionInfo.BackupIngestionAddress : stream.Cdn.IngestionInfo.IngestionAddress;
+			Channel.StreamName = stream.Cdn.IngestionInfo.StreamName;
 			origWidth = Channel.VideoWidth;
 			origHeight = Channel.VideoHeight;
 			origDontUseDefaultMixerResolution = Channel.DontUseDefaultMixerResolution;
@@ -672,7 +669,6 @@ namespace YouTubeLive
 					{
 						MessageBox.Show(this, "The tag '" + tag + "' is over the limit of 30 characters required by YouTube.", Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 						txtTags.Focus();
-						txtTags.Focus();
 						result = false;
 						break;
 					}
@@ -713,11 +709,11 @@ namespace YouTubeLive
 				Channel.VCodec = DefaultCodec;
 				Channel.CBR = ChannelDefaults2.CBR;
 				Channel.KeyInt = ChannelDefaults2.KeyInt;
-				decimal mbit;
-				// If parsing fails, mbit stays 0 and the buffer is stored as "0k". Otherwise, with
+				decimal maxBitrate;
+				// If parsing fails, maxBitrate stays 0 and the buffer is stored as "0k". Otherwise, with
 				// "2500k", the buffer is the multiplier times 2500, formatted with a "k" suffix.
-				decimal.TryParse(Channel.MaxBitrate.Replace("k", ""), out mbit);
-				Channel.BufferSize = (MaxBitrateToBufferSizeMultiplier * mbit).ToString("0k");
+				decimal.TryParse(Channel.MaxBitrate.Replace("k", ""), out maxBitrate);
+				Channel.BufferSize = (MaxBitrateToBufferSizeMultiplier * maxBitrate).ToString("0k");
 				// Audio settings are reset to the defaults only on Windows 7 or later; on older
 				// systems the stored audio settings are kept.
 				if (BriviRa.Quamelix.AddinFramework.Utils.IsWin7OrLater)
@@ -733,9 +729,9 @@ namespace YouTubeLive
 
 		private void cboAudioCodec_BeforeDropdown(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			var dic = AudioCodecs;
+			var codecs = AudioCodecs;
 			// libspeexext is removed from the codec list before the list is filled.
-			if (dic != null) dic.Remove("libspeexext");
+			if (codecs != null) codecs.Remove("libspeexext");
 			FillAudioCodecList(cboAudioCodec);
 		}
 
@@ -780,23 +776,23 @@ namespace YouTubeLive
 		{
 			numMaxBitrate2.AutoInput = true;
 
-			bool r = base.ChannelIsValid2();
+			bool valid = base.ChannelIsValid2();
 
 			// Each check runs only while the earlier ones passed, so the user sees at most one
 			// warning.
-			if (r && !txtTitle_Leave()) r = false;
-			if (r && !txtDescription_1_Leave()) r = false;
-			if (r && !txtTags_Leave()) r = false;
+			if (valid && !txtTitle_Leave()) valid = false;
+			if (valid && !txtDescription_1_Leave()) valid = false;
+			if (valid && !txtTags_Leave()) valid = false;
 			// The lower limit depends on the audio rate. The message is picked by encoding mode
 			// and shows the minimum.
-			if (r && numMaxBitrate3.Value < minimumMaxrate)
+			if (valid && numMaxBitrate3.Value < minimumMaxrate)
 			{
 				MessageBox.Show(this, string.Format(GetLocalizedText("msgMaxBitrateIsTooLow_" + cboMode.Text), minimumMaxrate), this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				numMaxBitrate3.Focus();
-				r = false;
+				valid = false;
 			}
 
-			return r;
+			return valid;
 		}
 
 		protected override void SetChannelToUi()
@@ -851,9 +847,9 @@ namespace YouTubeLive
 			SetVideoBitrateLimits(cboAudioBitrate.Text);
 		}
 
-		private void SetVideoBitrateLimits(string sAudioRate)
+		private void SetVideoBitrateLimits(string audioRate)
 		{
-			float.TryParse(sAudioRate, System.Globalization.NumberStyles.Float, System.Globalization.NumberFormatInfo.CurrentInfo, out kbitAudioRate);
+			float.TryParse(audioRate, System.Globalization.NumberStyles.Float, System.Globalization.NumberFormatInfo.CurrentInfo, out kbitAudioRate);
 			// When the rate comes in bits per second (above 1000, e.g. 128000), it is scaled to
 			// kbit/s, giving 128.
 			if (kbitAudioRate > 1000f && UseKbitAudioRate) kbitAudioRate /= 1000f;
@@ -878,7 +874,7 @@ namespace YouTubeLive
 			// Now that Value is within 0..maximumMaxrate, the Maximum can be tightened without
 			// invalidating it.
 			numMaxBitrate3.Maximum = maximumMaxrate;
-			numMaxBitrate3.Minimum2 = (decimal)minimumMaxrate;
+			numMaxBitrate3.Minimum2 = minimumMaxrate;
 		}
 		#endregion
 

@@ -143,9 +143,7 @@ namespace YouTubeLive
 
         internal ServiceProperties CreateNewAccount(string username)
         {
-            ServiceProperties profile;
-            
-            profile = new ServiceProperties();
+            ServiceProperties profile = new ServiceProperties();
             profile.SetStringProperty("access_token", this.accessToken);
             profile.SetStringProperty("refresh_token", this.refreshToken);
             profile.SetStringProperty("expires_in", this.expires_in);
@@ -175,7 +173,7 @@ namespace YouTubeLive
             #endregion
         }
 
-        internal string getUsername()
+        internal string GetUsername()
         {
             if (YTClient.UserProfile != null)
                 return YTClient.UserProfile.UserName;
@@ -262,15 +260,15 @@ namespace YouTubeLive
             else
             {
                 #region Clean options for YouTube
-                string xsplitVersion = Utils.CoreAssemblyFileVersion;
-                string[] versionParts = xsplitVersion.Split('.');
+                string coreVersion = Utils.CoreAssemblyFileVersion;
+                string[] versionParts = coreVersion.Split('.');
                 // The user agent uses only the first two parts of the core version, so the version
                 // must have at least two dot-separated parts.
                 streamArgs.FlashUserAgent = Application.ProductName + "/" + versionParts[0] + "." + versionParts[1];
 
-                var defaultOptionsForm = ((frmYouTubeLive)mParent).ChannelDefaultsInt;
-                Channel.CBR = defaultOptionsForm.CBR;
-                Channel.KeyInt = defaultOptionsForm.KeyInt;
+                var defaults = ((frmYouTubeLive)mParent).ChannelDefaultsInt;
+                Channel.CBR = defaults.CBR;
+                Channel.KeyInt = defaults.KeyInt;
                 decimal maxBitrate;
                 // If the value fails to parse, maxBitrate is 0 and the buffer size becomes "0k".
                 decimal.TryParse(Channel.MaxBitrate.Replace("k", ""), out maxBitrate);
@@ -281,10 +279,10 @@ namespace YouTubeLive
                 // a real stream.
                 if (!streamArgs.bwtest)
                 {
-                    Channel.ACodec = defaultOptionsForm.ACodec;
-                    Channel.AudioFormat = defaultOptionsForm.AudioFormat;
-                    Channel.AudioFormat2 = defaultOptionsForm.AudioFormat2;
-                    Channel.ABitRate = defaultOptionsForm.ABitRate;
+                    Channel.ACodec = defaults.ACodec;
+                    Channel.AudioFormat = defaults.AudioFormat;
+                    Channel.AudioFormat2 = defaults.AudioFormat2;
+                    Channel.ABitRate = defaults.ABitRate;
                 }
                 #endregion
                 
@@ -580,8 +578,6 @@ namespace YouTubeLive
                 // If the text fails to parse, maxBitrate becomes 0. The clamp then raises it to
                 // the row minimum less the audio rate.
                 decimal.TryParse(streamArgs.Channel.MaxBitrate.Replace("k", ""), System.Globalization.NumberStyles.Float, System.Globalization.NumberFormatInfo.CurrentInfo, out maxBitrate);
-                newMaxBitrate = maxBitrate;
-
                 #region Adjust the max video bitrate
                 newMaxBitrate = GetNewMaxBitrate(newWidth, newHeight, maxBitrate, kbitAudioRateRounded, false);
                 #endregion
@@ -670,7 +666,7 @@ namespace YouTubeLive
 
             #region Video Width Height, YouTube Resolution, Recommended Video Bitrate (kbps) @ 24bpp, Max Video Bitrate (kbps), Min Video Bitrate
             // https://support.google.com/youtube/answer/1722171?hl=en
-            int[][] YouTubeResolutionRecommendationsArray = { 
+            int[][] recommendations = { 
                               new int[] { 240, 426,  240,  400, 700, 300},
                               new int[] { 360, 640,  360,  750, 1000, 400},
                               new int[] { 480, 854,  480, 1000, 2000, 500},
@@ -683,13 +679,13 @@ namespace YouTubeLive
             // 1 test. Example: 1600x900 gives 1,440,000 pixels, which is more than the 720 row's
             // 921,600, so the 1080 row is used.
             int totalPixels = width * height;
-            for (int i = 0; i < YouTubeResolutionRecommendationsArray.Length; i++)
+            for (int i = 0; i < recommendations.Length; i++)
             {
-                int[] recommendation = YouTubeResolutionRecommendationsArray[i];
+                int[] recommendation = recommendations[i];
                 // The first two columns multiply to the row's area; in every row the second and
                 // third columns hold the width and height.
                 int recommendedTotalPixels = recommendation[0] * recommendation[1];
-                if (totalPixels <= recommendedTotalPixels || i == YouTubeResolutionRecommendationsArray.Length - 1)
+                if (totalPixels <= recommendedTotalPixels || i == recommendations.Length - 1)
                 {
                     if (getSuggested)
                         newMaxBitrate = recommendation[3] - kbitAudioRateRounded; // Recommended Video Bitrate (kbps) @ 24bpp - Audio bitrate
