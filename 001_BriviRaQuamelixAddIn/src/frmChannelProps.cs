@@ -103,9 +103,9 @@ namespace BriviRa.Quamelix.AddIn
             lblVersion.Text = string.Format("v. {0}", FileVersion);
             // Places the version label only once. Later loads of the same form instance keep its
             // position.
-            if (!_widthFixed)
+            if (!_versionPlaced)
             {
-                _widthFixed = true;
+                _versionPlaced = true;
                 lblVersion.Location = new Point(btnCancel.Right - lblVersion.Width, chkRecordStream.Top);
             }
 
@@ -188,7 +188,7 @@ namespace BriviRa.Quamelix.AddIn
             if (cboCodec.SelectedIndex < 0)
                 cboCodec.Text = origCodec;
 
-            if (isQS2)
+            if (isQSChosenOrSaved)
             {
             }
 
@@ -237,7 +237,7 @@ namespace BriviRa.Quamelix.AddIn
             get { return cboCodec.Items.Count > 0 && string.Equals(cboCodecText, "QuickSync H.264"); }
         }
 
-        private bool isQS2
+        private bool isQSChosenOrSaved
         {
             // Also true when the saved channel codec is a QuickSync one, even if another entry is
             // selected.
@@ -1269,7 +1269,7 @@ namespace BriviRa.Quamelix.AddIn
                 }
             }
         }
-        bool _widthFixed;
+        bool _versionPlaced;
         string _codec;
 
         private void cboCodec_Leave(object sender, EventArgs e)
