@@ -67,7 +67,7 @@ namespace BriviRa.LocalRecording {
         /// </summary>
         bool isDisplaying = false;
 
-        bool _widthFixed;
+        bool _versionPlaced;
 
         internal override IAuth OAuth {
             get {
@@ -160,8 +160,8 @@ namespace BriviRa.LocalRecording {
             lblVersion.Text = string.Format("v. {0}", FileVersion);
             // The version label is positioned only once, under the main border, with a 10-pixel
             // gap scaled for DPI.
-            if (!_widthFixed) {
-                _widthFixed = true;
+            if (!_versionPlaced) {
+                _versionPlaced = true;
 
                 lblVersion.Location = new Point(pnlMainBorder.Right - lblVersion.Width, pnlMainBorder.Bottom + (int)(10 * Utils.DpiScaleX));
             }
@@ -978,7 +978,7 @@ namespace BriviRa.LocalRecording {
                 return cboCodec.Items.Count > 0 ? string.Equals(cboCodecText, "QuickSync H.264") : false;
             }
         }
-        bool isQS2 {
+        bool isQSChosenOrSaved {
             get {
                 return isQS || Channel.VCodec.Contains("h264qs");
             }
@@ -988,7 +988,7 @@ namespace BriviRa.LocalRecording {
                 return cboCodec.Items.Count > 0 ? string.Equals(cboCodecText, "VideoCodecEngine H.264") : false;
             }
         }
-        bool isVCE2 {
+        bool isVCEChosenOrSaved {
             get {
                 return isVCE || Channel.VCodec.Contains("h264vce");
             }
