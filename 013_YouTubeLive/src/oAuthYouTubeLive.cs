@@ -23,8 +23,8 @@ namespace YouTubeLive
         private Guid _serviceId = new Guid("6CAFFE7A-3C74-4eab-960E-48E944BF5CA8");
         private string accessToken = "";
         private string refreshToken = "";
-        private string expires_in = "";
-        private string token_issued = "";
+        private string tokenExpiry = "";
+        private string tokenIssued = "";
         private string mTitle = "";
         private string mChannelCategory = "";
         private string mPrivacy = "";
@@ -69,14 +69,14 @@ namespace YouTubeLive
 
         public string TokenExpiry
         {
-            set { this.expires_in = value; }
-            get { return this.expires_in; }
+            set { this.tokenExpiry = value; }
+            get { return this.tokenExpiry; }
         }
 
         public string TokenIssued
         {
-            set { this.token_issued = value; }
-            get { return this.token_issued; }
+            set { this.tokenIssued = value; }
+            get { return this.tokenIssued; }
         }
 
         public string VideoId
@@ -146,8 +146,8 @@ namespace YouTubeLive
             ServiceProperties profile = new ServiceProperties();
             profile.SetStringProperty("access_token", this.accessToken);
             profile.SetStringProperty("refresh_token", this.refreshToken);
-            profile.SetStringProperty("expires_in", this.expires_in);
-            profile.SetStringProperty("token_issued", this.token_issued);
+            profile.SetStringProperty("expires_in", this.tokenExpiry);
+            profile.SetStringProperty("token_issued", this.tokenIssued);
             profile.SetStringProperty("username", username);
 
             return profile;
@@ -160,14 +160,14 @@ namespace YouTubeLive
 
             this.accessToken = profile.GetStringProperty("access_token");
             this.refreshToken = profile.GetStringProperty("refresh_token");
-            this.expires_in = profile.GetStringProperty("expires_in");
-            this.token_issued = profile.GetStringProperty("token_issued");
+            this.tokenExpiry = profile.GetStringProperty("expires_in");
+            this.tokenIssued = profile.GetStringProperty("token_issued");
 
             #region Check if authorized by refreshing the access token
             // Both date strings must parse, or DateTime.Parse throws. When the refresh fails, the
             // client is replaced by an unauthorized one, so Authorized reads false afterwards.
             this.YTClient = new YouTubeClient("XSplit Broadcaster", "YOUR_DEVELOPER_KEY", mClientId, mClientSecret, 
-                accessToken, refreshToken, DateTime.Parse(token_issued), DateTime.Parse(expires_in));
+                accessToken, refreshToken, DateTime.Parse(tokenIssued), DateTime.Parse(tokenExpiry));
             if (!YTClient.RefreshUserProfile())
                 YTClient = new YouTubeClient("XSplit Broadcaster", "YOUR_DEVELOPER_KEY", mClientId, mClientSecret);
             #endregion
