@@ -626,7 +626,7 @@ namespace BriviRa.Quamelix.AddIn
         private bool ChannelIsValid()
         {
             txtName.Text = txtName.Text.Trim();
-            string r = null;
+            string presetError = null;
             if (txtName.Text.Length == 0)
             {
                 MessageBox.Show(this, GetLocalizedText("ChannelNameIsEmpty"), Text, MessageBoxButtons.OK,
@@ -689,9 +689,9 @@ namespace BriviRa.Quamelix.AddIn
             // are not parsed here.
             if (!isHw && !isQS && !string.IsNullOrEmpty(_preset))
             {
-                if (!CheckPresetsInput(_preset, ref r))
+                if (!CheckPresetsInput(_preset, ref presetError))
                 {
-                    MessageBox.Show(this, r, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(this, presetError, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return false;
                 }
             }
