@@ -1104,7 +1104,7 @@ namespace BriviRa.LocalRecording {
             }
         }
 
-        private void pictureBox1_Click(object sender, EventArgs e) {
+        private void pictureBoxSettings_Click(object sender, EventArgs e) {
             // If the codec changed without its handler running, the handler runs here first so the
             // preset matches the encoder shown.
             if(_codec != cboCodecText) cboCodec_SelectedIndexChanged(null, null);
@@ -1307,7 +1307,7 @@ namespace BriviRa.LocalRecording {
             cboCodec.Leave -= this.cboCodec_Leave;
             cboQuality.Enter -= this.cboCodec_Leave;
             cboQuality.SelectedIndexChanged -= cboQuality_SelectedIndexChanged;
-            pictureBoxSettings.Click -= this.pictureBox1_Click;
+            pictureBoxSettings.Click -= this.pictureBoxSettings_Click;
             grpVideoEncoding.Paint -= PaintBorderlessGroupBox;
             grpAudioEncoding.Paint -= PaintBorderlessGroupBox;
             pnlMainBorder.Paint -= pnlMainBorder_Paint;
