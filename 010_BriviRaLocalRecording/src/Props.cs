@@ -584,8 +584,8 @@ namespace BriviRa.LocalRecording {
                 if(rebindAudioBitrateList != null)
                 {
                     try {
-                        var afk = ((KeyValuePair<string,string>)selectedAudioFormat).Key.Split(new[] { '|' });
-                        rebindAudioBitrateList.Invoke(this, new object[] { cboAudioBitrate, ac, Convert.ToInt32(afk[0]) });
+                        var formatKey = ((KeyValuePair<string,string>)selectedAudioFormat).Key.Split(new[] { '|' });
+                        rebindAudioBitrateList.Invoke(this, new object[] { cboAudioBitrate, ac, Convert.ToInt32(formatKey[0]) });
 
                     }
                     catch (InvalidCastException) {
@@ -597,7 +597,7 @@ namespace BriviRa.LocalRecording {
                     }
                 }
 
-                var br = Channel.ABitRate;
+                var bitrate = Channel.ABitRate;
 
                 if (Regex.IsMatch(ac, "libspeexext", RegexOptions.IgnoreCase)) {
                     var helper = Channel.GetType().GetMethod("GetSpeexParams",
@@ -605,20 +605,20 @@ namespace BriviRa.LocalRecording {
                          null, new Type[] { typeof(decimal).MakeByRefType(), typeof(bool).MakeByRefType(), typeof(string).MakeByRefType(), typeof(int).MakeByRefType(), typeof(bool).MakeByRefType(), typeof(bool).MakeByRefType(), typeof(bool).MakeByRefType() }, null);
 
                     if (helper != null) {
-                        decimal sc = 0;
+                        decimal quality = 0;
                         bool vbr = false;
                         int complexity = 0;
                         bool vad = false, dtx = false, swb = false;
 
                         // The by-ref values come back through the array, so each one is read again
                         // after Invoke.
-                        var parameters = new object[] { sc, vbr, br, complexity, vad, dtx, swb };
+                        var parameters = new object[] { quality, vbr, bitrate, complexity, vad, dtx, swb };
 
                         helper.Invoke(Channel, parameters);
 
-                        sc = Convert.ToDecimal(parameters[0]);
+                        quality = Convert.ToDecimal(parameters[0]);
                         vbr = Convert.ToBoolean(parameters[1]);
-                        br = Convert.ToString(parameters[2]);
+                        bitrate = Convert.ToString(parameters[2]);
                         complexity = Convert.ToInt32(parameters[3]);
                         vad = Convert.ToBoolean(parameters[4]);
                         dtx = Convert.ToBoolean(parameters[5]);
@@ -626,10 +626,10 @@ namespace BriviRa.LocalRecording {
                     }
                 }
 
-                int i;
-                if (int.TryParse(br, NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out i))
+                int parsedBitrate;
+                if (int.TryParse(bitrate, NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out parsedBitrate))
                 {
-                    int index = cboAudioBitrate.Items.IndexOf(i);
+                    int index = cboAudioBitrate.Items.IndexOf(parsedBitrate);
                     if(index >= 0)
                         cboAudioBitrate.SelectedIndex = index;
                 }
@@ -643,10 +643,10 @@ namespace BriviRa.LocalRecording {
 
             if(m != null)
             {
-                var ce = new CancelEventArgs(false);
-                m.Invoke(this, new object[] { sender, ce });
+                var cancelArgs = new CancelEventArgs(false);
+                m.Invoke(this, new object[] { sender, cancelArgs });
 
-                if (ce.Cancel)
+                if (cancelArgs.Cancel)
                     return;
             }
 
@@ -671,7 +671,7 @@ namespace BriviRa.LocalRecording {
 
             chkSpeexVbr_CheckedChanged (null, null);
 
-            var ac2 = Channel.AudioFormat;
+            var closestFormat = Channel.AudioFormat;
             // The closest format for the new codec is matched by its number, as in
             // DisplayCurrentAudioEncoding.
             m = typeof(ChannelProps).GetMethod("GetClosestAacAudioFormatEx", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
@@ -679,27 +679,27 @@ namespace BriviRa.LocalRecording {
             {
                 // The Ex variant also takes the codec. The older variant takes only the current
                 // format.
-                ac2 = Convert.ToString(m.Invoke(this, new[] { ac2, ac}));
+                closestFormat = Convert.ToString(m.Invoke(this, new[] { closestFormat, ac}));
             }
             else
             {
                 m = typeof(ChannelProps).GetMethod("GetClosestAacAudioFormat", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
                 if (m != null)
                 {
-                    ac2 = Convert.ToString(m.Invoke(this, new[] { ac2}));
+                    closestFormat = Convert.ToString(m.Invoke(this, new[] { closestFormat}));
                 }
             }
 
-            int af;
-            Int32.TryParse(ac2, out af);
+            int formatNumber;
+            Int32.TryParse(closestFormat, out formatNumber);
 
-            if (!string.IsNullOrEmpty(ac2))
+            if (!string.IsNullOrEmpty(closestFormat))
             {
                 for (int i = 0; i < cboAudioFormat.Items.Count; i++)
                 {
                     try
                     {
-                        if(((KeyValuePair<string,string>)cboAudioFormat.Items[i]).Key.StartsWith(string.Format("{0}|", af)))
+                        if(((KeyValuePair<string,string>)cboAudioFormat.Items[i]).Key.StartsWith(string.Format("{0}|", formatNumber)))
                         {
                             cboAudioFormat.SelectedIndex = i;
                             break;
@@ -707,7 +707,7 @@ namespace BriviRa.LocalRecording {
                     }
                     catch
                     {
-                        if(((KeyValuePair<int,string>)cboAudioFormat.Items[i]).Key == af)
+                        if(((KeyValuePair<int,string>)cboAudioFormat.Items[i]).Key == formatNumber)
                         {
                             cboAudioFormat.SelectedIndex = i;
                             break;
