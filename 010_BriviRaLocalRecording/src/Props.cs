@@ -519,11 +519,11 @@ namespace BriviRa.LocalRecording {
                 Channel.RecordingFileType = cboFileType.Text;
 
                 if (Regex.IsMatch(selectedAudioCodecPair.Key, "libspeexext", RegexOptions.IgnoreCase)) {
-                    var inf = Channel.GetType().GetMethod("SetSpeexParams",
+                    var setSpeexParams = Channel.GetType().GetMethod("SetSpeexParams",
                         BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public,
                         null, new Type[] { typeof(decimal), typeof(bool), typeof(string), typeof(int), typeof(bool), typeof(bool), typeof(bool) }, null);
-                    if (inf != null) {
-                        inf.Invoke(Channel, new object[] { (decimal) cboAudioBitrate.SelectedIndex, false, Channel.ABitRate, 4, false, false, false });
+                    if (setSpeexParams != null) {
+                        setSpeexParams.Invoke(Channel, new object[] { (decimal) cboAudioBitrate.SelectedIndex, false, Channel.ABitRate, 4, false, false, false });
                     }
                 }
 
@@ -638,13 +638,13 @@ namespace BriviRa.LocalRecording {
 
         private void cboAudioCodec_SelectedIndexChanged(object sender, EventArgs e)
         {
-            var m = GetType().GetMethod("OnAudioCodecChanged", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public,
+            var method = GetType().GetMethod("OnAudioCodecChanged", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public,
                            null, new Type[] { typeof(object), typeof(CancelEventArgs) }, null);
 
-            if(m != null)
+            if(method != null)
             {
                 var cancelArgs = new CancelEventArgs(false);
-                m.Invoke(this, new object[] { sender, cancelArgs });
+                method.Invoke(this, new object[] { sender, cancelArgs });
 
                 if (cancelArgs.Cancel)
                     return;
@@ -674,19 +674,19 @@ namespace BriviRa.LocalRecording {
             var closestFormat = Channel.AudioFormat;
             // The closest format for the new codec is matched by its number, as in
             // DisplayCurrentAudioEncoding.
-            m = typeof(ChannelProps).GetMethod("GetClosestAacAudioFormatEx", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-            if(m != null)
+            method = typeof(ChannelProps).GetMethod("GetClosestAacAudioFormatEx", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            if(method != null)
             {
                 // The Ex variant also takes the codec. The older variant takes only the current
                 // format.
-                closestFormat = Convert.ToString(m.Invoke(this, new[] { closestFormat, ac}));
+                closestFormat = Convert.ToString(method.Invoke(this, new[] { closestFormat, ac}));
             }
             else
             {
-                m = typeof(ChannelProps).GetMethod("GetClosestAacAudioFormat", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (m != null)
+                method = typeof(ChannelProps).GetMethod("GetClosestAacAudioFormat", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (method != null)
                 {
-                    closestFormat = Convert.ToString(m.Invoke(this, new[] { closestFormat}));
+                    closestFormat = Convert.ToString(method.Invoke(this, new[] { closestFormat}));
                 }
             }
 
@@ -753,10 +753,10 @@ namespace BriviRa.LocalRecording {
 
         private void numSpeexQuality_ValueChanged(object sender, EventArgs e)
         {
-            var mt = GetType().GetMethod("SetSpeexBitrate", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
+            var setSpeexBitrate = GetType().GetMethod("SetSpeexBitrate", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
                 null, new Type[] { typeof(int), typeof(ComboBox) }, null);
 
-            if(mt != null)
+            if(setSpeexBitrate != null)
             {
             }
         }
@@ -828,8 +828,8 @@ namespace BriviRa.LocalRecording {
         }
         private void cboAudioBitrate_SelectedIndexChanged (object sender, EventArgs e)
         {
-            var mt = GetType().GetMethod("SetSpeexQuality", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, new Type[] {typeof(int), typeof(NumericUpDown) }, null);
-            if(mt != null)
+            var setSpeexQuality = GetType().GetMethod("SetSpeexQuality", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, new Type[] {typeof(int), typeof(NumericUpDown) }, null);
+            if(setSpeexQuality != null)
             {
             }
         }
