@@ -246,31 +246,31 @@ namespace YouTubeLive
         /// The schedule box and the duration controls sit at the same spot and are swapped here.
         /// cbBackupServer is never toggled, so it stays editable for both new and existing events.
         /// </summary>
-        private void EnableFields(bool flag)
+        private void EnableFields(bool enable)
         {
             // Meta Data
-            txtTitle.ReadOnly = !flag;
-            txtDescription.ReadOnly = !flag;
-            txtTags.ReadOnly = !flag;
-            cboCategory.Enabled = flag;
-            cboPrivacy.Enabled = flag;
+            txtTitle.ReadOnly = !enable;
+            txtDescription.ReadOnly = !enable;
+            txtTags.ReadOnly = !enable;
+            cboCategory.Enabled = enable;
+            cboPrivacy.Enabled = enable;
 
             // Settings
-            cboDurationHr.Enabled = flag;
-            cboDurationMin.Enabled = flag;
+            cboDurationHr.Enabled = enable;
+            cboDurationMin.Enabled = enable;
 
-            cbAllowEmbed.Enabled = flag;
-            cbEnableDvr.Enabled = flag;
-            cbRecordFromStart.Enabled = flag;
+            cbAllowEmbed.Enabled = enable;
+            cbEnableDvr.Enabled = enable;
+            cbRecordFromStart.Enabled = enable;
 
-            lblStartDate.Visible = !flag;
-            txtStartDate.Visible = !flag;
+            lblStartDate.Visible = !enable;
+            txtStartDate.Visible = !enable;
 
-            lblDuration.Visible = flag;
-            cboDurationHr.Visible = flag;
-            lblHrs.Visible = flag;
-            cboDurationMin.Visible = flag;
-            lblMin.Visible = flag;
+            lblDuration.Visible = enable;
+            cboDurationHr.Visible = enable;
+            lblHrs.Visible = enable;
+            cboDurationMin.Visible = enable;
+            lblMin.Visible = enable;
         }
 
         private bool Valid()
