@@ -777,42 +777,42 @@ namespace BriviRa.LocalRecording {
 
         private bool ValidateFileType()
         {
-            var fileType = cboFileType.Text.ToUpper();
-            if (Regex.IsMatch(fileType, "FLV")) return true;
-            var flag = AppDomain.CurrentDomain.GetData("Enable" + fileType);
+            var file_type = cboFileType.Text.ToUpper();
+            if (Regex.IsMatch(file_type, "FLV")) return true;
+            var flag = AppDomain.CurrentDomain.GetData("Enable" + file_type);
             // Licensed file types are enabled by an AppDomain flag named "Enable" plus the
             // upper-case type, for example "EnableMP4". FLV never needs the flag.
             var ret = flag != null && Convert.ToBoolean(flag);
             // Prompts appear only after the form has become visible. While loading, an unlicensed
             // type just fails silently.
             if(isInteractive && !ret) {
-                var showPrompt = Host.GetType().GetMethod("ShowPrompt",
+                var ShowPrompt = Host.GetType().GetMethod("ShowPrompt",
                     BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public,
                     null, new Type[] { typeof(string), typeof(string), typeof(string) }, null);
                 var ans = DialogResult.Retry;
-                if (showPrompt != null) {
-                    ans = (DialogResult) showPrompt.Invoke(Host, new object[] { BriviRa.Quamelix.AddinFramework.PurchasePoint.Url, Text, fileType });
+                if (ShowPrompt != null) {
+                    ans = (DialogResult) ShowPrompt.Invoke(Host, new object[] { BriviRa.Quamelix.AddinFramework.PurchasePoint.Url, Text, file_type });
                 }
                 // Retry means the host prompt was not available or deferred, so the plain message
                 // box offer is shown instead.
                 if(ans == DialogResult.Retry) {
-                    ans = MessageBox.Show(string.Format(GetLocalizedText("msgRecordingFileTypeLicenseOffer", "{0} recording file type is only available for licensed users.\r\rWould you like to purchase a license now?"), fileType), Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                    ans = MessageBox.Show(string.Format(GetLocalizedText("msgRecordingFileTypeLicenseOffer", "{0} recording file type is only available for licensed users.\r\rWould you like to purchase a license now?"), file_type), Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 }
 
                 if(ans == DialogResult.Yes) {
-                    var addRequiredQueryStrings = typeof(Utils).GetMethod("AddRequiredQueryStrings",
+                    var AddRequiredQueryStrings = typeof(Utils).GetMethod("AddRequiredQueryStrings",
                                     BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public,
                                     null, new Type[] { typeof(string), typeof(string[]) }, null);
 
-                    string buyUrl;
+                    string burl;
 
-                    if(addRequiredQueryStrings != null) {
-                        buyUrl = addRequiredQueryStrings.Invoke(null, new object[] { ChannelProps.BuyPageUrl, new[] { string.Format("pp={0}", fileType) } }) as string;
+                    if(AddRequiredQueryStrings != null) {
+                        burl = AddRequiredQueryStrings.Invoke(null, new object[] { ChannelProps.BuyPageUrl, new[] { string.Format("pp={0}", file_type) } }) as string;
                     }
                     else {
-                        buyUrl = ChannelProps.BuyPageUrl;
+                        burl = ChannelProps.BuyPageUrl;
                     }
-                    Utils.OpenLinkInBrowser (buyUrl);
+                    Utils.OpenLinkInBrowser (burl);
                 }
 
                 return false;

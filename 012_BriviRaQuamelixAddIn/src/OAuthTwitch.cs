@@ -1218,12 +1218,12 @@ namespace BriviRa.Quamelix.AddIn
         /// </summary>
         public override bool ShowAds(Channel channel, ushort length, IStreamStat streamStat)
         {
-            var monitor = streamStat as StreamMonitor;
+            var mon = streamStat as StreamMonitor;
 
             if (_parent != null && _parent.Host != null && !_parent.Host.HasLicense())
             {
                 Debug.Print("Twitch ShowCommercial result: {0}", "not a licensed user");
-                if (monitor != null) monitor.SetProperty("PropAdsStatus", "Ad failed: not a licensed user");
+                if (mon != null) mon.SetProperty("PropAdsStatus", "Ad failed: not a licensed user");
                 return false;
             }
 
@@ -1238,7 +1238,7 @@ namespace BriviRa.Quamelix.AddIn
                 else if (!userInfo.partnered)
                 {
                     Debug.Print("Twitch ShowCommercial result: {0}", "not a partner");
-                    if (monitor != null) monitor.SetProperty("PropAdsStatus", "Ad failed: not a partner");
+                    if (mon != null) mon.SetProperty("PropAdsStatus", "Ad failed: not a partner");
                     return false;
                 }
 
@@ -1252,14 +1252,14 @@ namespace BriviRa.Quamelix.AddIn
                 if (string.IsNullOrEmpty(json))
                     return true;
 
-                if (monitor != null)
+                if (mon != null)
                 {
                     try
                     {
                         var error = Utils.FromJson<OAuthTwitchError>(json);
                         if (!string.IsNullOrEmpty(error.message))
                         {
-                            monitor.SetProperty("PropAdsStatus", "Ad failed: " + error.message);
+                            mon.SetProperty("PropAdsStatus", "Ad failed: " + error.message);
                         }
                     }
                     catch { }
@@ -1268,7 +1268,7 @@ namespace BriviRa.Quamelix.AddIn
             else
             {
                 Debug.Print("Twitch ShowCommercial result: {0}", "failed to authenticate");
-                if (monitor != null) monitor.SetProperty("PropAdsStatus", "Ad failed: failed to authenticate");
+                if (mon != null) mon.SetProperty("PropAdsStatus", "Ad failed: failed to authenticate");
             }
 
             return false;

@@ -77,14 +77,14 @@ namespace YouTubeLive
 			{
 				if (!Host.HasLicense())
 				{
-					string menuNameQuery = "nm=" + MenuName;
+					string tmpMenuName = "nm=" + MenuName;
 
-					String buyUrl = BriviRa.Quamelix.AddinFramework.Utils.AddRequiredQueryStrings("https://api.xsplit.com/broadcaster/dialog/purchase_point/index.php", "a_w=0", menuNameQuery);
+					String buyUrl = BriviRa.Quamelix.AddinFramework.Utils.AddRequiredQueryStrings("https://api.xsplit.com/broadcaster/dialog/purchase_point/index.php", "a_w=0", tmpMenuName);
 					DialogResult userAction = Host.ShowPrompt(buyUrl, GetLocalizedText("lblLoginTitle"), "StartStream");
 					if (userAction == DialogResult.Retry)
 						userAction = MessageBox.Show(String.Format(GetLocalizedText(String.Format("msgLicenseOffer_{0}", "StartStream")), MenuName), GetLocalizedText("lblLoginTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 					if (userAction == DialogResult.Yes)
-						QuameLix.ControlLibrary.Utils.OpenLinkInBrowser(BriviRa.Quamelix.AddinFramework.Utils.AddRequiredQueryStrings(ChannelProps.BuyPageUrl, "pp=StartStream", menuNameQuery));
+						QuameLix.ControlLibrary.Utils.OpenLinkInBrowser(BriviRa.Quamelix.AddinFramework.Utils.AddRequiredQueryStrings(ChannelProps.BuyPageUrl, "pp=StartStream", tmpMenuName));
 					// Without a license the form is disposed and construction is aborted by an
 					// exception, which the caller treats as a cancel.
 					Dispose();
