@@ -121,7 +121,7 @@ namespace BriviRa.Quamelix.AddIn
             get { return password; }
             set
             {
-                // Changing the password drops authorization too, matching isUserAuthorized's
+                // Changing the password drops authorization too, matching IsUserAuthorized's
                 // password check.
                 if (password != value)
                 {
@@ -170,7 +170,7 @@ namespace BriviRa.Quamelix.AddIn
         private string _oAuthTokenSecret;
         internal OAuthResultNewToken tokenResult;
         private bool _isAuthorized;
-        internal bool IsAuthorized { get { return isUserAuthorized(Username); } }
+        internal bool IsAuthorized { get { return IsUserAuthorized(Username); } }
 
         private frmTwitchProps jtvform;
 
@@ -586,7 +586,7 @@ namespace BriviRa.Quamelix.AddIn
                 _isAuthorized = !String.IsNullOrEmpty(token = tokenResult.access_token);
                 // Overwrites the previous line's result: a stored token counts only if it belongs
                 // to the stored user and password.
-                _isAuthorized = isUserAuthorized(authedUsername);
+                _isAuthorized = IsUserAuthorized(authedUsername);
 
                 if (!_isAuthorized)
                 {
@@ -605,7 +605,7 @@ namespace BriviRa.Quamelix.AddIn
         }
 
         /// <summary>
-        /// Stores the password alongside the token, because isUserAuthorized compares the current
+        /// Stores the password alongside the token, because IsUserAuthorized compares the current
         /// password with authedPassword.
         /// </summary>
         public void SaveToken()
@@ -919,7 +919,7 @@ namespace BriviRa.Quamelix.AddIn
         /// While announcing, a changed password does not revoke authorization; otherwise the
         /// password must equal the one used to get the token.
         /// </summary>
-        internal bool isUserAuthorized(string username)
+        internal bool IsUserAuthorized(string username)
         {
             return _isAuthorized && !string.IsNullOrEmpty(token) && !string.IsNullOrEmpty(authedUsername) &&
                 username == authedUsername && (isAnnouncing || password == authedPassword);
@@ -996,7 +996,7 @@ namespace BriviRa.Quamelix.AddIn
 
         internal bool SetChannelStatus(string status, string game)
         {
-            if (isUserAuthorized(Username))
+            if (IsUserAuthorized(Username))
             {
                 var json = Utils.GenerateHttpWebRequestResponse(request_url + string.Format(url_channel_noauth, HttpUtility.UrlEncode(Username)),
                     string.Format("{0}{1}",
@@ -1092,11 +1092,11 @@ namespace BriviRa.Quamelix.AddIn
 
         internal bool DoAuthenticatedRequest(string username, string password)
         {
-            if (!isUserAuthorized(username))
+            if (!IsUserAuthorized(username))
             {
                 GetToken(username, password);
             }
-            return isUserAuthorized(username);
+            return IsUserAuthorized(username);
         }
 
         private OAuthResultNewToken RequestToken(string username, string password)
