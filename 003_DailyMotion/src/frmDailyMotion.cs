@@ -197,19 +197,19 @@ namespace DailyMotion
                     this.Channel.RtmpUrl = "";
                     this.Channel.StreamName = "";
 
-                    string jsonName = "";
+                    string tokenUserName = "";
                     if (isValid)
                     {
                         isValid = false;
                         // The username comes from the token, not from the typed text. An empty
                         // result leaves the form unauthorized.
-                        jsonName = oauth.GetUserNameByToken();
+                        tokenUserName = oauth.GetUserNameByToken();
 
-                        if (!string.IsNullOrEmpty(jsonName))
+                        if (!string.IsNullOrEmpty(tokenUserName))
                         {
                             isValid = true;
 
-                            txtUsername.Text = jsonName;
+                            txtUsername.Text = tokenUserName;
                             txtUsername.ReadOnly = true;
 
                         }
@@ -217,11 +217,11 @@ namespace DailyMotion
 
                     if (isValid)
                     {
-                        this.ServiceProfiles.RemoveAll(p => p.GetStringProperty("username") == jsonName);
-                        this.ServiceProfiles.Add(oauth.CreateNewAccount(jsonName));
+                        this.ServiceProfiles.RemoveAll(p => p.GetStringProperty("username") == tokenUserName);
+                        this.ServiceProfiles.Add(oauth.CreateNewAccount(tokenUserName));
                         // Profiles are stored under the service id joined with the username.
                         // LoadTokenCredentials reads the same key.
-                        base.Host.StoreShareServiceData(_serviceId + jsonName, this.ServiceProfiles.Serialize());
+                        base.Host.StoreShareServiceData(_serviceId + tokenUserName, this.ServiceProfiles.Serialize());
                        
                         lblAuthorize.Text = "Deauthorize";
                     }

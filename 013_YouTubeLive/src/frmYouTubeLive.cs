@@ -396,7 +396,7 @@ namespace YouTubeLive
 				}
 
 				//Get Profile
-				string lsEmail = "";
+				string userName = "";
 				if (bGetAuth)
 				{
 					bGetAuth = false;
@@ -409,16 +409,16 @@ namespace YouTubeLive
 						if (oauth.YTClient.ListLiveStreams(true) != null)
 						{
 							bGetAuth = true;
-							txtUsername.Text = lsEmail = oauth.GetUsername();
+							txtUsername.Text = userName = oauth.GetUsername();
 							txtUsername.ReadOnly = true;
 							txtPassword.Text = "password";
 							lblLiveUsername.Text = "Username:";
 							if (txtTitle.Text.Length == 0)
-								txtTitle.Text = lsEmail + "'s Stream";
+								txtTitle.Text = userName + "'s Stream";
 
 							this.Channel.RtmpUrl = "0";
 							this.Channel.StreamName = "0";
-							this.Channel.Username = lsEmail;
+							this.Channel.Username = userName;
 							this.Channel.Password = "0";
 							this.Channel.StreamChannel = "Default";
 						}
@@ -437,10 +437,10 @@ namespace YouTubeLive
 				// now we've gotten the authorization, store the account profile
 				if (bGetAuth)
 				{
-					ServiceProfiles.Add(oauth.CreateNewAccount(lsEmail));
+					ServiceProfiles.Add(oauth.CreateNewAccount(userName));
 					// Profiles are stored under the service GUID followed by the email.
 					// LoadTokenCredentials reads them back with the same key.
-					Host.StoreShareServiceData(_serviceId.ToString() + lsEmail, ServiceProfiles.Serialize());
+					Host.StoreShareServiceData(_serviceId.ToString() + userName, ServiceProfiles.Serialize());
 					lblAuthorize.Text = "Deauthorize";
 
 				}
