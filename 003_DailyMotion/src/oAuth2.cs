@@ -191,7 +191,7 @@ namespace DailyMotion
             // Links are made to open in a new window instead of replacing the sign-in page; the
             // check keeps the attribute from being added twice on later loads.
             if (!body.InnerHtml.Contains("target='_blank'"))
-                body.InnerHtml = webBrowser2.Document.Body.InnerHtml.Replace("href", "target='_blank' href");
+                body.InnerHtml = body.InnerHtml.Replace("href", "target='_blank' href");
 
             if (!string.IsNullOrEmpty(mErrorCode))
             {
@@ -199,7 +199,7 @@ namespace DailyMotion
                 // cleared, so it appears once.
                 if (body.InnerHtml.Contains("</TABLE>\r\n<DIV class=button_cont>"))
                 {
-                    body.InnerHtml = webBrowser2.Document.Body.InnerHtml.Replace("</TABLE>\r\n<DIV class=button_cont>", "</table><div class=\"error_message\">" + mErrorCode + "</div><div class=\"button_cont\">");
+                    body.InnerHtml = body.InnerHtml.Replace("</TABLE>\r\n<DIV class=button_cont>", "</table><div class=\"error_message\">" + mErrorCode + "</div><div class=\"button_cont\">");
                     mErrorCode = "";
                 }
             }
