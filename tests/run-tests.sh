@@ -2,6 +2,7 @@
 # Builds the solution, then runs each test class in a process of its own under one X server: the
 # add-ins' WinForms under Mono share process-wide state, so one class's windows stay out of the next.
 # A class whose test host hangs or crashes before it reports (Mono's WinForms, seldom) runs once more.
+# A failed test is printed with its message and the top of its stack.
 set -e
 cd "$(dirname "$0")/.."
 dotnet build AddIns.sln
@@ -15,7 +16,7 @@ for class in '"$(echo $classes)"'; do
     grep -qE "Passed!|Failed!" "$log" && break
     echo "$class: the test host hung or crashed before reporting; running the class again"
   done
-  grep -E "^\s+Failed |Passed!|Failed!" "$log" || cat "$log"
+  if grep -qE "Passed!|Failed!" "$log"; then grep -E -A15 "^\s+Failed " "$log"; grep -E "Passed!|Failed!" "$log"; else cat "$log"; fi
   p=$(grep -oE "Passed: +[0-9]+" "$log" | grep -oE "[0-9]+" | tail -1); f=$(grep -oE "Failed: +[0-9]+" "$log" | grep -oE "[0-9]+" | tail -1)
   passed=$((passed + ${p:-0})); failed=$((failed + ${f:-1}))
   rm -f "$log"

@@ -99,7 +99,7 @@ namespace AddIns.Tests
             for (int i = 0; i < 100 && prompt == null; i++)
             {
                 Thread.Sleep(50);
-                prompt = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().FullName == "LocalStreaming.JavaInstallForm");
+                prompt = Ui.OpenForms().FirstOrDefault(f => f.GetType().FullName == "LocalStreaming.JavaInstallForm");
             }
             Assert.NotNull(prompt);
             prompt.BeginInvoke(new Action(prompt.Close));

@@ -91,14 +91,15 @@ namespace AddIns.Tests
                 var timer = new System.Windows.Forms.Timer { Interval = 50 };
                 timer.Tick += (s, e) =>
                 {
-                    foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    var open = OpenForms();
+                    foreach (var box in open.Where(f => f.GetType().Name == "MessageBoxForm"))
                     {
                         if (seen.Add(box))
                             boxes.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
                         box.DialogResult = answer;
                     }
                     // A dialog is handed on at the tick after it shows: Mono's windows of a dialog just shown may not be ready.
-                    foreach (var dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && !(f is ChannelProps) && f.GetType().Name != "MessageBoxForm" && !shown.Add(f) && seen.Add(f)).ToList())
+                    foreach (var dialog in open.Where(f => f.Modal && f.Visible && !(f is ChannelProps) && f.GetType().Name != "MessageBoxForm" && !shown.Add(f) && seen.Add(f)).ToList())
                     {
                         try
                         {
@@ -121,6 +122,16 @@ namespace AddIns.Tests
             if (error != null)
                 throw new Exception("UI action failed", error);
             return boxes;
+        }
+
+        /// <summary>The open forms. A dialog that another thread opens or closes meanwhile changes the list, which is then read again.</summary>
+        public static List<Form> OpenForms()
+        {
+            while (true)
+            {
+                try { return Application.OpenForms.Cast<Form>().ToList(); }
+                catch (InvalidOperationException) { }
+            }
         }
 
         /// <summary>The example host's start path for one service; onShown fills the form and presses a button.</summary>
