@@ -1154,7 +1154,6 @@ namespace BriviRa.Quamelix.AddIn
                 // gopsec is kept only for the hardware encoder with GOP support. The default
                 // interval is saved as empty.
                 Channel.SetRtmpConfig("gopsec", !string.IsNullOrEmpty(_keyint) && !IsDefaultKeyInt ? _keyint : "");
-
             }
 
             Channel.CBR = _cbrmode;

@@ -204,7 +204,6 @@ namespace DailyMotion
                         // The username comes from the token, not from the typed text. An empty
                         // result leaves the form unauthorized.
                         tokenUserName = oauth.GetUserNameByToken();
-
                         if (!string.IsNullOrEmpty(tokenUserName))
                         {
                             isValid = true;

@@ -328,7 +328,6 @@ namespace DailyMotion
 
                             RtmpJson jsonData = Utils.FromJson<RtmpJson>(response);
 
-
                             //lets check server and stream name from server
                             if (!string.IsNullOrEmpty(jsonData.live_publish_url) && !string.IsNullOrEmpty(mVideoId))
                             {

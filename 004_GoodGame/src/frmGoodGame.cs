@@ -178,7 +178,6 @@ namespace GoodGame
             // already chosen.
             bool signedInWithChannel = oauth.IsAuthorized && cboStreamChannel.Text.Length != 0;
             if (!signedInWithChannel)
-
             {
                 txtUsername_Validated_1(null, null);
             }

@@ -395,7 +395,6 @@ namespace CalvaLin
             cboStreamChannel.DisplayMember = "Key";
             cboStreamChannel.ValueMember = "Value";
             cboStreamChannel.DataSource = channels;
-
             cboStreamChannel.EndUpdate();
             // The channel list is rebound and the typed stream name is selected, since that combo
             // box is hidden and only follows the text box.

@@ -155,7 +155,6 @@ namespace NormeLio
             if (response == null) throw new System.Web.HttpParseException(json);
             return response;
         }
-
         #endregion
 
         public static WebClient GetPresetWebClient()

@@ -61,7 +61,6 @@ namespace BriviRa.Quamelix.AddIn
                 }
 
                 return channelLinks;
-
             }
             catch
             {

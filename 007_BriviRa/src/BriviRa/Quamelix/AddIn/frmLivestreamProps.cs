@@ -312,7 +312,6 @@ namespace BriviRa.Quamelix.AddIn
                 // window of the announce control.
                 IntPtr topWindow = Utils.GetTopWindow(this._announceConfigUI.Handle);
                 return topWindow != IntPtr.Zero && topWindow == this._announceConfigUI.pnlIntro.Handle;
-
             }
 		}
 

@@ -259,7 +259,6 @@ namespace BriviRa.Quamelix.AddIn
             // config.
             startInfo.Arguments = "-jar \"" + startStreamFileName + "\" server " + Process.GetCurrentProcess().Id + " " + startStreamArgs;
             startInfo.WorkingDirectory = Application.StartupPath;
-
             
             startInfo.RedirectStandardOutput = true;
             startInfo.RedirectStandardError = true;
